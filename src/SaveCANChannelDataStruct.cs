@@ -59,3 +59,23 @@ public struct SaveCANChannelDataStruct
 	public uint ObjectLength;
 	public string SendCommandName;
 }
+
+/// <summary>
+/// Filled by VCI_FindUsbDevice. str_Usb_Serial holds 4 characters for each of up to 4 devices.
+/// </summary>
+public struct VCI_BOARD_INFO1
+{
+	public ushort hw_Version;
+	public ushort fw_Version;
+	public ushort dr_Version;
+	public ushort in_Version;
+	public ushort irq_Num;
+	public byte can_Num;
+	public byte Reserved;
+	[MarshalAs(UnmanagedType.ByValArray, SizeConst = 8)]
+	public byte[] str_Serial_Num;
+	[MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+	public byte[] str_hw_Type;
+	[MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
+	public byte[] str_Usb_Serial;
+}

@@ -4,7 +4,6 @@ using System;
 using System.Threading;
 using System.Windows;
 using System.Collections.Generic;
-using ALMENEX.SerialPortFlyout;
 
 namespace ALMENEX.TestWindows
 {

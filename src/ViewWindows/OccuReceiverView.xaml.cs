@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Threading;
 using ALMENEX.DataClass.SaveDatatoFiles;
+using SaveDatatoFiles = ALMENEX.DataClass.SaveDatatoFiles;
 using ALMENEX.DataClass;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;

@@ -7,7 +7,6 @@ using System.Windows.Controls;
 using System.Collections.ObjectModel;
 using System.Timers;
 using ALMENEX.DataClass;
-using ALMENEX.DataFile;
 using Microsoft.Win32;
 using ALMENEX.FlyoutWindows;
 using MahApps.Metro.Controls.Dialogs;

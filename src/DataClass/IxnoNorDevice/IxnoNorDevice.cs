@@ -3,7 +3,6 @@ using System.Linq;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Windows.Threading;
-using static ALMENEX.DataClass.Navigation_NAV;
 
 
 namespace ALMENEX.DataClass.IxnoNorDevice

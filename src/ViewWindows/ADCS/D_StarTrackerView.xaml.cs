@@ -7,9 +7,7 @@ using System.Threading;
 
 
 using ALMENEX.DataClass;
-using ALMENEX.DataClass.PSP_DataClass;
 using ALMENEX.FlyoutWindows;
-using ALMENEX.DataClass.EPS_DataClass;
 using System.Windows.Interop;
 using MahApps.Metro.Controls.Dialogs;
 using MahApps.Metro.Controls;

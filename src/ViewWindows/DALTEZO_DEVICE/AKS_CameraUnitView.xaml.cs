@@ -1,11 +1,9 @@
 using System;
 using System.Windows.Controls;
 using System.Windows;
-using System.Data;
 using MahApps.Metro.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using ALMENEX.FlyoutWindows;
-using ALMENEX.DataClass.DataAnalyze_Class;
 using System.Threading;
 using ALMENEX.DataClass;
 using ALMENEX.DataClass.SaveDatatoFiles;

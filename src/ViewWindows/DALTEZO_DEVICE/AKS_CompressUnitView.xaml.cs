@@ -1,6 +1,5 @@
 using System;
 using System.Timers;
-using System.Data;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;

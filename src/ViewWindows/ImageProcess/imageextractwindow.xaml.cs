@@ -14,6 +14,7 @@ using System.Windows.Input;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
+using ALMENEX.DataClass.ImageProcess;
 
 namespace ALMENEX.ViewWindows.ImageProcess
 {
