@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls.Dialogs;
 using System.Timers;
+using ALMENEX.FlyoutWindows;
 
 namespace ALMENEX.ViewWindows
 {
@@ -37,6 +39,33 @@ namespace ALMENEX.ViewWindows
         public CANDataDisplay()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 显示收发的CAN帧，direction：1 发送，其他 接收。各帧在调用时复制，调用者可重用缓冲区
+        /// </summary>
+        public void CANDataDisplay_AddData(string sNowDateTime, uint CANChannelNum, uint direction, VCI_CAN_OBJ[] CANDataObject, uint objectLength)
+        {
+            List<CANDataDisplayStruct> rows = new List<CANDataDisplayStruct>();
+            for (uint i = 0; i < objectLength; i++)
+            {
+                CANDataDisplayStruct row = CANProcess.Get_CAN_Frame_Display(CANDataObject[i]);
+                row.Number = receiveCounter++;
+                row.TimeStamp = sNowDateTime;
+                row.CANChannelNum = CANChannelNum + 1;
+                row.CANDirection = (direction == 1) ? "发送" : "接收";
+                rows.Add(row);
+            }
+
+            this.Dispatcher.BeginInvoke(new Action(() =>
+            {
+                //大于500个项目时清理之
+                if (CANDataList.Count >= 500)
+                    CANDataList.Clear();
+                foreach (CANDataDisplayStruct row in rows)
+                    CANDataList.Add(row);
+                CANDataDisplay_Show_Tick(this, EventArgs.Empty);
+            }));
         }
 
         /// <summary>

@@ -744,4 +744,23 @@ namespace ALMENEX.DataClass.IxnoNorDevice
         }
         #endregion
     }
+    /// <summary>
+    /// 相机成像模式
+    /// </summary>
+    public enum AKS_CameraImageMode_Enum : byte
+    {
+        连拍模式 = 0x07,
+        单拍模式 = 0x08,
+        待机模式 = 0x09,
+        测试模式 = 0x0A
+    }
+
+    /// <summary>
+    /// 相机通道数
+    /// </summary>
+    public enum AKS_CameraChannelNumber_Enum : byte
+    {
+        全色 = 0xC1,
+        彩色 = 0xC2
+    }
 }

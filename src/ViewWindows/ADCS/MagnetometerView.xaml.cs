@@ -122,7 +122,7 @@ namespace ALMENEX.ViewWindows.ADCS
             byte[] byteSend = { };
 
             uint numSend = Construct_Magne_Send_Command_CAN_Channel(GET_TELEMETRY_DATA, null, (uint)0x00, ref byteSend);
-            CANProcess.Send_CAN_Data(DeviceID.OBC, DeviceID.MAGNETOMETER, byteSend, numSend, "OBC-获取磁强计遥测数据");
+            CANProcess.Send_CAN_Data(3, 1, byteSend, numSend, "OBC-获取磁强计遥测数据");
         }
 
         private void Button_Power_On_Magnetometer_Click(object sender, RoutedEventArgs e)
@@ -131,7 +131,7 @@ namespace ALMENEX.ViewWindows.ADCS
             {
                 byte[] byteSend = { };
                 uint numSend = Construct_Magne_Send_Command_CAN_Channel(POWER_ON, null, (uint)0x00, ref byteSend);
-                CANProcess.Send_CAN_Data(DeviceID.GSCC, DeviceID.MAGNETOMETER, byteSend, numSend, "OBC-控制磁强计加电");
+                CANProcess.Send_CAN_Data(0, 1, byteSend, numSend, "OBC-控制磁强计加电");
             }
             catch (Exception ex)
             {
@@ -146,7 +146,7 @@ namespace ALMENEX.ViewWindows.ADCS
             {
                 byte[] byteSend = { };
                 uint numSend = Construct_Magne_Send_Command_CAN_Channel(POWER_OFF, null, (uint)0x00, ref byteSend);
-                CANProcess.Send_CAN_Data(DeviceID.GSCC, DeviceID.MAGNETOMETER, byteSend, numSend, "OBC-控制磁强计下电");
+                CANProcess.Send_CAN_Data(0, 1, byteSend, numSend, "OBC-控制磁强计下电");
             }
             catch (Exception ex)
             {
@@ -161,7 +161,7 @@ namespace ALMENEX.ViewWindows.ADCS
             {
                 byte[] byteSend = { };
                 uint numSend = Construct_Magne_Send_Command_CAN_Channel(RESET, null, (uint)0x00, ref byteSend);
-                CANProcess.Send_CAN_Data(DeviceID.GSCC, DeviceID.MAGNETOMETER, byteSend, numSend, "OBC-控制磁强计重启");
+                CANProcess.Send_CAN_Data(0, 1, byteSend, numSend, "OBC-控制磁强计重启");
             }
             catch (Exception ex)
             {
@@ -343,7 +343,7 @@ namespace ALMENEX.ViewWindows.ADCS
             byte[] byteSend = { };
 
             uint numSend = Construct_Sunsensor_Send_Command_CAN_Channel(GET_TELEMETRY_DATA, null, (uint)0x00, ref byteSend);
-            CANProcess.Send_CAN_Data(DeviceID.OBC, DeviceID.SUN_SENSOR, byteSend, numSend, "OBC-获取太敏遥测数据");
+            CANProcess.Send_CAN_Data(3, 1, byteSend, numSend, "OBC-获取太敏遥测数据");
         }
 
         private void Button_Power_On_Sun_Sensor_Click(object sender, RoutedEventArgs e)
@@ -352,7 +352,7 @@ namespace ALMENEX.ViewWindows.ADCS
             {
                 byte[] byteSend = { };
                 uint numSend = Construct_Sunsensor_Send_Command_CAN_Channel(POWER_ON, null, (uint)0x00, ref byteSend);
-                CANProcess.Send_CAN_Data(DeviceID.GSCC, DeviceID.SUN_SENSOR, byteSend, numSend, "OBC-控制太敏加电");
+                CANProcess.Send_CAN_Data(0, 1, byteSend, numSend, "OBC-控制太敏加电");
             }
             catch (Exception ex)
             {
@@ -367,7 +367,7 @@ namespace ALMENEX.ViewWindows.ADCS
             {
                 byte[] byteSend = { };
                 uint numSend = Construct_Sunsensor_Send_Command_CAN_Channel(POWER_OFF, null, (uint)0x00, ref byteSend);
-                CANProcess.Send_CAN_Data(DeviceID.GSCC, DeviceID.SUN_SENSOR, byteSend, numSend, "OBC-控制太敏下电");
+                CANProcess.Send_CAN_Data(0, 1, byteSend, numSend, "OBC-控制太敏下电");
             }
             catch (Exception ex)
             {
@@ -382,7 +382,7 @@ namespace ALMENEX.ViewWindows.ADCS
             {
                 byte[] byteSend = { };
                 uint numSend = Construct_Sunsensor_Send_Command_CAN_Channel(RESET, null, (uint)0x00, ref byteSend);
-                CANProcess.Send_CAN_Data(DeviceID.GSCC, DeviceID.SUN_SENSOR, byteSend, numSend, "OBC-控制太敏重启");
+                CANProcess.Send_CAN_Data(0, 1, byteSend, numSend, "OBC-控制太敏重启");
             }
             catch (Exception ex)
             {
