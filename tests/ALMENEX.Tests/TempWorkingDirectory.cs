@@ -1,0 +1,48 @@
+using System;
+using System.IO;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using Xunit;
+
+namespace ALMENEX.Tests
+{
+    /// <summary>
+    /// The save classes take Directory.GetCurrentDirectory() when they are built, so tests that
+    /// save run one at a time.
+    /// </summary>
+    [CollectionDefinition("WorkingDirectory", DisableParallelization = true)]
+    public class WorkingDirectoryCollection
+    {
+    }
+
+    /// <summary>
+    /// Makes a fresh temporary folder the working directory until disposed.
+    /// </summary>
+    public sealed class TempWorkingDirectory : IDisposable
+    {
+        private readonly string previous = Directory.GetCurrentDirectory();
+
+        public string Path { get; } = Directory.CreateTempSubdirectory("almenex").FullName;
+
+        public TempWorkingDirectory()
+        {
+            Directory.SetCurrentDirectory(Path);
+        }
+
+        /// <summary>
+        /// Reads back an .xls workbook at the path string the save class built.
+        /// </summary>
+        public static IWorkbook ReadWorkbook(string path)
+        {
+            using (FileStream stream = File.OpenRead(path))
+            {
+                return new HSSFWorkbook(stream);
+            }
+        }
+
+        public void Dispose()
+        {
+            Directory.SetCurrentDirectory(previous);
+        }
+    }
+}
