@@ -1249,12 +1249,155 @@ namespace ALMENEX
             }
         }
 
+        //C舱相机标签
+        private async void CAMTile_Click(object sender, RoutedEventArgs e)
+        {
+            // Same tab toggle for the C cabin camera view.
+            try
+            {
+                //第一步：检测当前标签是否已经加入，如果已经加入则选中
+                bool isExist = false;
+                int selectIndex = 0;
+
+                foreach (TabItem item in this.ViewWindowTabControl.Items)
+                {
+                    selectIndex++;
+                    if (item.Name != "CAMTabItem")
+                    {
+                        continue;
+                    }
+                    isExist = true;
+                    break;
+                }
+                if (!isExist)
+                {
+                    MetroTabItem tabItem = new MetroTabItem()
+                    {
+                        Header = "C舱相机",
+                        Name = "CAMTabItem",
+                        CloseButtonEnabled = true,
+                    };
+                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    tabItem.Content = this.CamViewControl;
+
+                    this.ViewWindowTabControl.Items.Add(tabItem);
+                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
+                }
+                else
+                {
+                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                await this.ShowMessageAsync(ex.Message, "Error");
+            }
+        }
+
+        //未来号标签
+        private async void FutureTile_Click(object sender, RoutedEventArgs e)
+        {
+            // Same tab toggle for the Future view.
+            try
+            {
+                //第一步：检测当前标签是否已经加入，如果已经加入则选中
+                bool isExist = false;
+                int selectIndex = 0;
+
+                foreach (TabItem item in this.ViewWindowTabControl.Items)
+                {
+                    selectIndex++;
+                    if (item.Name != "FutureTabItem")
+                    {
+                        continue;
+                    }
+                    isExist = true;
+                    break;
+                }
+                if (!isExist)
+                {
+                    MetroTabItem tabItem = new MetroTabItem()
+                    {
+                        Header = "未来号",
+                        Name = "FutureTabItem",
+                        CloseButtonEnabled = true,
+                    };
+                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    tabItem.Content = this.FutureViewControl;
+
+                    this.ViewWindowTabControl.Items.Add(tabItem);
+                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
+                }
+                else
+                {
+                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                await this.ShowMessageAsync(ex.Message, "Error");
+            }
+        }
+
+        //X数传标签
+        private async void XBandTile_Click(object sender, RoutedEventArgs e)
+        {
+            // Same tab toggle for the X-band view.
+            try
+            {
+                //第一步：检测当前标签是否已经加入，如果已经加入则选中
+                bool isExist = false;
+                int selectIndex = 0;
+
+                foreach (TabItem item in this.ViewWindowTabControl.Items)
+                {
+                    selectIndex++;
+                    if (item.Name != "XBandTabItem")
+                    {
+                        continue;
+                    }
+                    isExist = true;
+                    break;
+                }
+                if (!isExist)
+                {
+                    MetroTabItem tabItem = new MetroTabItem()
+                    {
+                        Header = "X数传",
+                        Name = "XBandTabItem",
+                        CloseButtonEnabled = true,
+                    };
+                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    tabItem.Content = this.XBandViewControl;
+
+                    this.ViewWindowTabControl.Items.Add(tabItem);
+                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
+                }
+                else
+                {
+                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                await this.ShowMessageAsync(ex.Message, "Error");
+            }
+        }
+
         /// <summary>
         /// Each click toggles the X-band telecontrol flyout.
         /// </summary>
         private void XBANDTelecontrol_Click(object sender, RoutedEventArgs e)
         {
             this.XBandTelecontrolFlyout.IsOpen = !this.XBandTelecontrolFlyout.IsOpen;
+        }
+
+        /// <summary>
+        /// Each click toggles the Future telecontrol flyout.
+        /// </summary>
+        private void FutureTelecontrol_Click(object sender, RoutedEventArgs e)
+        {
+            this.FutureTelecontrolFlyout.IsOpen = !this.FutureTelecontrolFlyout.IsOpen;
         }
         #endregion
 
@@ -1263,7 +1406,7 @@ namespace ALMENEX
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e)
         {
-            System.Diagnostics.Process.Start("http://www.groundstation-vendor.example");
+            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://www.groundstation-vendor.example") { UseShellExecute = true });
         }
 
 

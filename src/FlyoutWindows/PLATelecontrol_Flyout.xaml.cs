@@ -28,6 +28,7 @@ namespace ALMENEX.FlyoutWindows
         public PLATelecontrol_Flyout()
         {
             InitializeComponent();
+            DataContext = plaData;
 
             thisDispatcher = Dispatcher.CurrentDispatcher;
         }

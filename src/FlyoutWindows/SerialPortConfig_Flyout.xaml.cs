@@ -187,14 +187,15 @@ namespace ALMENEX.FlyoutWindows
                 String strNow = DateTime.Now.ToLocalTime().ToString();  //获取时间
 
                 // Only the count taken above is read, and bytes arriving meanwhile stay for the
-                // next event. The same buffer goes to both the display and the command window.
+                // next event. The same buffer goes to the display and, when it is open, to the
+                // command window.
                 myComPort.Read(recBuff, 0, num);        //从串口进入接收饿缓冲区中读取相应数量（num）的数据到readBuff数组中
 
                 //向接收文本框中输出饿数据和接收数据时间
                 MainWindow.thisMainWindow.serialPortDataDisplay.SerialPortDataDisplay_AddData(strNow, "收", recBuff, (uint)num);
 
                 // 转MainWindow下键控程序指令。
-                MainWindow.thisMainWindow.cameraInstructWindow.Receive_SerialPort_Data(recBuff, (uint)num);
+                MainWindow.thisMainWindow.cameraInstructWindow?.Receive_SerialPort_Data(recBuff, (uint)num);
             }
             catch (Exception ex)
             {

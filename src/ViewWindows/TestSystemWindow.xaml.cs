@@ -567,14 +567,14 @@ namespace ALMENEX.ViewWindows
                 this.StartTestButton.IsChecked = false;
                 return;
             }
-            if (!StartTesting())
-            {
-                ShowMessageDialog("提示", "开启测试失败！请检查是否正在进行测试！");
-                return;
-            }
             if (!SetTestBeginAndEndTime())
             {
                 this.StartTestButton.IsChecked = false;
+                return;
+            }
+            if (!StartTesting())
+            {
+                ShowMessageDialog("提示", "开启测试失败！请检查是否正在进行测试！");
                 return;
             }
             this.StartTestButton.IsChecked = true;
