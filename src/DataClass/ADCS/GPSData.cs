@@ -304,7 +304,7 @@ namespace ALMENEX.DataClass.ADCS
 				setGPSPower = value;
 				if (PropertyChanged != null)
 				{
-					PropertyChanged(this, new PropertyChangedEventArgs("setGPSPower"));
+					PropertyChanged(this, new PropertyChangedEventArgs("SetGPSPower"));
 				}
 			}
 		}

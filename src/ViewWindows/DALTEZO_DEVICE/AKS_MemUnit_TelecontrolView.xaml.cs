@@ -114,7 +114,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             FunctionSelftestCommandResonseTextBox.DataContext = aks_MemUnitData_Telecontrol.FunctionSelftestCommandResonseContent;
             // The combo box's DataContext is set, but the send handler reads SelectedIndex
             // directly, not a bound value.
-            ImageDataChannelSelectComboBox.DataContext = aks_MemUnitData_Telecontrol.ImageDataChannelSelect;
+            ImageDataChannelSelectComboBox.DataContext = aks_MemUnitData_Telecontrol;
             ImageDataChannelSelectCommandResonseTextBox.DataContext = aks_MemUnitData_Telecontrol.ImageDataChannelSelectCommandResonseContent;
             TimeService_YearTextBox.DataContext = aks_MemUnitData_Telecontrol;
             TimeService_MonthTextBox.DataContext = aks_MemUnitData_Telecontrol;
