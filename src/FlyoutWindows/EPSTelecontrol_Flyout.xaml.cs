@@ -24,7 +24,7 @@ namespace ALMENEX.FlyoutWindows
 		{
 			InitializeComponent();
             // Each label and slider pair shares one EPS_Power_Switch_Control, so the label shows
-            // the slider's current position through the Power_State_Select binding. A pair left
+            // the text for the slider's current position through the Power_State_Display binding. A pair left
             // without a DataContext would have nothing to bind to.
             LabelPower_5V1.DataContext = switchControl_5V1;
             SliderPower_5V1.DataContext= switchControl_5V1;
