@@ -43,6 +43,15 @@ namespace ALMENEX.Tests
         public void Dispose()
         {
             Directory.SetCurrentDirectory(previous);
+            // The saved files lie beside the folder, under names that begin with its path.
+            string parent = System.IO.Path.GetDirectoryName(Path);
+            foreach (string entry in Directory.GetFileSystemEntries(parent, System.IO.Path.GetFileName(Path) + "*"))
+            {
+                if (Directory.Exists(entry))
+                    Directory.Delete(entry, true);
+                else
+                    File.Delete(entry);
+            }
         }
     }
 }
