@@ -782,13 +782,13 @@ namespace ALMENEX.DataClass
 
                 // Regulator A fills columns 1 to 5 and regulator B fills columns 6 to 10, in the
                 // header's five-column order.
-                row.CreateCell(1).SetCellValue(epsdata.VolConfigBCRA);
+                row.CreateCell(1).SetCellValue(epsdata.VoltageBCRA);
                 row.CreateCell(2).SetCellValue(epsdata.CurrentBCRA);
                 row.CreateCell(3).SetCellValue(epsdata.TemperatureBCRA);
                 row.CreateCell(4).SetCellValue(epsdata.WorkmodeBCRA);
                 row.CreateCell(5).SetCellValue(epsdata.VolConfigBCRA);
 
-                row.CreateCell(6).SetCellValue(epsdata.VolConfigBCRB);
+                row.CreateCell(6).SetCellValue(epsdata.VoltageBCRB);
                 row.CreateCell(7).SetCellValue(epsdata.CurrentBCRB);
                 row.CreateCell(8).SetCellValue(epsdata.TemperatureBCRB);
                 row.CreateCell(9).SetCellValue(epsdata.WorkmodeBCRB);

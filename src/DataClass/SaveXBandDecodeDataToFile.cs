@@ -232,20 +232,18 @@ namespace ALMENEX.DataClass
                 IRow row = sheet.CreateRow(rowCount);
                 string receiveTime = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(receiveTime);
-                // Columns 7 and 8 are written from the properties in the opposite order to their
-                // header names. Columns 11 and 12 are the same.
                 row.CreateCell(1).SetCellValue(xBandData.CarrierLock_XBAND_R);
                 row.CreateCell(2).SetCellValue(xBandData.PseudoCodeLock_XBAND_R);
                 row.CreateCell(3).SetCellValue(xBandData.BitSync_XBAND_R);
                 row.CreateCell(4).SetCellValue(xBandData.FrameSync_XBAND_R);
                 row.CreateCell(5).SetCellValue(xBandData.DescrambleState_XBAND_R);
                 row.CreateCell(6).SetCellValue(xBandData.CrcCheck_XBAND_R);
-                row.CreateCell(7).SetCellValue(xBandData.SequestrationSwitchState_XBAND_R);
-                row.CreateCell(8).SetCellValue(xBandData.ProgramUpdataMemoryState_XBAND_R);
+                row.CreateCell(7).SetCellValue(xBandData.ProgramUpdataMemoryState_XBAND_R);
+                row.CreateCell(8).SetCellValue(xBandData.SequestrationSwitchState_XBAND_R);
                 row.CreateCell(9).SetCellValue(xBandData.FrameHeaderCoincidence_XBAND_R);
                 row.CreateCell(10).SetCellValue(xBandData.DirectCommandCounter_XBAND_R);
-                row.CreateCell(11).SetCellValue(xBandData.DateInjectCommandCounter_XBAND_R);
-                row.CreateCell(12).SetCellValue(xBandData.DataInjectCommandMemState_XBAND_R);
+                row.CreateCell(11).SetCellValue(xBandData.DataInjectCommandMemState_XBAND_R);
+                row.CreateCell(12).SetCellValue(xBandData.DateInjectCommandCounter_XBAND_R);
                 row.CreateCell(13).SetCellValue(xBandData.InjectCommandOutputCounter_XBAND_R);
                 row.CreateCell(14).SetCellValue(xBandData.CANFrameCounter_XBAND_R);
                 row.CreateCell(15).SetCellValue(xBandData.PowerTelemetry_XBAND_R);
