@@ -11,13 +11,8 @@ namespace ALMENEX.Tests
     [Collection("WorkingDirectory")]
     public class AKSCameraUnitTests
     {
-        // 保存类用 "\\" 拼路径：在 Linux 上文件落在工作目录旁，文件名带反斜杠
-        private static IRow SavedRow(TempWorkingDirectory dir, int sheet)
-        {
-            string pattern = Path.GetFileName(dir.Path) + @"\SaveData\DecodeData\AKS_CameraUnit\*.xls";
-            string file = Directory.GetFiles(Path.GetDirectoryName(dir.Path), pattern).Single();
-            return TempWorkingDirectory.ReadWorkbook(file).GetSheetAt(sheet).GetRow(1);
-        }
+        private static IRow SavedRow(TempWorkingDirectory dir, int sheet) =>
+            dir.ReadSaved("AKS_CameraUnit").GetSheetAt(sheet).GetRow(1);
 
         [Fact]
         public void WorkStateReplyIsDecodedAndSaved()

@@ -12,13 +12,8 @@ namespace ALMENEX.Tests
     [Collection("WorkingDirectory")]
     public class AdcsSensorTests
     {
-        // 保存类用 "\\" 拼路径：在 Linux 上文件落在工作目录旁，文件名带反斜杠
-        private static IRow SavedRow(TempWorkingDirectory dir, string folder)
-        {
-            string pattern = Path.GetFileName(dir.Path) + @"\SaveData\DecodeData\" + folder + @"\*.xls";
-            string file = Directory.GetFiles(Path.GetDirectoryName(dir.Path), pattern).Single();
-            return TempWorkingDirectory.ReadWorkbook(file).GetSheetAt(0).GetRow(1);
-        }
+        private static IRow SavedRow(TempWorkingDirectory dir, string folder) =>
+            dir.ReadSaved(folder).GetSheetAt(0).GetRow(1);
 
         private static double[] Numbers(IRow row, params int[] cells) => cells.Select(c => row.GetCell(c).NumericCellValue).ToArray();
 

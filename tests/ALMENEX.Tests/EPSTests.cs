@@ -40,7 +40,7 @@ namespace ALMENEX.Tests
                 eps.Calculate_BCRS_Info(new byte[] { 0x40, 0x00, 0x03, 0xE8, 0x19, 0x00, 0x01, 0x0A, 0, 0, 0, 0, 0, 0, 0x05, 0xFF });
                 save.SaveBCRsInfoToFile(eps);
 
-                IWorkbook wb = Saved(dir, "EPS");
+                IWorkbook wb = dir.ReadSaved("EPS");
                 ICell C(string sheet, int col) => wb.GetSheet(sheet).GetRow(1).GetCell(col);
                 double N(string sheet, int col) => C(sheet, col).NumericCellValue;
                 Assert.Equal("1天2时3分4秒", C("运行时间", 1).StringCellValue);
@@ -94,9 +94,5 @@ namespace ALMENEX.Tests
             Assert.Equal(v2, eps.Voltage5VBUS2, 6);
             Assert.Equal(i2, eps.Current5VBUS2, 6);
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }

@@ -23,7 +23,7 @@ namespace ALMENEX.Tests
                 fw.SerialNum = 0x123456; fw.ProductTime = "2018.5"; fw.StartNum = 258; fw.Worktime = 65536;
                 save.SaveFWSystemDataToFile(fw);
 
-                IWorkbook wb = Saved(dir, "FW2");
+                IWorkbook wb = dir.ReadSaved("FW2");
                 IRow state = wb.GetSheet("工作状态").GetRow(1), system = wb.GetSheet("系统遥测").GetRow(1);
                 Assert.Equal("电流模式1", state.GetCell(1).StringCellValue);
                 Assert.Equal(new[] { 10, 1.5, 3000, -63.9 }, Enumerable.Range(2, 4).Select(c => state.GetCell(c).NumericCellValue));
@@ -32,9 +32,5 @@ namespace ALMENEX.Tests
                 Assert.Equal(new double[] { 258, 65536 }, new[] { system.GetCell(3).NumericCellValue, system.GetCell(4).NumericCellValue });
             }
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }

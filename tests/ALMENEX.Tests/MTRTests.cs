@@ -24,7 +24,7 @@ namespace ALMENEX.Tests
                     0xFF, 0x9C, 0x00, 0x64, 0, 0, 0xFF, 0xF6, 0x00, 0x19, 0, 0, 0x01, 0x00 });
                 save.SaveAllParameterTelemetryDateToFile(mtr);
 
-                IWorkbook wb = Saved(dir, "MTR");
+                IWorkbook wb = dir.ReadSaved("MTR");
                 double[] Row(string sheet, int cols) =>
                     Enumerable.Range(1, cols).Select(c => System.Math.Round(wb.GetSheet(sheet).GetRow(1).GetCell(c).NumericCellValue, 6)).ToArray();
                 Assert.Equal(new[] { 30, 6553.5, 0 }, Row("电流遥测", 3));
@@ -32,9 +32,5 @@ namespace ALMENEX.Tests
                 Assert.Equal(new double[] { 3300, 5000, 10, 6553.5, -10, 10, 0, -10, 25, 0, 256 }, Row("各参数遥测", 11));
             }
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }

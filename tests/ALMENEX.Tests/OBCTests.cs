@@ -33,7 +33,7 @@ namespace ALMENEX.Tests
                 obc.Calculate_Solar_Deploy_State_Info(new byte[] { 2, 0 });
                 save.SaveSolarDeployStateToFile(obc);
 
-                IWorkbook wb = Saved(dir, "OBC");
+                IWorkbook wb = dir.ReadSaved("OBC");
                 ICell C(string sheet) => wb.GetSheet(sheet).GetRow(1).GetCell(1);
                 Assert.Equal("1天2时3分4秒", C("运行时间").StringCellValue);
                 Assert.Equal("2024年5月1日13时7分42秒", C("RTC时间").StringCellValue);
@@ -44,9 +44,5 @@ namespace ALMENEX.Tests
                 Assert.Equal("W0:未展开;W1:无效", C("帆板展开状态").StringCellValue);
             }
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }

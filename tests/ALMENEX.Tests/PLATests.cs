@@ -26,7 +26,7 @@ namespace ALMENEX.Tests
                 save.SavePLASoftwareVersionToFile(pla);
                 save.SavePLARemainSizeToFile(pla);
 
-                IWorkbook wb = Saved(dir, "PLA");
+                IWorkbook wb = dir.ReadSaved("PLA");
                 ICell C(string sheet, int col = 1) => wb.GetSheet(sheet).GetRow(1).GetCell(col);
                 Assert.Equal("1天2时3分4秒", C("运行时间").StringCellValue);
                 Assert.Equal("20年5月1日13时7分42秒", C("系统时间").StringCellValue);
@@ -36,9 +36,5 @@ namespace ALMENEX.Tests
                 Assert.Equal(2000, C("存储空间剩余大小", 2).NumericCellValue);
             }
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }

@@ -11,13 +11,8 @@ namespace ALMENEX.Tests
     [Collection("WorkingDirectory")]
     public class StarTrackerTests
     {
-        // 保存类用 "\\" 拼路径：在 Linux 上文件落在工作目录旁，文件名带反斜杠
-        private static ISheet SavedSheet(TempWorkingDirectory dir, string folder, int sheet)
-        {
-            string pattern = Path.GetFileName(dir.Path) + @"\SaveData\DecodeData\" + folder + @"\*.xls";
-            string file = Directory.GetFiles(Path.GetDirectoryName(dir.Path), pattern).Single();
-            return TempWorkingDirectory.ReadWorkbook(file).GetSheetAt(sheet);
-        }
+        private static ISheet SavedSheet(TempWorkingDirectory dir, string folder, int sheet) =>
+            dir.ReadSaved(folder).GetSheetAt(sheet);
 
         [Fact]
         public void TelemetryReplyIsDecodedAndSaved()

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 using Xunit;
@@ -38,6 +39,15 @@ namespace ALMENEX.Tests
             {
                 return new HSSFWorkbook(stream);
             }
+        }
+
+        /// <summary>
+        /// Reads back the one workbook a save class wrote under SaveData\DecodeData\&lt;folder&gt;.
+        /// </summary>
+        public IWorkbook ReadSaved(string folder)
+        {
+            string pattern = System.IO.Path.GetFileName(Path) + @"\SaveData\DecodeData\" + folder + @"\*.xls";
+            return ReadWorkbook(Directory.GetFiles(System.IO.Path.GetDirectoryName(Path), pattern).Single());
         }
 
         public void Dispose()

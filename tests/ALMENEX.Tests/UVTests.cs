@@ -20,16 +20,12 @@ namespace ALMENEX.Tests
                 Assert.Equal("突发", uv.DownloadDataMode);
                 save.SaveTelemetryDateToFile(uv);
 
-                IRow row = Saved(dir, "UV").GetSheet("本地遥测").GetRow(1);
+                IRow row = dir.ReadSaved("UV").GetSheet("本地遥测").GetRow(1);
                 var expected = new[] { 27.5, 1.125, 128, 0.441176, 1, 1, 1, 1, 1, 5, 3, 2, 1, 1, 0, 3, 2, 1, 0, 2, 1, 1 };
                 Assert.Equal(expected, Enumerable.Range(1, 22).Select(c => System.Math.Round(row.GetCell(c).NumericCellValue, 6)));
                 Assert.Equal("45秒", row.GetCell(23).StringCellValue);
                 Assert.Equal("0x1F", row.GetCell(24).StringCellValue);
             }
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }

@@ -20,7 +20,7 @@ namespace ALMENEX.Tests
                     0x9C, 0x78, 0x35, 0xAB, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 0x80, 0, 0, 1, 11, 12, 13, 14, 0x0A });
                 save.SaveTelemetryDateToFile(uxb);
 
-                IRow row = Saved(dir, "UXB").GetSheet("本地遥测").GetRow(1);
+                IRow row = dir.ReadSaved("UXB").GetSheet("本地遥测").GetRow(1);
                 string S(int col) => row.GetCell(col).StringCellValue;
                 double N(int col) => System.Math.Round(row.GetCell(col).NumericCellValue, 6);
                 Assert.Equal(27.5, N(1));
@@ -35,9 +35,5 @@ namespace ALMENEX.Tests
                 Assert.Equal(new double[] { 2741, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10 }, Enumerable.Range(44, 11).Select(N));
             }
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }

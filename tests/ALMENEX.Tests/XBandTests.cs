@@ -27,7 +27,7 @@ namespace ALMENEX.Tests
                 program[1] = 0x5A;
                 save.SaveXBand_R_InjectProgramToFile(program);
 
-                IWorkbook wb = Saved(dir, "XBAND");
+                IWorkbook wb = dir.ReadSaved("XBAND");
                 IRow t = wb.GetSheet("发射机遥测数据").GetRow(1), r = wb.GetSheet("接收机遥测数据").GetRow(1);
                 double[] N(IRow row, int from, int count) =>
                     Enumerable.Range(from, count).Select(c => System.Math.Round(row.GetCell(c).NumericCellValue, 6)).ToArray();
@@ -44,9 +44,5 @@ namespace ALMENEX.Tests
                     wb.GetSheet("程序注入指令输出").GetRow(1).GetCell(1).StringCellValue);
             }
         }
-
-        private static IWorkbook Saved(TempWorkingDirectory dir, string folder) =>
-            TempWorkingDirectory.ReadWorkbook(Directory.GetFiles(Path.GetDirectoryName(dir.Path), Path.GetFileName(dir.Path) + "*")
-                .Single(f => f.StartsWith(dir.Path + @"\SaveData\DecodeData\" + folder + @"\")));
     }
 }
