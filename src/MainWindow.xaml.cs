@@ -26,6 +26,8 @@ namespace ALMENEX
         public ViewWindows.ADCS.D_StarTrackerView D_StarViewControl = new ViewWindows.ADCS.D_StarTrackerView();
         public ViewWindows.UXBView UXBViewControl = new ViewWindows.UXBView();
         public ViewWindows.FutureView FutureViewControl = new ViewWindows.FutureView();
+        public ViewWindows.StarTrackerView StarViewControl = new ViewWindows.StarTrackerView();
+        public ViewWindows.CAMView CAMViewControl = new ViewWindows.CAMView();
         /// <summary>
         /// The wheel and X-band views are assigned in the constructor rather than here, because the
         /// wheel views need their index argument.
@@ -1384,6 +1386,96 @@ namespace ALMENEX
             }
         }
 
+        //星敏(0x18)标签
+        private async void STARTile_Click(object sender, RoutedEventArgs e)
+        {
+            // Same tab toggle for the star tracker (0x18) view.
+            try
+            {
+                //第一步：检测当前标签是否已经加入，如果已经加入则选中
+                bool isExist = false;
+                int selectIndex = 0;
+
+                foreach (TabItem item in this.ViewWindowTabControl.Items)
+                {
+                    selectIndex++;
+                    if (item.Name != "STARTabItem")
+                    {
+                        continue;
+                    }
+                    isExist = true;
+                    break;
+                }
+                if (!isExist)
+                {
+                    MetroTabItem tabItem = new MetroTabItem()
+                    {
+                        Header = "星敏(0x18)",
+                        Name = "STARTabItem",
+                        CloseButtonEnabled = true,
+                    };
+                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    tabItem.Content = this.StarViewControl;
+
+                    this.ViewWindowTabControl.Items.Add(tabItem);
+                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
+                }
+                else
+                {
+                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                await this.ShowMessageAsync(ex.Message, "Error");
+            }
+        }
+
+        //相机(0x6B)标签
+        private async void CAMViewTile_Click(object sender, RoutedEventArgs e)
+        {
+            // Same tab toggle for the camera (0x6B) view.
+            try
+            {
+                //第一步：检测当前标签是否已经加入，如果已经加入则选中
+                bool isExist = false;
+                int selectIndex = 0;
+
+                foreach (TabItem item in this.ViewWindowTabControl.Items)
+                {
+                    selectIndex++;
+                    if (item.Name != "CAMViewTabItem")
+                    {
+                        continue;
+                    }
+                    isExist = true;
+                    break;
+                }
+                if (!isExist)
+                {
+                    MetroTabItem tabItem = new MetroTabItem()
+                    {
+                        Header = "相机(0x6B)",
+                        Name = "CAMViewTabItem",
+                        CloseButtonEnabled = true,
+                    };
+                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    tabItem.Content = this.CAMViewControl;
+
+                    this.ViewWindowTabControl.Items.Add(tabItem);
+                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
+                }
+                else
+                {
+                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
+                }
+            }
+            catch (Exception ex)
+            {
+                await this.ShowMessageAsync(ex.Message, "Error");
+            }
+        }
+
         /// <summary>
         /// Each click toggles the X-band telecontrol flyout.
         /// </summary>
@@ -1468,6 +1560,12 @@ namespace ALMENEX
         {
             // Each click toggles the star tracker telecontrol flyout.
             this.STARTelecontrolFlyout.IsOpen = !this.STARTelecontrolFlyout.IsOpen;
+        }
+
+        //菜单栏-STAR(0x18)遥控
+        private void StarTrackerTelecontrol_Click(object sender, RoutedEventArgs e)
+        {
+            this.StarTrackerTelecontrolFlyout.IsOpen = !this.StarTrackerTelecontrolFlyout.IsOpen;
         }
 
         //图像提取

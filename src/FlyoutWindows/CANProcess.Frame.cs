@@ -141,8 +141,14 @@ namespace ALMENEX.FlyoutWindows
                     case UV_CAN_Address:
                         mainWindow.UvViewControl.Receive_CAN_Data_UV(bytes, length);
                         break;
+                    case STAR_CAN_Address:
+                        mainWindow.StarViewControl.Receive_CAN_Data_STAR(bytes, length);
+                        break;
                     case D_STAR_CAN_Address:
                         mainWindow.D_StarViewControl.Receive_CAN_Data(bytes, length);
+                        break;
+                    case CAM_CAN_Address:
+                        mainWindow.CAMViewControl.Receive_CAN_Data_CAM(bytes, length);
                         break;
                     case FW_X_CAN_Address:
                         mainWindow.Fw1ViewControl.Receive_CAN_Data_FW(bytes, length);

@@ -349,7 +349,7 @@ namespace ALMENEX.ViewWindows
                         //当前星数
                         internelParaMonitor = "星数：" + (commandValidData[36] & 0x3F) + ",";
                         //工作模式
-                        internelParaMonitor += "工作模式：" + (((commandValidData[36] >> 6) & 0x02));
+                        internelParaMonitor += "工作模式：" + (((commandValidData[36] >> 6) & 0x03));
                         //【37】-D1～D4图像判断结果-D0是图像传输开关
                         //图像判断结果
                         ushort imageMode = (ushort)((commandValidData[37] >> 1) & 0x0F);

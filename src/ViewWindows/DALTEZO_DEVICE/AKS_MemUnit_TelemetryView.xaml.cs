@@ -726,6 +726,16 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                     }
                     break;
                 #endregion
+
+                #region //压缩单元解析
+                case AKS_CompressUnitView.COMPRESS_WRITE_BACK:
+                case AKS_CompressUnitView.STOP_COMPRESS:
+                case AKS_CompressUnitView.COMPRESS_MODE_SELECT:
+                    {
+                        MainWindow.thisMainWindow.AKS_CompressUnitViewControl.DataDisplayAndSave(commandCodeByte, commandValidData, dataLength);
+                    }
+                    break;
+                #endregion
                 #endregion
             }
         }
