@@ -1252,189 +1252,40 @@ namespace ALMENEX
         }
 
         //C舱相机标签
-        private async void CAMTile_Click(object sender, RoutedEventArgs e)
+        private void CAMTile_Click(object sender, RoutedEventArgs e)
         {
-            // Same tab toggle for the C cabin camera view.
-            try
-            {
-                //第一步：检测当前标签是否已经加入，如果已经加入则选中
-                bool isExist = false;
-                int selectIndex = 0;
-
-                foreach (TabItem item in this.ViewWindowTabControl.Items)
-                {
-                    selectIndex++;
-                    if (item.Name != "CAMTabItem")
-                    {
-                        continue;
-                    }
-                    isExist = true;
-                    break;
-                }
-                if (!isExist)
-                {
-                    MetroTabItem tabItem = new MetroTabItem()
-                    {
-                        Header = "C舱相机",
-                        Name = "CAMTabItem",
-                        CloseButtonEnabled = true,
-                    };
-                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
-                    tabItem.Content = this.CamViewControl;
-
-                    this.ViewWindowTabControl.Items.Add(tabItem);
-                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
-                }
-                else
-                {
-                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
-                }
-            }
-            catch (Exception ex)
-            {
-                await this.ShowMessageAsync(ex.Message, "Error");
-            }
+            ShowViewTab("C舱相机", "CAMTabItem", this.CamViewControl);
         }
 
         //未来号标签
-        private async void FutureTile_Click(object sender, RoutedEventArgs e)
+        private void FutureTile_Click(object sender, RoutedEventArgs e)
         {
-            // Same tab toggle for the Future view.
-            try
-            {
-                //第一步：检测当前标签是否已经加入，如果已经加入则选中
-                bool isExist = false;
-                int selectIndex = 0;
-
-                foreach (TabItem item in this.ViewWindowTabControl.Items)
-                {
-                    selectIndex++;
-                    if (item.Name != "FutureTabItem")
-                    {
-                        continue;
-                    }
-                    isExist = true;
-                    break;
-                }
-                if (!isExist)
-                {
-                    MetroTabItem tabItem = new MetroTabItem()
-                    {
-                        Header = "未来号",
-                        Name = "FutureTabItem",
-                        CloseButtonEnabled = true,
-                    };
-                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
-                    tabItem.Content = this.FutureViewControl;
-
-                    this.ViewWindowTabControl.Items.Add(tabItem);
-                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
-                }
-                else
-                {
-                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
-                }
-            }
-            catch (Exception ex)
-            {
-                await this.ShowMessageAsync(ex.Message, "Error");
-            }
+            ShowViewTab("未来号", "FutureTabItem", this.FutureViewControl);
         }
 
         //X数传标签
-        private async void XBandTile_Click(object sender, RoutedEventArgs e)
+        private void XBandTile_Click(object sender, RoutedEventArgs e)
         {
-            // Same tab toggle for the X-band view.
-            try
-            {
-                //第一步：检测当前标签是否已经加入，如果已经加入则选中
-                bool isExist = false;
-                int selectIndex = 0;
-
-                foreach (TabItem item in this.ViewWindowTabControl.Items)
-                {
-                    selectIndex++;
-                    if (item.Name != "XBandTabItem")
-                    {
-                        continue;
-                    }
-                    isExist = true;
-                    break;
-                }
-                if (!isExist)
-                {
-                    MetroTabItem tabItem = new MetroTabItem()
-                    {
-                        Header = "X数传",
-                        Name = "XBandTabItem",
-                        CloseButtonEnabled = true,
-                    };
-                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
-                    tabItem.Content = this.XBandViewControl;
-
-                    this.ViewWindowTabControl.Items.Add(tabItem);
-                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
-                }
-                else
-                {
-                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
-                }
-            }
-            catch (Exception ex)
-            {
-                await this.ShowMessageAsync(ex.Message, "Error");
-            }
+            ShowViewTab("X数传", "XBandTabItem", this.XBandViewControl);
         }
 
         //星敏(0x18)标签
-        private async void STARTile_Click(object sender, RoutedEventArgs e)
+        private void STARTile_Click(object sender, RoutedEventArgs e)
         {
-            // Same tab toggle for the star tracker (0x18) view.
-            try
-            {
-                //第一步：检测当前标签是否已经加入，如果已经加入则选中
-                bool isExist = false;
-                int selectIndex = 0;
-
-                foreach (TabItem item in this.ViewWindowTabControl.Items)
-                {
-                    selectIndex++;
-                    if (item.Name != "STARTabItem")
-                    {
-                        continue;
-                    }
-                    isExist = true;
-                    break;
-                }
-                if (!isExist)
-                {
-                    MetroTabItem tabItem = new MetroTabItem()
-                    {
-                        Header = "星敏(0x18)",
-                        Name = "STARTabItem",
-                        CloseButtonEnabled = true,
-                    };
-                    ControlsHelper.SetHeaderFontSize(tabItem, 15);
-                    tabItem.Content = this.StarViewControl;
-
-                    this.ViewWindowTabControl.Items.Add(tabItem);
-                    this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
-                }
-                else
-                {
-                    this.ViewWindowTabControl.SelectedIndex = selectIndex - 1;
-                }
-            }
-            catch (Exception ex)
-            {
-                await this.ShowMessageAsync(ex.Message, "Error");
-            }
+            ShowViewTab("星敏(0x18)", "STARTabItem", this.StarViewControl);
         }
 
         //相机(0x6B)标签
-        private async void CAMViewTile_Click(object sender, RoutedEventArgs e)
+        private void CAMViewTile_Click(object sender, RoutedEventArgs e)
         {
-            // Same tab toggle for the camera (0x6B) view.
+            ShowViewTab("相机(0x6B)", "CAMViewTabItem", this.CAMViewControl);
+        }
+
+        /// <summary>
+        /// 打开分系统视图标签，已加入则选中
+        /// </summary>
+        private async void ShowViewTab(string header, string name, object view)
+        {
             try
             {
                 //第一步：检测当前标签是否已经加入，如果已经加入则选中
@@ -1444,7 +1295,7 @@ namespace ALMENEX
                 foreach (TabItem item in this.ViewWindowTabControl.Items)
                 {
                     selectIndex++;
-                    if (item.Name != "CAMViewTabItem")
+                    if (item.Name != name)
                     {
                         continue;
                     }
@@ -1455,12 +1306,12 @@ namespace ALMENEX
                 {
                     MetroTabItem tabItem = new MetroTabItem()
                     {
-                        Header = "相机(0x6B)",
-                        Name = "CAMViewTabItem",
+                        Header = header,
+                        Name = name,
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
-                    tabItem.Content = this.CAMViewControl;
+                    tabItem.Content = view;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
                     this.ViewWindowTabControl.SelectedIndex = this.ViewWindowTabControl.Items.Count - 1;
