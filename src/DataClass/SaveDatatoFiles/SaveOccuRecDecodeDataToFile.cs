@@ -222,6 +222,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 // data row goes to index 1.
                 int rowNumber = sheet1.LastRowNum;
                 rowNumber++;
+                if (rowNumber > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    Readfs.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveTelemetryToFile(obj);
+                    return;
+                }
                 IRow newRow = sheet1.CreateRow(rowNumber);
                 string time;
                 // The same timestamp string is reused on all three sheets, so rows from one frame
