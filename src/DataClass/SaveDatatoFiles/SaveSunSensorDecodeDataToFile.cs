@@ -18,6 +18,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         private string SaveDecodeDataFilePathName;
 
         public bool IsSaveDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
         public SaveSunSensorDecodeDataToFile()
         {
             string ExePath = Directory.GetCurrentDirectory();
@@ -68,6 +69,8 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         /// </summary>
         public void SaveSunsensorTelemetryToFile(object obj)
         {
+            lock (saveLock)
+            {
             if (!IsSaveDecodeDataFileInit)
             {
                 SaveSunSensorDecodeDataFilesInit();
@@ -75,8 +78,6 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
 
             SunSensorData data = (SunSensorData)obj;
 
-            // Locks on the path string instance, which only serializes saves made through this
-            // object while the path stays the same.
             lock (SaveDecodeDataFilePathName)
             {
                 FileStream Readfs = new FileStream(SaveDecodeDataFilePathName,
@@ -106,6 +107,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 workbook.Write(fileStream);
                 workbook.Close();
                 fileStream.Close();
+            }
             }
         }
     }
