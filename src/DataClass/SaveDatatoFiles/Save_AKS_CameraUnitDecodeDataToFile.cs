@@ -15,6 +15,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
     {
         private string SaveDecodeDataFileDirPathName = null;
         private string SaveDecodeDataFilePathName = null;
+        private readonly object SaveDecodeDataFileInitLock = new object();
 
         /// <summary>
         /// Becomes true only after the header workbook has been written to disk.
@@ -31,6 +32,18 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
             if (Directory.Exists(SaveDecodeDataFileDirPathName) == false)
             {
                 Directory.CreateDirectory(SaveDecodeDataFileDirPathName);
+            }
+        }
+
+
+        private void EnsureSaveDecodeDataFilesInit()
+        {
+            lock (SaveDecodeDataFileInitLock)
+            {
+                if (IsSaveDecodeDataFileInit == false)
+                {
+                    SaveDecodeDataFilesInit();
+                }
             }
         }
 
@@ -106,7 +119,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             // Throws InvalidCastException if obj is not an AKS_CameraUnitData, before any file is
@@ -158,7 +171,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
@@ -192,7 +205,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
@@ -225,7 +238,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
