@@ -1,5 +1,6 @@
 using NPOI.HSSF.UserModel;
 using NPOI.POIFS.FileSystem;
+using NPOI.SS;
 using NPOI.SS.UserModel;
 using System;
 using System.IO;
@@ -145,6 +146,15 @@ namespace ALMENEX.DataClass
                 // lands in row 1. Each later packet goes one row below the highest used row.
                 int rowCount = tmpSheet.LastRowNum; //获取数据表最后一行的序号
                 rowCount++;     //将新的一行数据写入到下一行
+                if (rowCount > SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    tmpWorkBook.Close();
+                    SaveSTARDecodeDataFilesInit();
+                    tmpWorkBook = new HSSFWorkbook(new POIFSFileSystem(new FileStream(SaveSTARDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)));
+                    tmpSheet = tmpWorkBook.GetSheet("星敏遥测数据") ?? tmpWorkBook.GetSheetAt(0);
+                    rowCount = tmpSheet.LastRowNum + 1;
+                }
                 IRow tmpIRow = tmpSheet.CreateRow(rowCount); //创建新的一行
                 // DateTime.Now is already local time, so ToLocalTime leaves the value unchanged.
                 // ToString uses the current culture's format, so the text in column 0 depends on
