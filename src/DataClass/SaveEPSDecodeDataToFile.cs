@@ -346,21 +346,21 @@ namespace ALMENEX.DataClass
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
                 IWorkbook workbook = new HSSFWorkbook(fs);
-                // When no sheet has this name, the sheet at index 2 receives the row.
-                ISheet Channel5V5_6VSheet = workbook.GetSheet("5V5&5V6通道") ?? workbook.GetSheetAt(2);//获取工作表 
+                // When no sheet has this name, the sheet at index 1 receives the row.
+                ISheet Channel5V5_6VSheet = workbook.GetSheet("5V5&5V6通道") ?? workbook.GetSheetAt(1);//获取工作表 
                 int rowCount = Channel5V5_6VSheet.LastRowNum;
                 rowCount += 1;
                 IRow row = Channel5V5_6VSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
-                row.CreateCell(1).SetCellValue(epsdata.Voltage5V5);
-                row.CreateCell(2).SetCellValue(epsdata.Current5V5);
-                row.CreateCell(3).SetCellValue(epsdata.Temperature5V5);
+                row.CreateCell(13).SetCellValue(epsdata.Voltage5V5);
+                row.CreateCell(14).SetCellValue(epsdata.Current5V5);
+                row.CreateCell(15).SetCellValue(epsdata.Temperature5V5);
 
 
-                row.CreateCell(4).SetCellValue(epsdata.Voltage5V6);
-                row.CreateCell(5).SetCellValue(epsdata.Current5V6);
-                row.CreateCell(6).SetCellValue(epsdata.Temperature5V6);
+                row.CreateCell(16).SetCellValue(epsdata.Voltage5V6);
+                row.CreateCell(17).SetCellValue(epsdata.Current5V6);
+                row.CreateCell(18).SetCellValue(epsdata.Temperature5V6);
 
 
                 //写入保存
@@ -388,28 +388,28 @@ namespace ALMENEX.DataClass
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
                 IWorkbook workbook = new HSSFWorkbook(fs);
-                // When no sheet has this name, the sheet at index 3 receives the row.
-                ISheet Channel12VSheet = workbook.GetSheet("12V通道") ?? workbook.GetSheetAt(3);//获取工作表 
+                // When no sheet has this name, the sheet at index 1 receives the row.
+                ISheet Channel12VSheet = workbook.GetSheet("12V通道") ?? workbook.GetSheetAt(1);//获取工作表 
                 int rowCount = Channel12VSheet.LastRowNum;
                 rowCount += 1;
                 IRow row = Channel12VSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
-                row.CreateCell(1).SetCellValue(epsdata.Voltage12V1);
-                row.CreateCell(2).SetCellValue(epsdata.Current12V1);
-                row.CreateCell(3).SetCellValue(epsdata.Temperature12V1);
+                row.CreateCell(28).SetCellValue(epsdata.Voltage12V1);
+                row.CreateCell(29).SetCellValue(epsdata.Current12V1);
+                row.CreateCell(30).SetCellValue(epsdata.Temperature12V1);
 
-                row.CreateCell(4).SetCellValue(epsdata.Voltage12V2);
-                row.CreateCell(5).SetCellValue(epsdata.Current12V2);
-                row.CreateCell(6).SetCellValue(epsdata.Temperature12V2);
+                row.CreateCell(31).SetCellValue(epsdata.Voltage12V2);
+                row.CreateCell(32).SetCellValue(epsdata.Current12V2);
+                row.CreateCell(33).SetCellValue(epsdata.Temperature12V2);
 
-                row.CreateCell(7).SetCellValue(epsdata.Voltage12V3);
-                row.CreateCell(8).SetCellValue(epsdata.Current12V3);
-                row.CreateCell(9).SetCellValue(epsdata.Temperature12V3);
+                row.CreateCell(34).SetCellValue(epsdata.Voltage12V3);
+                row.CreateCell(35).SetCellValue(epsdata.Current12V3);
+                row.CreateCell(36).SetCellValue(epsdata.Temperature12V3);
 
-                row.CreateCell(10).SetCellValue(epsdata.Voltage12V4);
-                row.CreateCell(11).SetCellValue(epsdata.Current12V4);
-                row.CreateCell(12).SetCellValue(epsdata.Temperature12V4);
+                row.CreateCell(37).SetCellValue(epsdata.Voltage12V4);
+                row.CreateCell(38).SetCellValue(epsdata.Current12V4);
+                row.CreateCell(39).SetCellValue(epsdata.Temperature12V4);
 
 
                 //写入保存
