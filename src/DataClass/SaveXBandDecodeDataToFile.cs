@@ -15,6 +15,7 @@ namespace ALMENEX.DataClass
         string SaveDecodeDataFileDirPathName;
         string SaveXBandDecodeDataFilePathName;//保存到文件路径
         public bool IsSaveXBandDecodeDataFileInit = false; //Excel文件是否初始化
+        private readonly object saveLock = new object();
         /// <summary>
         /// Both the base path and the DecodeData folder are resolved when the object is
         /// constructed.
@@ -37,6 +38,8 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveXBandDecodeDataFilesInit()//Excel文件初始化
         {
+            lock (saveLock)
+            {
             // The name has second resolution, so two inits within the same second produce the same
             // path.
             SaveXBandDecodeDataFilePathName = SaveDecodeDataFileDirPathName + "\\XBAND\\" + System.DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss") + ".xls";
@@ -137,23 +140,25 @@ namespace ALMENEX.DataClass
                 // Save call retries init.
                 IsSaveXBandDecodeDataFileInit = true;
             }
+            }
         }
         //Xband发射机返回的遥测数据
         public void SaveXBand_T_TelemetryDataToFile(object obj)
         {
             // The first write creates the workbook, so callers need not call init themselves.
-            if (!IsSaveXBandDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveXBandDecodeDataFilesInit();
+                if (!IsSaveXBandDecodeDataFileInit)
+                {
+                    SaveXBandDecodeDataFilesInit();
+                }
             }
             // The parameter is object so the method can be a thread start or thread-pool callback.
             // Passing anything other than XBandData throws InvalidCastException.
             XBandData xBandData = (XBandData)obj;
-            // The lock uses the path string as its monitor. All four Save methods serialize on it,
-            // so the load-modify-save cycles do not interleave. This holds only while they share
-            // this same string instance. A re-init replaces the string, which gives a new lock
-            // object.
-            lock (SaveXBandDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. All four Save methods and init
+            // serialize on it, so the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // Every append reloads the whole workbook and rewrites it. The cost grows with the
                 // number of rows already in the file.
@@ -216,12 +221,15 @@ namespace ALMENEX.DataClass
         //Xband接收机返回的遥测数据
         public void SaveXBand_R_TelemetryDataToFile(object obj)
         {
-            if (!IsSaveXBandDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveXBandDecodeDataFilesInit();
+                if (!IsSaveXBandDecodeDataFileInit)
+                {
+                    SaveXBandDecodeDataFilesInit();
+                }
             }
             XBandData xBandData = (XBandData)obj;
-            lock (SaveXBandDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fileR = new FileStream(SaveXBandDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem file = new POIFSFileSystem(fileR);
@@ -260,12 +268,15 @@ namespace ALMENEX.DataClass
         //Xband接收机数据注入指令输出
         public void SaveXBand_R_InjectDataToFile(object obj)
         {
-            if (!IsSaveXBandDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveXBandDecodeDataFilesInit();
+                if (!IsSaveXBandDecodeDataFileInit)
+                {
+                    SaveXBandDecodeDataFilesInit();
+                }
             }
             byte[] inputData = (byte[])obj;
-            lock (SaveXBandDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fileR = new FileStream(SaveXBandDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem file = new POIFSFileSystem(fileR);
@@ -297,12 +308,15 @@ namespace ALMENEX.DataClass
         //Xband接收机程序注入指令输出
         public void SaveXBand_R_InjectProgramToFile(object obj)
         {
-            if (!IsSaveXBandDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveXBandDecodeDataFilesInit();
+                if (!IsSaveXBandDecodeDataFileInit)
+                {
+                    SaveXBandDecodeDataFilesInit();
+                }
             }
             byte[] inputData = (byte[])obj;
-            lock (SaveXBandDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fileR = new FileStream(SaveXBandDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem file = new POIFSFileSystem(fileR);
