@@ -143,6 +143,15 @@ namespace ALMENEX.FlyoutWindows
 
         private System.Timers.Timer timer_Receive_CAN_Data = new System.Timers.Timer();
 
+        private readonly object receiveLock = new object();
+
+        private void Receive_CAN_Data_Guarded(object o, ElapsedEventArgs e)
+        {
+            if (!System.Threading.Monitor.TryEnter(receiveLock)) return;
+            try { Receive_CAN_Data(o, e); }
+            finally { System.Threading.Monitor.Exit(receiveLock); }
+        }
+
         public CANProcess()
         {
             this.InitializeComponent();
@@ -154,9 +163,10 @@ namespace ALMENEX.FlyoutWindows
                 CANConfig_Combox_Default();
             }
             
-            timer_Receive_CAN_Data.Elapsed += new ElapsedEventHandler(Receive_CAN_Data);
+            timer_Receive_CAN_Data.Elapsed += new ElapsedEventHandler(Receive_CAN_Data_Guarded);
             // Polls every 50 ms. The receive call can wait up to 100 ms, so with a
-            // System.Timers.Timer a new tick can start before the previous one returns.
+            // System.Timers.Timer a new tick can start before the previous one returns; such a
+            // tick is skipped.
             timer_Receive_CAN_Data.Interval = 50;
             timer_Receive_CAN_Data.Enabled = false;
 
@@ -267,24 +277,38 @@ namespace ALMENEX.FlyoutWindows
                 m_bOpen = 1;
                 VCI_INIT_CONFIG config = new VCI_INIT_CONFIG();
                 // Both text boxes must hold hex digits only. Other input makes Convert.ToUInt32
-                // throw, because this handler has no try/catch.
-                config.AccCode = Convert.ToUInt32("0x" + CANFilterAcceptionCode.Text, 16);
-                config.AccMask = Convert.ToUInt32("0x" + CANFilterMaskCode.Text, 16);
+                // throw; the device is then closed again.
+                try
+                {
+                    config.AccCode = Convert.ToUInt32("0x" + CANFilterAcceptionCode.Text, 16);
+                    config.AccMask = Convert.ToUInt32("0x" + CANFilterMaskCode.Text, 16);
+                }
+                catch (Exception ex)
+                {
+                    Close_CAN_Device(m_devtype, m_devind);
+                    m_bOpen = 0;
+                    MainWindow.thisMainWindow.ShowMetroMessageBox("错误", ex.Message, messageDialogSetting);
+                    return;
+                }
                 config.Timing0 = Value_T0[CANBuadSelect.SelectedIndex];
                 config.Timing1 = Value_T1[CANBuadSelect.SelectedIndex];
                 // Filter mode is 1-based for the driver, so combo index 0 ("接收全部类型") is sent as 1.
                 config.Filter = (byte)(CANFilterMode.SelectedIndex + 1);
                 config.Mode = (byte)(CANWorkMode.SelectedIndex);
-                // Returns 0 when init fails and -1 when start fails. Either way the method returns
-                // with m_bOpen already 1, so the button text and timer keep their old state.
+                // Returns 0 when init fails and -1 when start fails. Either way the device is
+                // closed again and m_bOpen is reset to 0, matching the button text and timer.
                 int result = Start_CAN_Device(m_devtype, m_devind, m_canind, ref config);
                 if (result == 0)
                 {
+                    Close_CAN_Device(m_devtype, m_devind);
+                    m_bOpen = 0;
                     MainWindow.thisMainWindow.ShowMetroMessageBox("错误", "初始化设备失败！", messageDialogSetting);
                     return;
                 }
                 else if (result == -1)
                 {
+                    Close_CAN_Device(m_devtype, m_devind);
+                    m_bOpen = 0;
                     MainWindow.thisMainWindow.ShowMetroMessageBox("错误", "启动设备失败！", messageDialogSetting);
                     return;
                 }
