@@ -53,16 +53,19 @@ namespace ALMENEX.FlyoutWindows
                 return;
             }
             // The text must be exactly 8 hex digits, split into 4 bytes in text order. For
-            // example, "0A0B0C0D" becomes 0A 0B 0C 0D. Non-hex text makes byte.Parse throw.
+            // example, "0A0B0C0D" becomes 0A 0B 0C 0D. Non-hex text is rejected.
             if (Internal_Rag_Value_Textbox.Text == "" || Internal_Rag_Value_Textbox.Text.Length < 8)
             {
                 return;
             }
             SendBytes[0] = (byte)selectIDIndex;
-            SendBytes[1] = byte.Parse(Internal_Rag_Value_Textbox.Text.Substring(0, 2), System.Globalization.NumberStyles.HexNumber);
-            SendBytes[2] = byte.Parse(Internal_Rag_Value_Textbox.Text.Substring(2, 2), System.Globalization.NumberStyles.HexNumber);
-            SendBytes[3] = byte.Parse(Internal_Rag_Value_Textbox.Text.Substring(4, 2), System.Globalization.NumberStyles.HexNumber);
-            SendBytes[4] = byte.Parse(Internal_Rag_Value_Textbox.Text.Substring(6, 2), System.Globalization.NumberStyles.HexNumber);
+            if (!byte.TryParse(Internal_Rag_Value_Textbox.Text.Substring(0, 2), System.Globalization.NumberStyles.HexNumber, null, out SendBytes[1])
+                || !byte.TryParse(Internal_Rag_Value_Textbox.Text.Substring(2, 2), System.Globalization.NumberStyles.HexNumber, null, out SendBytes[2])
+                || !byte.TryParse(Internal_Rag_Value_Textbox.Text.Substring(4, 2), System.Globalization.NumberStyles.HexNumber, null, out SendBytes[3])
+                || !byte.TryParse(Internal_Rag_Value_Textbox.Text.Substring(6, 2), System.Globalization.NumberStyles.HexNumber, null, out SendBytes[4]))
+            {
+                return;
+            }
 
             uint packLen = D_StarTrackerView.Construct_Star_Tracker_Send_Command_CAN_Channel(2, SendBytes, (uint)(SendBytes.Length), ref SendBuff);
             CANProcess.Send_CAN_Data(0, CANProcess.D_STAR_CAN_Address, SendBuff, packLen, "星敏-调整内部参数");
