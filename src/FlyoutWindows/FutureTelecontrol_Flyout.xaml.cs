@@ -332,8 +332,8 @@ namespace ALMENEX.FlyoutWindows
                 else
                     return;
 
-                //拍照数量为0的时候，返回
-                if (futureData.PictureNumberTakeExp3Pic == 0)
+                //文件数量为0的时候，返回
+                if (futureData.FileNumberSendFileData == 0)
                     return;
 
                 // The start number takes two bytes, big-endian, while the file count takes one
