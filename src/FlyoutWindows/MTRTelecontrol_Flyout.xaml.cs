@@ -47,21 +47,21 @@ namespace ALMENEX.FlyoutWindows
                     double temp_WorkTime_Temp;
                     ushort temp_WorkTime;
                     temp_CurrentAxisX_Temp = Convert.ToDouble(CurrentAxisX_Textbox.Text);
-                    // Scales to 0.1 units and truncates toward zero. For example, 12.34 / 0.1 =
+                    // Scales to 0.1 units and rounds to the nearest step. For example, 12.34 / 0.1 =
                     // 123.4 becomes 123 (0x007B). Binary rounding can land just below a whole
-                    // number: 0.3 / 0.1 = 2.9999999999999996 becomes 2.
-                    temp_CurrentAxisX = (short)(temp_CurrentAxisX_Temp / 0.1);
+                    // number: 0.3 / 0.1 = 2.9999999999999996 becomes 3.
+                    temp_CurrentAxisX = (short)Math.Round(temp_CurrentAxisX_Temp / 0.1);
                     // High byte goes first. A negative value is sent in two's complement: -1.5
                     // becomes -15 = 0xFFF1, sent as 0xFF then 0xF1.
                     Temp_CAN_DataSegment[0] = (byte)(temp_CurrentAxisX >> 8);
                     Temp_CAN_DataSegment[1] = (byte)(temp_CurrentAxisX & 0xFF);
                     temp_CurrentAxisY_Temp = Convert.ToDouble(CurrentAxisY_Textbox.Text);
-                    temp_CurrentAxisY = (short)(temp_CurrentAxisY_Temp / 0.1);
+                    temp_CurrentAxisY = (short)Math.Round(temp_CurrentAxisY_Temp / 0.1);
                     Temp_CAN_DataSegment[2] = (byte)(temp_CurrentAxisY >> 8);
                     Temp_CAN_DataSegment[3] = (byte)(temp_CurrentAxisY & 0xFF);
 
                     temp_CurrentAxisZ_Temp = Convert.ToDouble(CurrentAxisZ_Textbox.Text);
-                    temp_CurrentAxisZ = (short)(temp_CurrentAxisZ_Temp / 0.1);
+                    temp_CurrentAxisZ = (short)Math.Round(temp_CurrentAxisZ_Temp / 0.1);
                     Temp_CAN_DataSegment[4] = (byte)(temp_CurrentAxisZ >> 8);
                     Temp_CAN_DataSegment[5] = (byte)(temp_CurrentAxisZ & 0xFF);
                     temp_WorkTime_Temp = Convert.ToDouble(Current_WorkTime_Textbox.Text);
@@ -119,16 +119,16 @@ namespace ALMENEX.FlyoutWindows
                     ushort temp_WorkTime;
                     temp_MagneticAxisX_Temp = Convert.ToDouble(MagneticAxisX_Textbox.Text);
                     // For example, 5 / 0.1 = 50 gives bytes 0x00 0x32, and -5 gives 0xFF 0xCE.
-                    temp_MagneticAxisX = (short)(temp_MagneticAxisX_Temp / 0.1);
+                    temp_MagneticAxisX = (short)Math.Round(temp_MagneticAxisX_Temp / 0.1);
                     Temp_CAN_DataSegment[0] = (byte)(temp_MagneticAxisX >> 8);
                     Temp_CAN_DataSegment[1] = (byte)(temp_MagneticAxisX & 0xFF);
                     temp_MagneticAxisY_Temp = Convert.ToDouble(MagneticAxisY_Textbox.Text);
-                    temp_MagneticAxisY = (short)(temp_MagneticAxisY_Temp / 0.1);
+                    temp_MagneticAxisY = (short)Math.Round(temp_MagneticAxisY_Temp / 0.1);
                     Temp_CAN_DataSegment[2] = (byte)(temp_MagneticAxisY >> 8);
                     Temp_CAN_DataSegment[3] = (byte)(temp_MagneticAxisY & 0xFF);
 
                     temp_MagneticAxisZ_Temp = Convert.ToDouble(MagneticAxisZ_Textbox.Text);
-                    temp_MagneticAxisZ = (short)(temp_MagneticAxisZ_Temp / 0.1);
+                    temp_MagneticAxisZ = (short)Math.Round(temp_MagneticAxisZ_Temp / 0.1);
                     Temp_CAN_DataSegment[4] = (byte)(temp_MagneticAxisZ >> 8);
                     Temp_CAN_DataSegment[5] = (byte)(temp_MagneticAxisZ & 0xFF);
                     temp_WorkTime_Temp = Convert.ToDouble(Magnetic_WorkTime_Textbox.Text);
@@ -178,16 +178,16 @@ namespace ALMENEX.FlyoutWindows
                     double temp_WorkTime_Temp;
                     ushort temp_WorkTime;
                     temp_PWMAxisX_Temp = Convert.ToDouble(PWMAxisX_Textbox.Text);
-                    temp_PWMAxisX = (short)(temp_PWMAxisX_Temp / 0.1);
+                    temp_PWMAxisX = (short)Math.Round(temp_PWMAxisX_Temp / 0.1);
                     Temp_CAN_DataSegment[0] = (byte)(temp_PWMAxisX >> 8);
                     Temp_CAN_DataSegment[1] = (byte)(temp_PWMAxisX & 0xFF);
                     temp_PWMAxisY_Temp = Convert.ToDouble(PWMAxisY_Textbox.Text);
-                    temp_PWMAxisY = (short)(temp_PWMAxisY_Temp / 0.1);
+                    temp_PWMAxisY = (short)Math.Round(temp_PWMAxisY_Temp / 0.1);
                     Temp_CAN_DataSegment[2] = (byte)(temp_PWMAxisY >> 8);
                     Temp_CAN_DataSegment[3] = (byte)(temp_PWMAxisY & 0xFF);
 
                     temp_PWMAxisZ_Temp = Convert.ToDouble(PWMAxisZ_Textbox.Text);
-                    temp_PWMAxisZ = (short)(temp_PWMAxisZ_Temp / 0.1);
+                    temp_PWMAxisZ = (short)Math.Round(temp_PWMAxisZ_Temp / 0.1);
                     Temp_CAN_DataSegment[4] = (byte)(temp_PWMAxisZ >> 8);
                     Temp_CAN_DataSegment[5] = (byte)(temp_PWMAxisZ & 0xFF);
                     temp_WorkTime_Temp = Convert.ToDouble(PWM_WorkTime_Textbox.Text);
