@@ -177,8 +177,15 @@ namespace ALMENEX.FlyoutWindows
 
             // DataReceived can fire after an earlier event has already taken the bytes; an empty
             // read is skipped.
-            if (myComPort.BytesToRead == 0)
+            try
+            {
+                if (!myComPort.IsOpen || myComPort.BytesToRead == 0)
+                    return;
+            }
+            catch (InvalidOperationException)
+            {
                 return;
+            }
 
             try
             {
