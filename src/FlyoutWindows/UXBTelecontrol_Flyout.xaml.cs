@@ -252,9 +252,12 @@ namespace ALMENEX.FlyoutWindows
                 }
 
                 // The first two hex digits become the first byte and the last two the second:
-                // "1234" sends 0x12 0x34. Non-hex text throws FormatException here.
-                contents[0] = byte.Parse(Replay_Special_Addr_Start_Textbox.Text.Substring(0, 2), NumberStyles.HexNumber);
-                contents[1] = byte.Parse(Replay_Special_Addr_Start_Textbox.Text.Substring(2, 2), NumberStyles.HexNumber);
+                // "1234" sends 0x12 0x34. Non-hex text makes the handler return without sending.
+                if (!byte.TryParse(Replay_Special_Addr_Start_Textbox.Text.Substring(0, 2), NumberStyles.HexNumber, CultureInfo.CurrentCulture, out contents[0])
+                    || !byte.TryParse(Replay_Special_Addr_Start_Textbox.Text.Substring(2, 2), NumberStyles.HexNumber, CultureInfo.CurrentCulture, out contents[1]))
+                {
+                    return;
+                }
 
                 uint num = UXBView.Construct_UXB_Send_Command_CAN_Channel(15, contents, length, ref command);
                 CANProcess.Send_CAN_Data(0, 0x5C, command, num, @"UXB-控制回放地址");
@@ -346,10 +349,13 @@ namespace ALMENEX.FlyoutWindows
                     return;
                 }
 
-                // The 4 hex digits split into two bytes: "12A7" gives 0x12 and 0xA7. byte.Parse
-                // throws FormatException on a non-hex digit, and nothing here catches it.
-                contents[0] = byte.Parse(Storage_Mem_Start_Addr_Textbox.Text.Substring(0, 2), NumberStyles.HexNumber);
-                contents[1] = byte.Parse(Storage_Mem_Start_Addr_Textbox.Text.Substring(2, 2), NumberStyles.HexNumber);
+                // The 4 hex digits split into two bytes: "12A7" gives 0x12 and 0xA7. A non-hex
+                // digit makes the handler return without sending.
+                if (!byte.TryParse(Storage_Mem_Start_Addr_Textbox.Text.Substring(0, 2), NumberStyles.HexNumber, CultureInfo.CurrentCulture, out contents[0])
+                    || !byte.TryParse(Storage_Mem_Start_Addr_Textbox.Text.Substring(2, 2), NumberStyles.HexNumber, CultureInfo.CurrentCulture, out contents[1]))
+                {
+                    return;
+                }
                 // The bank number replaces the low nibble of the second address byte. With "12A7"
                 // and bank 3 the result is 0xA7 & 0xF0 = 0xA0, then 0xA0 | 0x03 = 0xA3. Any low
                 // address digit the user types is lost.
