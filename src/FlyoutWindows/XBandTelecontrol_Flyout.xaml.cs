@@ -371,12 +371,6 @@ namespace ALMENEX.FlyoutWindows
                     sendMsg[1] = 0xd8;
                     Array.Copy(sendtrueMsg, 0, sendMsg, 2, 64);
                     temp++;
-                    // Every byte from index 2 through 65 is written with the counter value after
-                    // the copy above.
-                    for (int i = 2; i < 66; i++)
-                    {
-                        sendMsg[i] = temp;
-                    }
                     byte[] sendData = new byte[0];
                     // 24 matches 0xd8 minus 0xc0, the same pairing the button commands use.
                     uint sendLen = XBandView.Construct_XBand_Send_Command_CAN_Channel(24, sendMsg, (uint)sendMsg.Length, ref sendData);
