@@ -191,6 +191,7 @@ namespace ALMENEX
                     // Header font size 15 is applied to every dynamically added tab, so they all
                     // look alike.
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.ObcViewControl);
                     tabItem.Content = this.ObcViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -245,6 +246,7 @@ namespace ALMENEX
                             CloseButtonEnabled = true,
                         };
                         ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                        DetachView(this.EpsViewControl);
                         tabItem.Content = this.EpsViewControl;
 
                         this.ViewWindowTabControl.Items.Add(tabItem);
@@ -293,6 +295,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.UvViewControl);
                     tabItem.Content = this.UvViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -339,6 +342,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.D_StarViewControl);
                     tabItem.Content = this.D_StarViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -385,6 +389,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.Fw1ViewControl);
                     tabItem.Content = this.Fw1ViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -430,6 +435,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.Fw2ViewControl);
                     tabItem.Content = this.Fw2ViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -475,6 +481,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.Fw3ViewControl);
                     tabItem.Content = this.Fw3ViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -520,6 +527,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.Fw4ViewControl);
                     tabItem.Content = this.Fw4ViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -568,6 +576,7 @@ namespace ALMENEX
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
                     // Static view, so every MainWindow shows this same control.
+                    DetachView(OccuReceiverViewControl);
                     tabItem.Content = OccuReceiverViewControl;
 
                     ViewWindowTabControl.Items.Add(tabItem);
@@ -655,6 +664,7 @@ namespace ALMENEX
                             CloseButtonEnabled = true,
                         };
                         ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                        DetachView(this.UXBViewControl);
                         tabItem.Content = this.UXBViewControl;
 
                         this.ViewWindowTabControl.Items.Add(tabItem);
@@ -701,6 +711,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.MTRViewControl);
                     tabItem.Content = this.MTRViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -762,6 +773,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.GyroscopeViewControl);
                     tabItem.Content = this.GyroscopeViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -808,6 +820,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.SunSensorViewControl);
                     tabItem.Content = this.SunSensorViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -853,6 +866,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.MagnetometerViewControl);
                     tabItem.Content = this.MagnetometerViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -898,6 +912,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.GPSViewControl);
                     tabItem.Content = this.GPSViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -944,6 +959,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.PlaViewControl);
                     tabItem.Content = this.PlaViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -998,6 +1014,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.OccuRecViewControl);
                     tabItem.Content = this.OccuRecViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -1052,6 +1069,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.AKS_MemUnit_TelemetryControl);
                     tabItem.Content = this.AKS_MemUnit_TelemetryControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -1097,6 +1115,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.AKS_MemUnit_TelecontrolControl);
                     tabItem.Content = this.AKS_MemUnit_TelecontrolControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -1143,6 +1162,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.AKS_CompressUnitViewControl);
                     tabItem.Content = this.AKS_CompressUnitViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -1189,6 +1209,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.AKS_CameraUnitViewControl);
                     tabItem.Content = this.AKS_CameraUnitViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -1235,6 +1256,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(this.AKS_OccuReceViewControl);
                     tabItem.Content = this.AKS_OccuReceViewControl;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
@@ -1281,6 +1303,12 @@ namespace ALMENEX
             ShowViewTab("相机(0x6B)", "CAMViewTabItem", this.CAMViewControl);
         }
 
+        // 视图仍是已关闭标签的逻辑子元素时先断开，才能放入新标签
+        private static void DetachView(object view)
+        {
+            if (LogicalTreeHelper.GetParent(view as DependencyObject) is ContentControl oldTab) oldTab.Content = null;
+        }
+
         /// <summary>
         /// 打开分系统视图标签，已加入则选中
         /// </summary>
@@ -1311,6 +1339,7 @@ namespace ALMENEX
                         CloseButtonEnabled = true,
                     };
                     ControlsHelper.SetHeaderFontSize(tabItem, 15);
+                    DetachView(view);
                     tabItem.Content = view;
 
                     this.ViewWindowTabControl.Items.Add(tabItem);
