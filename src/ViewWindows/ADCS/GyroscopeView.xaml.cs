@@ -214,9 +214,9 @@ namespace ALMENEX.ViewWindows.ADCS {
                         byte packCheckCode = commandCodeByte;
                         // The checksum covers the code plus dataLength - 2 payload bytes. The
                         // stored checksum is the last frame byte, at index dataLength + 3.
-                        for (int i = 0; i < dataLength - 2; ++i)
+                        for (int i = 0; i + 2 < dataLength; ++i)
                             packCheckCode += receive_Queue_CAN_Data_Array[5 + i];
-                        if (packCheckCode == receive_Queue_CAN_Data_Array[dataLength + 3]) {
+                        if (dataLength >= 2 && packCheckCode == receive_Queue_CAN_Data_Array[dataLength + 3]) {
                             //依据commd_type获取指令种类
                             byte[] commandValidData = new byte[dataLength - 2];
                             Array.Copy(receive_Queue_CAN_Data_Array, 5, commandValidData, 0, dataLength - 2);
