@@ -306,11 +306,11 @@ namespace ALMENEX.ViewWindows
                         // byte; the byte after the payload must equal it.
                         byte checkSumByte
                          = commandCodeByte;
-                            for (Int32 j = 0; j < (frameLength - 2); ++j) checkSumByte
+                            for (Int32 j = 0; j < (Int32)frameLength - 2; ++j) checkSumByte
                          += _receiveBytes[(5 + j)];
 
 
-                        if (checkSumByte == _receiveBytes[(Int32)frameLength + 3])
+                        if (frameLength >= 2 && checkSumByte == _receiveBytes[(Int32)frameLength + 3])
                         {
                             byte[] commandValidData = new byte[(int)frameLength - 2];
 
@@ -425,15 +425,15 @@ namespace ALMENEX.ViewWindows
                             camData.IsWorkNormal = isWorkNormal;
                             camData.IsAutoExposure = isAutoExposure;
                             camData.ContinueSaveFrame = continueSaveFrame;
-                        }), null);
 
-                        // The file save runs on a background thread and is handed the shared
-                        // camData, which the dispatcher action above may not have updated yet.
-                        Thread saveCAMThread = new Thread(MainWindow.thisMainWindow.SaveCAMDecodeData.SaveCAMTelemetryToFile)
-                        {
-                            IsBackground = true
-                        };
-                        saveCAMThread.Start(camData);
+                            // The file save runs on a background thread and is handed the shared
+                            // camData once the values above have been applied.
+                            Thread saveCAMThread = new Thread(MainWindow.thisMainWindow.SaveCAMDecodeData.SaveCAMTelemetryToFile)
+                            {
+                                IsBackground = true
+                            };
+                            saveCAMThread.Start(camData);
+                        }), null);
                     }
                     break;
                 default:
