@@ -687,8 +687,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         public void DataDisplayAndSave(byte commandCodeByte, byte[] commandValidData, uint dataLength)
         {
             // Each reply is accepted only when it carries exactly one data byte; any other length
-            // is dropped without updating the display. A TIMESERVICE reply reaches the default
-            // case and is not displayed.
+            // is dropped without updating the display.
             switch (commandCodeByte) //（转态响应信息）
             {
                 case RESET_SYSTEM:
@@ -761,6 +760,10 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                 case IMAGE_DATA_CHANNEL_SELECT:
                     if (dataLength != 1) return;
                     aks_MemUnitData_Telecontrol.ImageDataChannelSelectCommandResonseContent.CommandResponseByte = commandValidData[0];
+                    break;
+                case TIMESERVICE:
+                    if (dataLength != 1) return;
+                    aks_MemUnitData_Telecontrol.TimeServiceCommandResonseContent.CommandResponseByte = commandValidData[0];
                     break;
                 default:
                     break;

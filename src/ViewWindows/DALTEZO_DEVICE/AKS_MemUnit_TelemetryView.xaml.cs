@@ -681,7 +681,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                 #endregion
 
                 #region //遥控数据解析
-                // Codes 0x11 to 0x20 belong to the telecontrol panel. The payload is handed over
+                // Codes 0x11 to 0x20 and 0x31 belong to the telecontrol panel. The payload is handed over
                 // unchanged.
                 case 0x11:
                 case 0x12:
@@ -699,6 +699,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                 case 0x1E:
                 case 0x1F:
                 case 0x20:
+                case 0x31:
                     {
                         MainWindow.thisMainWindow.AKS_MemUnit_TelecontrolControl.DataDisplayAndSave(commandCodeByte, commandValidData, dataLength);
                     }
