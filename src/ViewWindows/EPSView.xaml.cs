@@ -16,6 +16,7 @@ namespace ALMENEX.ViewWindows
     {
        
         private static Mutex mutex_CAN_Data_Receive = new Mutex();
+        private static readonly object process_Lock_EPS = new object();
         public SaveEPSDecodeDataToFile SaveEpsDecodeData;
         public EPSData epsData = new EPSData();
 
@@ -369,8 +370,8 @@ namespace ALMENEX.ViewWindows
             }
             mutex_CAN_Data_Receive.ReleaseMutex();
 
-            // Parsing runs on the caller's thread after the lock is released. Because of that, two
-            // concurrent receivers can both be inside the parse loop at once.
+            // Parsing runs on the caller's thread after the lock is released. Concurrent receivers
+            // take turns inside the parse loop.
             CAN_Data_Process_EPS();
         }
 
@@ -379,6 +380,7 @@ namespace ALMENEX.ViewWindows
         /// </summary>
         public void CAN_Data_Process_EPS()
         {
+            lock (process_Lock_EPS)
             try
             {
                 uint queue_EPS_Length = 0;
@@ -423,6 +425,14 @@ namespace ALMENEX.ViewWindows
                         // head+length prefix, so a whole frame is validLength + 4 bytes. Example:
                         // 4 data bytes give validLength 6 and a 10-byte frame.
                         var validLength = ((uint)queue_to_array[2] << 8) | queue_to_array[3];
+                        if (validLength < 2)
+                        {
+                            mutex_CAN_Data_Receive.WaitOne();
+                            receive_Queue_CAN_Data_EPS.Dequeue();
+                            queue_EPS_Length = (uint)receive_Queue_CAN_Data_EPS.Count;
+                            mutex_CAN_Data_Receive.ReleaseMutex();
+                            continue;
+                        }
                         // Waits for more bytes instead of dequeuing when the frame is incomplete.
                         // The bytes already queued stay in place and are parsed again on the next
                         // receive call.
@@ -435,9 +445,8 @@ namespace ALMENEX.ViewWindows
 
                         var calculateCheckNumber = commandCodeByte;
                         // Sum is kept in a byte, so it wraps modulo 256 to match the single
-                        // checksum byte written by Construct_EPS_Send_Command_CAN_Channel. With
-                        // validLength below 2, validLength - 2 wraps as uint and the loop indexes
-                        // past the array; that exception is shown by the catch below.
+                        // checksum byte written by Construct_EPS_Send_Command_CAN_Channel. A
+                        // validLength below 2 was already skipped above.
                         for (int i = 0; i < validLength - 2; i++) calculateCheckNumber += queue_to_array[5 + i];
 
                         // Checksum sits at offset validLength + 3, the last byte of the frame. A
@@ -451,10 +460,16 @@ namespace ALMENEX.ViewWindows
                         }
 
                         mutex_CAN_Data_Receive.WaitOne();
-                        // Removes exactly one frame, whether or not its checksum matched.
-                        for (int i = 0; i < validLength + 4; i++) receive_Queue_CAN_Data_EPS.Dequeue();
-                        queue_EPS_Length = (uint)receive_Queue_CAN_Data_EPS.Count;
-                        mutex_CAN_Data_Receive.ReleaseMutex();
+                        try
+                        {
+                            // Removes exactly one frame, whether or not its checksum matched.
+                            for (int i = 0; i < validLength + 4; i++) receive_Queue_CAN_Data_EPS.Dequeue();
+                            queue_EPS_Length = (uint)receive_Queue_CAN_Data_EPS.Count;
+                        }
+                        finally
+                        {
+                            mutex_CAN_Data_Receive.ReleaseMutex();
+                        }
                     }
 
                 }
