@@ -470,7 +470,7 @@ namespace ALMENEX.ViewWindows
 						// unknown code 7 shows as "其他7".
 						strWorkmode += temp;
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Workmode = strWorkmode;
 						}));
@@ -511,7 +511,7 @@ namespace ALMENEX.ViewWindows
 						// One count is 0.25 current units, so a raw value of 40 shows as 10.
 						double douCurrent = temp * 0.25;
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Current = douCurrent;
 						}));
@@ -550,7 +550,7 @@ namespace ALMENEX.ViewWindows
 						// One count is 0.001 torque units, so a raw value of 1500 shows as 1.5.
 						double douMomnet = temp * 0.001;
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Momnent = douMomnet;
 						}));
@@ -586,7 +586,7 @@ namespace ALMENEX.ViewWindows
 
 						UInt16 uSpeed = (UInt16)(((UInt16)(commandValidData[0] << 8)) | ((UInt16)commandValidData[1]));
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Speed = uSpeed;
 						}));
@@ -627,7 +627,7 @@ namespace ALMENEX.ViewWindows
 						// -0.1827, and dividing by 0.00286 gives about -63.9.
 						double temperature1 = ((sValueOfADC * 2.43 / 4096 - 0.776) / 0.00286); // 温度值
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Temperature = temperature1;
 						}));
@@ -710,7 +710,7 @@ namespace ALMENEX.ViewWindows
 
 						double temperature1 = ((sValueOfADC * 2.43 / 4096 - 0.776) / 0.00286); // 温度值
 						
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Workmode = strWorkmode;
 							fwData.Current = douCurrent;
@@ -768,7 +768,7 @@ namespace ALMENEX.ViewWindows
 													   ((UInt16)(commandValidData[8] << 8)) |
 													   commandValidData[9]);
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.SerialNum = udouSerialNum;
 							fwData.ProductTime = strProductTime;
