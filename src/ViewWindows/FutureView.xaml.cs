@@ -388,9 +388,9 @@ namespace ALMENEX.ViewWindows
 
                         byte commandCodeByte = receiveBytes[4];
                         byte sumCheck = commandCodeByte;
-                        for (int j = 0; j < (dataFieldLength - 2); j++)
+                        for (int j = 0; dataFieldLength >= 2 && j < (dataFieldLength - 2); j++)
                             sumCheck += (receiveBytes[5 + j]);
-                        if (sumCheck == receiveBytes[dataFieldLength + 3])
+                        if (dataFieldLength >= 2 && sumCheck == receiveBytes[dataFieldLength + 3])
                         {
                             byte[] commandValidData = new byte[dataFieldLength - 2];
                             Array.Copy(receiveBytes, 5, commandValidData, 0, (dataFieldLength - 2));
