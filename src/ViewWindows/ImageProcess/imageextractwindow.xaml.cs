@@ -33,6 +33,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
         Queue<ImageExtractLogData> imageExtractLogQueue = new Queue<ImageExtractLogData>();//操作队列
         Mutex MutexImageExtractLogQueue = new Mutex();
         bool isSaveExtractLogToFileThreadRunning = false;
+        bool isImageExtractRunning = false;
         ImageProcessState imageProcessState = new ImageProcessState { StateDisplayString = "" };
 
         //RAW图像数据转换
@@ -128,11 +129,12 @@ namespace ALMENEX.ViewWindows.ImageProcess
             {
                 string saveExtractLogFilePath = (string)obj;
                 // Each pass reopens the workbook, appends all queued rows and rewrites the whole
-                // file. This repeats until the end flag is set, even when the queue is empty.
-                while (!isEndSaveExtractLogThread)
+                // file. This repeats until a pass that began with the end flag set, even when the queue is empty.
+                while (true)
                 {
                     //检测要保存的队列是否有数据
                     MutexImageExtractLogQueue.WaitOne();
+                    bool isLastPass = isEndSaveExtractLogThread;
                     // The count is taken under the mutex. The inner loop re-reads it after each
                     // dequeue, so rows added during a pass are written in the same pass.
                     ulong imageExtractLogCount = (ulong)imageExtractLogQueue.Count;
@@ -172,6 +174,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
                     workbook.Write(fileout);
                     workbook.Close();
                     fileout.Close();
+                    if (isLastPass) break;
                 }
             }
             catch (Exception ex)
@@ -222,6 +225,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
         {
             try
             {
+                if (isImageExtractRunning) return;
                 if (sourceImageDataExtractFilePath == "")
                 {
                     await DialogManager.ShowMessageAsync(this, "请选择需要提取的图像数据文件！", "Error", MessageDialogStyle.Affirmative);
@@ -237,6 +241,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
                 SaveImageExtractLogFileInit();
                 Thread imageDataExtractThread = new Thread(ImageDataExtractProcess);
                 imageDataExtractThread.IsBackground = true;
+                isImageExtractRunning = true;
                 imageDataExtractThread.Start();
             }
             catch (Exception ex)
@@ -370,7 +375,11 @@ namespace ALMENEX.ViewWindows.ImageProcess
             }
             catch (Exception ex)
             {
-                await DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative);
+                await Dispatcher.Invoke(() => DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative));
+            }
+            finally
+            {
+                isImageExtractRunning = false;
             }
         }
         /// <summary>
@@ -495,6 +504,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
                 UInt64 oneImageDataBytesLength = 0;
                 bool isDetectFrameHeaderCode = false;
                 byte imageType = 0xFF;
+                int imageIndex = 0;
                 while (true)
                 {
                     int readSourceFileLength = imageFileStreamFile.Read(readSourceFileData, 0, 4096);
@@ -534,12 +544,11 @@ namespace ALMENEX.ViewWindows.ImageProcess
                                 // A type mismatch is only reported. The file is still saved with
                                 // the header's type and extension.
                                 if (readBytes[1] != imageType) DisplayImageProcessInfo("与帧头内容不符！");
-                                // File names use second resolution, so two images closed within
-                                // the same second get the same name, and the second overwrites the
-                                // first.
+                                // File names use second resolution plus an image index, so two
+                                // images closed within the same second get different names.
                                 string currentDate = DateTime.Now.ToString("yyyy-MM-dd-HH-mm-ss");
                                 int pointPosition = imageValidDataFilePath.LastIndexOf('.');
-                                string imageFilePathName = imageValidDataFilePath.Substring(0, pointPosition) + "_" + currentDate;
+                                string imageFilePathName = imageValidDataFilePath.Substring(0, pointPosition) + "_" + currentDate + "_" + (imageIndex++);
                                 imageFilePathName += imageType == rawImageCode ? ".raw" : (imageType == jpgeImageCode ? ".jpg" : ".h264");
                                 FileStream saveImageFileStream = new FileStream(imageFilePathName, FileMode.Create, FileAccess.Write);
                                 while (oneImageDataBytesQueue.Count>0)
@@ -570,7 +579,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
             }
             catch (Exception ex)
             {
-                await DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative);
+                await Dispatcher.Invoke(() => DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative));
             }
         }
         
@@ -685,7 +694,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
             }
             catch (Exception ex)
             {
-                await DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative);
+                await Dispatcher.Invoke(() => DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative));
             }
         }
         /// <summary>
@@ -845,7 +854,7 @@ namespace ALMENEX.ViewWindows.ImageProcess
             }
             catch (Exception ex)
             {
-                await DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative);
+                await Dispatcher.Invoke(() => DialogManager.ShowMessageAsync(this, ex.Message, "Error", MessageDialogStyle.Affirmative));
             }
         }
 
