@@ -200,6 +200,7 @@ namespace ALMENEX.ViewWindows
         /// own queue.
         /// </summary>
         private static Mutex mutex_CAN_Data_Receive = new Mutex(); // 数据互斥访问
+        private readonly object parseLock_CAN_Data = new object(); // 解析过程互斥
         private Queue<byte> receive_Queue_CAN_Data = new Queue<byte>(); // 队列-暂存接收到的数据
 
         // 公开的CAN接收数据解析与处理函数 -　磁力矩器模块(MTR)
@@ -223,6 +224,8 @@ namespace ALMENEX.ViewWindows
         {
             try
             {
+                lock (parseLock_CAN_Data)
+                {
                 uint queueCount = 0;
                 mutex_CAN_Data_Receive.WaitOne();
                 queueCount = (uint)receive_Queue_CAN_Data.Count;
@@ -265,6 +268,15 @@ namespace ALMENEX.ViewWindows
                     // bytes. Example: a 6-byte current reply has length 8 and a full frame of 12
                     // bytes.
                     uint dataFieldLength = (uint)(receiveData[2] * 0x100 + receiveData[3]);
+                    if (dataFieldLength < 2)
+                    {
+                        mutex_CAN_Data_Receive.WaitOne();
+                        receive_Queue_CAN_Data.Dequeue();
+                        receive_Queue_CAN_Data.Dequeue(); // 数据域长度不足，丢弃包头帧，重新比较
+                        queueCount = (uint)receive_Queue_CAN_Data.Count;
+                        mutex_CAN_Data_Receive.ReleaseMutex();
+                        continue;
+                    }
                     // An incomplete frame stays queued so the next call can finish it once more
                     // bytes arrive.
                     if ((dataFieldLength + 4) > queueCount)
@@ -274,9 +286,8 @@ namespace ALMENEX.ViewWindows
 
                     byte commandCode = receiveData[4];
                     byte sumCheckByte = commandCode;
-                    // If a frame declares a length below 2, dataFieldLength - 2 wraps around as
-                    // uint, so this loop and the copy below run past the frame and the exception
-                    // lands in the catch.
+                    // Frames declaring a length below 2 were dropped above, so dataFieldLength - 2
+                    // does not wrap around here.
                     for (int checkByteCount = 0; checkByteCount < dataFieldLength - 2; checkByteCount++) // 数据域长度(dataFieldLength)包含指令字长度(1个字节)与校验和字长度(1个字节)
                         sumCheckByte += receiveData[5 + checkByteCount];
                     // 完整帧格式解析:包头帧+数据域长度字+指令字+数据段部分+校验和字
@@ -294,6 +305,7 @@ namespace ALMENEX.ViewWindows
                         receive_Queue_CAN_Data.Dequeue();
                     queueCount = (uint)receive_Queue_CAN_Data.Count;
                     mutex_CAN_Data_Receive.ReleaseMutex();
+                }
                 }
             }
             catch (Exception ex)
