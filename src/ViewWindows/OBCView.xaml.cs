@@ -388,6 +388,14 @@ namespace ALMENEX.ViewWindows
                         // Big-endian length: 0x00, 0x06 gives 6. The whole frame then spans length
                         // + 4 bytes.
                         UInt32 Package_Content_Length = ((uint)validCommandBytes[2] << 8) + validCommandBytes[3];
+                        if (Package_Content_Length < 2)
+                        {
+                            mutex_CAN_Data_Receive.WaitOne();
+                            receive_Queue_CAN_Data.Dequeue();
+                            Count = (UInt32)receive_Queue_CAN_Data.Count;
+                            mutex_CAN_Data_Receive.ReleaseMutex();
+                            continue;
+                        }
                         // The frame is incomplete, so parsing stops and the bytes stay queued
                         // until a later call appends the rest.
                         if ((Package_Content_Length + 4) > Count)//数据帧长度是否接收完整
