@@ -361,11 +361,12 @@ namespace ALMENEX.ViewWindows
                     }
                     if (queue_to_Byte_Temp[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        // When the first header byte matches but the second does not, both bytes
-                        // are dropped.
+                        // When the first header byte matches but the second does not, the first
+                        // byte is dropped, and the second too unless it can start a header.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();  // 同时释放对应的资源
-                        receive_Queue_CAN_Data.Dequeue();  // 同时释放对应的资源
+                        if (queue_to_Byte_Temp[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();  // 同时释放对应的资源
                         QueueTemp_1 = (UInt32)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                         continue;
