@@ -375,10 +375,7 @@ namespace ALMENEX.ViewWindows
                             string sRunTime = "" + commandValidData[0] + "天" + commandValidData[1] + "时";
                             sRunTime += commandValidData[2] + "分" + commandValidData[3] + "秒";
 
-                            this.Dispatcher.BeginInvoke(new Action(() =>
-                                {
-                                    plaData.RunTime = sRunTime;
-                                }));
+                            plaData.RunTime = sRunTime;
 
                             //系统运行时间响应帧数据存储
                             System.Threading.Thread SaveDataThread = new System.Threading.Thread(MainWindow.thisMainWindow.SavePlaDecodeData.SavePLARunTimeToFile)
