@@ -272,12 +272,12 @@ namespace ALMENEX.ViewWindows
                         // The sum runs over the command byte and the fieldLength - 2 data bytes
                         // and wraps modulo 256, matching how the sender builds it, so the checksum
                         // byte itself is excluded.
-                        for (int i = 0; i < fieldLength - 2; i++)
+                        for (int i = 0; i + 2 < fieldLength; i++)
                             checkSumByte += sourceArray[5 + i];
                         // The checksum sits in the frame's last byte, at index fieldLength + 3. A
                         // mismatch skips processing, but the frame is still removed below so
                         // parsing can move past it.
-                        if (checkSumByte == sourceArray[fieldLength + 3])
+                        if (fieldLength >= 2 && checkSumByte == sourceArray[fieldLength + 3])
                         {
                             // 数据检验正确，进入数据处理程序
                             byte[] commandValidDataArray = new byte[fieldLength - 2];
@@ -358,7 +358,7 @@ namespace ALMENEX.ViewWindows
             {
                 tempType = CommandType.TelemetryCommand;        // 遥测命令
             }
-            else if ((commandCode >= SEND_OPEN) && (commandCode <= SET_BEACON_TIMESPAN))    // 遥控命令
+            else if ((commandCode >= SEND_OPEN) && (commandCode <= FPGA_SELF_RESET_DISABLE))    // 遥控命令
             {
                 tempType = CommandType.TelecontrolCommand;
             }
