@@ -256,9 +256,16 @@ namespace ALMENEX.ViewWindows
                         }
                         byte commandCodeByte = receiveCommandBytes[4];                                                      //获取指令编码                                            
                         byte commandSumCheck = commandCodeByte;                                                             //总检验和，首先加入指令码
-                        // A length below 2 makes length - 2 wrap around as uint. The loop would
-                        // then run past the snapshot, and the catch below would report the
-                        // resulting exception.
+                        // A length below 2 cannot hold the code and the checksum, so one header
+                        // byte is dropped and the search for the next header starts again.
+                        if (command_Valid_Data_Length < 2)
+                        {
+                            mutex_CAN_Data_Receive.WaitOne();
+                            receive_Queue_CAN_Data_XBAND_T.Dequeue();                            //去除队头字节判断，接着判断
+                            receive_Queue_Length = (uint)receive_Queue_CAN_Data_XBAND_T.Count;
+                            mutex_CAN_Data_Receive.ReleaseMutex();
+                            continue;
+                        }
                         for (int i = 0; i < command_Valid_Data_Length - 2; i++)
                             commandSumCheck += receiveCommandBytes[i + 5];                                                  //将后面的数加入到检验和中
                         // The checksum byte is the last byte of the frame, at offset length + 3.
@@ -333,6 +340,14 @@ namespace ALMENEX.ViewWindows
                         }
                         byte commandCodeByte = receiveCommandBytes[4];                                                      //获取指令编码                                            
                         byte commandSumCheck = commandCodeByte;                                                             //总检验和，首先加入指令码
+                        if (command_Valid_Data_Length < 2)
+                        {
+                            mutex_CAN_Data_Receive.WaitOne();
+                            receive_Queue_CAN_Data_XBAND_R.Dequeue();                            //去除队头字节判断，接着判断
+                            receive_Queue_Length = (uint)receive_Queue_CAN_Data_XBAND_R.Count;
+                            mutex_CAN_Data_Receive.ReleaseMutex();
+                            continue;
+                        }
                         for (int i = 0; i < command_Valid_Data_Length - 2; i++)
                             commandSumCheck += receiveCommandBytes[i + 5];                                                  //将后面的数加入到检验和中
                         if (commandSumCheck == receiveCommandBytes[command_Valid_Data_Length + 4 - 1])    //检验和正确
