@@ -18,6 +18,7 @@ namespace ALMENEX.DataClass
         /// file.
         /// </summary>
         public bool IsSaveEPSDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
         string SaveDecodeDataFileDirPathName;
         string SaveEPSDecodeDataFilePathName;
         /// <summary>
@@ -250,17 +251,19 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveEPSRunTimeToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             // The argument must be an EPSData, or this cast throws InvalidCastException before
             // anything is read.
             EPSData runtimedata = (EPSData)obj;
-            // The lock object is whichever string instance the path field holds at this moment.
-            // Calls made while the field keeps the same instance run one at a time within this
-            // object.
-            lock (SaveEPSDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. All save methods and their lazy init
+            // serialize on it, so the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -271,6 +274,14 @@ namespace ALMENEX.DataClass
                 // header it is 0, so the first data row lands at index 1.
                 int rowCount = RuntimeSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSRunTimeToFile(obj);
+                    return;
+                }
                 IRow row = RuntimeSheet.CreateRow(rowCount); //创建新的一行
                 // The receive time is stored as text in the current culture's default format, not
                 // as an Excel date value.
@@ -289,12 +300,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPS5VChannelToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -304,6 +318,14 @@ namespace ALMENEX.DataClass
                 ISheet Channel5VSheet = workbook.GetSheet("5V通道") ?? workbook.GetSheetAt(1);//获取工作表 
                 int rowCount = Channel5VSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPS5VChannelToFile(obj);
+                    return;
+                }
                 IRow row = Channel5VSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -336,12 +358,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPS5V5_5v6ChannelToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -350,6 +375,14 @@ namespace ALMENEX.DataClass
                 ISheet Channel5V5_6VSheet = workbook.GetSheet("5V5&5V6通道") ?? workbook.GetSheetAt(1);//获取工作表 
                 int rowCount = Channel5V5_6VSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPS5V5_5v6ChannelToFile(obj);
+                    return;
+                }
                 IRow row = Channel5V5_6VSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -378,12 +411,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPS12VToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -392,6 +428,14 @@ namespace ALMENEX.DataClass
                 ISheet Channel12VSheet = workbook.GetSheet("12V通道") ?? workbook.GetSheetAt(1);//获取工作表 
                 int rowCount = Channel12VSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPS12VToFile(obj);
+                    return;
+                }
                 IRow row = Channel12VSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -428,12 +472,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveEPSAllChannelToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -442,6 +489,14 @@ namespace ALMENEX.DataClass
                 ISheet Channel5VSheet = workbook.GetSheet("电源通道") ?? workbook.GetSheetAt(1);//获取工作表 
                 int rowCount = Channel5VSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSAllChannelToFile(obj);
+                    return;
+                }
                 IRow row = Channel5VSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -515,12 +570,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPSBatteryInfoToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -529,6 +587,14 @@ namespace ALMENEX.DataClass
                 ISheet Battery_Sheet = workbook.GetSheet("电池组") ?? workbook.GetSheetAt(2);//获取工作表 
                 int rowCount = Battery_Sheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSBatteryInfoToFile(obj);
+                    return;
+                }
                 IRow row = Battery_Sheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -552,12 +618,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPSOnChipToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -566,6 +635,14 @@ namespace ALMENEX.DataClass
                 ISheet OnchipInfoSheet = workbook.GetSheet("片内信息") ?? workbook.GetSheetAt(3);//获取工作表 
                 int rowCount = OnchipInfoSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSOnChipToFile(obj);
+                    return;
+                }
                 IRow row = OnchipInfoSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -587,12 +664,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPSPowerSwitchStateToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -601,6 +681,14 @@ namespace ALMENEX.DataClass
                 ISheet PowerSwitchStateSheet = workbook.GetSheet("电源开关") ?? workbook.GetSheetAt(4);//获取工作表 
                 int rowCount = PowerSwitchStateSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSPowerSwitchStateToFile(obj);
+                    return;
+                }
                 IRow row = PowerSwitchStateSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -632,12 +720,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPSSolarPanalToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -646,6 +737,14 @@ namespace ALMENEX.DataClass
                 ISheet SolarPanelInfoSheet = workbook.GetSheet("帆板组信息") ?? workbook.GetSheetAt(5);//获取工作表 
                 int rowCount = SolarPanelInfoSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSSolarPanalToFile(obj);
+                    return;
+                }
                 IRow row = SolarPanelInfoSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -669,12 +768,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPSMeasureTempToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -683,6 +785,14 @@ namespace ALMENEX.DataClass
                 ISheet MeasureTempInfoSheet = workbook.GetSheet("测温节点") ?? workbook.GetSheetAt(6);//获取工作表 
                 int rowCount = MeasureTempInfoSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSMeasureTempToFile(obj);
+                    return;
+                }
                 IRow row = MeasureTempInfoSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -700,12 +810,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPSReceiveCommandNumberToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -714,6 +827,14 @@ namespace ALMENEX.DataClass
                 ISheet ReceiveCommandNumberSheet = workbook.GetSheet("接收到的指令数") ?? workbook.GetSheetAt(7);//获取工作表 
                 int rowCount = ReceiveCommandNumberSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSReceiveCommandNumberToFile(obj);
+                    return;
+                }
                 IRow row = ReceiveCommandNumberSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -731,12 +852,15 @@ namespace ALMENEX.DataClass
 
         public void SaveEPSCurrentControlStateToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -746,6 +870,14 @@ namespace ALMENEX.DataClass
                 ISheet CurrentControlStateSheet = workbook.GetSheet("当前的控制主机") ?? workbook.GetSheetAt(8);//获取工作表 
                 int rowCount = CurrentControlStateSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveEPSCurrentControlStateToFile(obj);
+                    return;
+                }
                 IRow row = CurrentControlStateSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);
@@ -762,12 +894,15 @@ namespace ALMENEX.DataClass
 
         public void SaveBCRsInfoToFile(object obj)
         {
-            if (!IsSaveEPSDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveEPSDecodeDataFilesInit();
+                if (!IsSaveEPSDecodeDataFileInit)
+                {
+                    SaveEPSDecodeDataFilesInit();
+                }
             }
             EPSData epsdata = (EPSData)obj;
-            lock (SaveEPSDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fsread = new FileStream(SaveEPSDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem fs = new POIFSFileSystem(fsread);
@@ -776,6 +911,14 @@ namespace ALMENEX.DataClass
                 ISheet BCRsInfoSheet = workbook.GetSheet("BCRs信息") ?? workbook.GetSheetAt(9);//获取工作表 
                 int rowCount = BCRsInfoSheet.LastRowNum;
                 rowCount += 1;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fsread.Close();
+                    IsSaveEPSDecodeDataFileInit = false;
+                    SaveBCRsInfoToFile(obj);
+                    return;
+                }
                 IRow row = BCRsInfoSheet.CreateRow(rowCount); //创建新的一行
                 string timenowstr = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(timenowstr);

@@ -15,6 +15,7 @@ namespace ALMENEX.DataClass
         /// first save of a session creates the file.
         /// </summary>
         public bool IsSaveOBCDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         /// <summary>
         /// Makes sure SaveData\DecodeData exists under the current working directory, which the
@@ -121,14 +122,17 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveRunTimeToFile(object obj)
         {
-            if (!IsSaveOBCDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOBCDecodeDataFilesInit();
+                if (!IsSaveOBCDecodeDataFileInit)
+                {
+                    SaveOBCDecodeDataFilesInit();
+                }
             }
             OBCData saveData = (OBCData)obj;
-            // All saves through this object lock the same path string. Their read, append and
-            // write-back cycles on the one file therefore do not overlap.
-            lock (SaveOBCDecodeDataFilePathName)
+            // All saves through this object, and their lazy init, lock one private object. Their
+            // read, append and write-back cycles on the one file therefore do not overlap.
+            lock (saveLock)
             {
                 // The whole workbook is loaded into memory, changed and written back on every
                 // reading, so each save takes longer as the file grows.
@@ -143,6 +147,14 @@ namespace ALMENEX.DataClass
                 // row 6.
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSaveOBCDecodeDataFileInit = false;
+                    SaveRunTimeToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string DateTime;
                 // The receive time is stored as text in the current culture's format, not as a
@@ -167,12 +179,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveRTCTTimeFile(object obj) 
         {
-            if (!IsSaveOBCDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOBCDecodeDataFilesInit();
+                if (!IsSaveOBCDecodeDataFileInit)
+                {
+                    SaveOBCDecodeDataFilesInit();
+                }
             }
             OBCData saveData = (OBCData)obj;
-            lock (SaveOBCDecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SaveOBCDecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -182,6 +197,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("RTC时间") ?? wk.GetSheetAt(1);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSaveOBCDecodeDataFileInit = false;
+                    SaveRTCTTimeFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -201,12 +224,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SavePowerInfoToFile(object obj) 
         {
-            if (!IsSaveOBCDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOBCDecodeDataFilesInit();
+                if (!IsSaveOBCDecodeDataFileInit)
+                {
+                    SaveOBCDecodeDataFilesInit();
+                }
             }
             OBCData saveData = (OBCData)obj;
-            lock (SaveOBCDecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SaveOBCDecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -216,6 +242,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("功耗") ?? wk.GetSheetAt(2);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSaveOBCDecodeDataFileInit = false;
+                    SavePowerInfoToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -235,12 +269,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveTemperatureToFile(object obj) 
         {
-            if (!IsSaveOBCDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOBCDecodeDataFilesInit();
+                if (!IsSaveOBCDecodeDataFileInit)
+                {
+                    SaveOBCDecodeDataFilesInit();
+                }
             }
             OBCData saveData = (OBCData)obj;
-            lock (SaveOBCDecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SaveOBCDecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -250,6 +287,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("温度") ?? wk.GetSheetAt(3);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSaveOBCDecodeDataFileInit = false;
+                    SaveTemperatureToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -269,12 +314,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveSoftwareVersionToFile(object obj) 
         {
-            if (!IsSaveOBCDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOBCDecodeDataFilesInit();
+                if (!IsSaveOBCDecodeDataFileInit)
+                {
+                    SaveOBCDecodeDataFilesInit();
+                }
             }
             OBCData saveData = (OBCData)obj;
-            lock (SaveOBCDecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SaveOBCDecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -284,6 +332,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("软件版本") ?? wk.GetSheetAt(4);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSaveOBCDecodeDataFileInit = false;
+                    SaveSoftwareVersionToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -303,12 +359,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveRstartNumberToFile(object obj) 
         {
-            if (!IsSaveOBCDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOBCDecodeDataFilesInit();
+                if (!IsSaveOBCDecodeDataFileInit)
+                {
+                    SaveOBCDecodeDataFilesInit();
+                }
             }
             OBCData saveData = (OBCData)obj;
-            lock (SaveOBCDecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SaveOBCDecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -318,6 +377,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("重启次数") ?? wk.GetSheetAt(5);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSaveOBCDecodeDataFileInit = false;
+                    SaveRstartNumberToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -337,12 +404,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SaveSolarDeployStateToFile(object obj) 
         {
-            if (!IsSaveOBCDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOBCDecodeDataFilesInit();
+                if (!IsSaveOBCDecodeDataFileInit)
+                {
+                    SaveOBCDecodeDataFilesInit();
+                }
             }
             OBCData saveData = (OBCData)obj;
-            lock (SaveOBCDecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SaveOBCDecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -352,6 +422,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("帆板展开状态") ?? wk.GetSheetAt(6);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSaveOBCDecodeDataFileInit = false;
+                    SaveSolarDeployStateToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();

@@ -15,6 +15,7 @@ namespace ALMENEX.DataClass
         /// first save creates the file.
         /// </summary>
         public bool IsSavePLADecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         /// <summary>
         /// Makes sure SaveData\DecodeData exists under the current working directory.
@@ -100,14 +101,17 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SavePLARunTimeToFile(object obj)
         {
-            if (!IsSavePLADecodeDataFileInit)
+            lock (saveLock)
             {
-                SavePLADecodeDataFilesInit();
+                if (!IsSavePLADecodeDataFileInit)
+                {
+                    SavePLADecodeDataFilesInit();
+                }
             }
             PLAData saveData = (PLAData)obj;
-            // All saves through this object lock the same path string, so their read, append and
-            // write-back cycles do not overlap.
-            lock (SavePLADecodeDataFilePathName)
+            // All saves through this object, and their lazy init, lock one private object, so
+            // their read, append and write-back cycles do not overlap.
+            lock (saveLock)
             {
                 // The full workbook is reread and rewritten for every reading.
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SavePLADecodeDataFilePathName, System.IO.FileMode.Open,
@@ -119,6 +123,14 @@ namespace ALMENEX.DataClass
                 // the row goes into 1.
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSavePLADecodeDataFileInit = false;
+                    SavePLARunTimeToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string tempdataTime;
                 // Receive time is stored as text in the current culture's format.
@@ -140,12 +152,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SavePLASystemTimeToFile(object obj)
         {
-            if (!IsSavePLADecodeDataFileInit)
+            lock (saveLock)
             {
-                SavePLADecodeDataFilesInit();
+                if (!IsSavePLADecodeDataFileInit)
+                {
+                    SavePLADecodeDataFilesInit();
+                }
             }
             PLAData saveData = (PLAData)obj;
-            lock (SavePLADecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SavePLADecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -154,6 +169,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("系统时间") ?? wk.GetSheetAt(1);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSavePLADecodeDataFileInit = false;
+                    SavePLASystemTimeToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string tempdataTime;
                 tempdataTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -174,12 +197,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SavePLAReceiveCommandToFile(object obj)
         {
-            if (!IsSavePLADecodeDataFileInit)
+            lock (saveLock)
             {
-                SavePLADecodeDataFilesInit();
+                if (!IsSavePLADecodeDataFileInit)
+                {
+                    SavePLADecodeDataFilesInit();
+                }
             }
             PLAData saveData = (PLAData)obj;
-            lock (SavePLADecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SavePLADecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -188,6 +214,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("接收到的指令数") ?? wk.GetSheetAt(2);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSavePLADecodeDataFileInit = false;
+                    SavePLAReceiveCommandToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string tempdataTime;
                 tempdataTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -208,12 +242,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SavePLASoftwareVersionToFile(object obj)
         {
-            if (!IsSavePLADecodeDataFileInit)
+            lock (saveLock)
             {
-                SavePLADecodeDataFilesInit();
+                if (!IsSavePLADecodeDataFileInit)
+                {
+                    SavePLADecodeDataFilesInit();
+                }
             }
             PLAData saveData = (PLAData)obj;
-            lock (SavePLADecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SavePLADecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -222,6 +259,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("软件版本") ?? wk.GetSheetAt(3);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSavePLADecodeDataFileInit = false;
+                    SavePLASoftwareVersionToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string tempdataTime;
                 tempdataTime = System.DateTime.Now.ToLocalTime().ToString();
@@ -242,12 +287,15 @@ namespace ALMENEX.DataClass
         /// </summary>
         public void SavePLARemainSizeToFile(object obj)
         {
-            if (!IsSavePLADecodeDataFileInit)
+            lock (saveLock)
             {
-                SavePLADecodeDataFilesInit();
+                if (!IsSavePLADecodeDataFileInit)
+                {
+                    SavePLADecodeDataFilesInit();
+                }
             }
             PLAData saveData = (PLAData)obj;
-            lock (SavePLADecodeDataFilePathName)
+            lock (saveLock)
             {
                 System.IO.FileStream FileStreamIN = new System.IO.FileStream(SavePLADecodeDataFilePathName, System.IO.FileMode.Open,
                     System.IO.FileAccess.Read, System.IO.FileShare.ReadWrite);
@@ -256,6 +304,14 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("存储空间剩余大小") ?? wk.GetSheetAt(4);
                 int NumRstic = sheet0.LastRowNum;
                 NumRstic++;
+                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    FileStreamIN.Close();
+                    IsSavePLADecodeDataFileInit = false;
+                    SavePLARemainSizeToFile(obj);
+                    return;
+                }
                 NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
                 string tempdataTime;
                 tempdataTime = System.DateTime.Now.ToLocalTime().ToString();

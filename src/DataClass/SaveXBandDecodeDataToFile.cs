@@ -172,6 +172,14 @@ namespace ALMENEX.DataClass
                 // row goes to 1.
                 int rowCount = sheet.LastRowNum;
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fileR.Close();
+                    IsSaveXBandDecodeDataFileInit = false;
+                    SaveXBand_T_TelemetryDataToFile(obj);
+                    return;
+                }
                 IRow row = sheet.CreateRow(rowCount);
                 // The timestamp is stored as text, formatted by the current culture.
                 string receiveTime = DateTime.Now.ToLocalTime().ToString();
@@ -237,6 +245,14 @@ namespace ALMENEX.DataClass
                 ISheet sheet = workbook.GetSheet("接收机遥测数据") ?? workbook.GetSheetAt(1);
                 int rowCount = sheet.LastRowNum;
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fileR.Close();
+                    IsSaveXBandDecodeDataFileInit = false;
+                    SaveXBand_R_TelemetryDataToFile(obj);
+                    return;
+                }
                 IRow row = sheet.CreateRow(rowCount);
                 string receiveTime = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(receiveTime);
@@ -285,6 +301,14 @@ namespace ALMENEX.DataClass
                 ISheet sheet = workbook.GetSheet("数据注入指令输出") ?? workbook.GetSheetAt(2);
                 int rowCount = sheet.LastRowNum;
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fileR.Close();
+                    IsSaveXBandDecodeDataFileInit = false;
+                    SaveXBand_R_InjectDataToFile(obj);
+                    return;
+                }
                 IRow row = sheet.CreateRow(rowCount);
                 string receiveTime = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(receiveTime);
@@ -325,6 +349,14 @@ namespace ALMENEX.DataClass
                 ISheet sheet = workbook.GetSheet("程序注入指令输出") ?? workbook.GetSheetAt(3);
                 int rowCount = sheet.LastRowNum;
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fileR.Close();
+                    IsSaveXBandDecodeDataFileInit = false;
+                    SaveXBand_R_InjectProgramToFile(obj);
+                    return;
+                }
                 IRow row = sheet.CreateRow(rowCount);
                 string receiveTime = DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(receiveTime);
