@@ -16,6 +16,7 @@ namespace ALMENEX.DataClass
         private string SaveCAMDecodeDataFilePathName;
 
         public bool IsSaveCAMDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         /// <summary>
         /// The folder comes from the current directory at construction time, so a later change of
@@ -93,15 +94,18 @@ namespace ALMENEX.DataClass
         public void SaveCAMTelemetryToFile(Object obj)
         {
             // The first call creates the file lazily, so no row is written before a file exists.
-            if (IsSaveCAMDecodeDataFileInit == false)
+            lock (saveLock)
             {
-                SaveCAMDecodeDataFilesInit();
+                if (IsSaveCAMDecodeDataFileInit == false)
+                {
+                    SaveCAMDecodeDataFilesInit();
+                }
             }
 
             CAMData data = (CAMData)obj;
-            // Locks on the path string; writers share the lock only when they hold the same string
-            // instance.
-            lock (SaveCAMDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. The Save method and init serialize on
+            // it, so the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // The whole workbook is read, a row is added, and the whole file is written again,
                 // so each append gets slower as the file grows.
@@ -120,6 +124,14 @@ namespace ALMENEX.DataClass
                 // LastRowNum is zero-based; for a file holding only the header row it is 0, so the
                 // first data row goes at index 1.
                 rowCount++;//在当前行添加
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs.Close();
+                    IsSaveCAMDecodeDataFileInit = false;
+                    SaveCAMTelemetryToFile(obj);
+                    return;
+                }
 
                 //创建Excel工作表的新行
                 IRow newRow = ss.CreateRow(rowCount);

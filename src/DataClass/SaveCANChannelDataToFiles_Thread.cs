@@ -38,6 +38,17 @@ namespace ALMENEX.DataClass
                 fileStreamIN.Close();
                 ISheet sheet = workbook.GetSheet(sheetName) ?? workbook.GetSheetAt(0);
                 int rowNumber = sheet.LastRowNum;
+                if (rowNumber + saveData.ObjectLength > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录；别的线程已另建时直接写入新文件
+                    string currentFilePathName = sheetName == "SendData" ? SaveSendDataFilePathName_CAN : SaveReceiveDataFilePathName_CAN;
+                    if (currentFilePathName == filePathName)
+                    {
+                        SaveCANChannelDataFilesInit();
+                    }
+                    SaveCANChannelDataToFile(saveData, sheetName == "SendData" ? SaveSendDataFilePathName_CAN : SaveReceiveDataFilePathName_CAN, sheetName);
+                    return;
+                }
                 for (uint i = 0; i < saveData.ObjectLength; i++)
                 {
                     CANDataDisplayStruct frame = CANProcess.Get_CAN_Frame_Display(saveData.CANDataObject[i]);

@@ -24,6 +24,7 @@ namespace ALMENEX.DataClass
         /// 判断数据存储文件是否已经初始化
         /// </summary>
         public bool IsSaveSTARDecodeDataFileInit = false; // 保存数据文件路径是否存在
+        private readonly object saveLock = new object();
                                                           /// <summary>
                                                           /// 类的构造函数，初始化数据目录
                                                           /// </summary>
@@ -123,16 +124,19 @@ namespace ALMENEX.DataClass
         {
             // The init runs on the first call only. After that, every packet appends to the same
             // timestamped file until the flag is cleared.
-            if (!IsSaveSTARDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveSTARDecodeDataFilesInit();
+                if (!IsSaveSTARDecodeDataFileInit)
+                {
+                    SaveSTARDecodeDataFilesInit();
+                }
             }
             // The parameter is typed object, so this cast is the only type check. Passing anything
             // other than STARData throws InvalidCastException before the file is touched.
             STARData data = (STARData)obj;
-            // The lock is taken on the path string held by this instance, so only calls made
-            // through the same instance, after the path is set, are serialized against each other.
-            lock (SaveSTARDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. The Save method and init serialize on
+            // it, so the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // Every append reads the whole workbook back from disk and writes it out again, so
                 // the time per packet grows with the number of rows already stored.
@@ -220,6 +224,7 @@ namespace ALMENEX.DataClass
         /// 判断数据存储文件是否已经初始化
         /// </summary>
         public bool IsSaveUVDecodeDataFileInit = false; // 保存数据文件路径是否存在
+        private readonly object saveLock = new object();
         /// <summary>
         /// 类的构造函数，初始化数据目录
         /// </summary>
@@ -305,14 +310,17 @@ namespace ALMENEX.DataClass
         {
             // The file is created lazily on the first packet, so no workbook exists until
             // recording actually delivers data.
-            if (!IsSaveUVDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveUVDecodeDataFilesInit();
+                if (!IsSaveUVDecodeDataFileInit)
+                {
+                    SaveUVDecodeDataFilesInit();
+                }
             }
             // As with the other units, the cast is the only type check. Any object other than
             // UVData throws before the file is opened.
             UVData data = (UVData)obj;
-            lock (SaveUVDecodeDataFilePathName)
+            lock (saveLock)
             {
                 // The whole workbook is reloaded and rewritten for each packet, so the cost per
                 // packet rises as the file grows.
@@ -324,6 +332,14 @@ namespace ALMENEX.DataClass
                 // past the highest used row.
                 int rowCount = tmpSheet.LastRowNum; //获取数据表最后一行的序号
                 rowCount++;     //将新的一行数据写入到下一行
+                if (rowCount > SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    tmpFileStream.Close();
+                    IsSaveUVDecodeDataFileInit = false;
+                    SaveTelemetryDateToFile(obj);
+                    return;
+                }
                 IRow tmpIRow = tmpSheet.CreateRow(rowCount); //创建新的一行
                 // The receive time is taken when the row is written, not when the packet arrived,
                 // and it is formatted with the current culture.
@@ -380,6 +396,7 @@ namespace ALMENEX.DataClass
         /// 判断数据存储文件是否已经初始化
         /// </summary>
         public bool IsSaveDecodeDataFileInit = false; // 保存数据文件路径是否存在
+        private readonly object saveLock = new object();
         /// <summary>
         /// 类的构造函数，初始化数据目录
         /// </summary>
@@ -498,16 +515,19 @@ namespace ALMENEX.DataClass
         {
             // The file is created on the first packet and reused for every later one while the
             // flag stays true.
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveUXBDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    SaveUXBDecodeDataFilesInit();
+                }
             }
             // The cast is the only type check on obj. A wrong type throws InvalidCastException
             // before any file access.
             UXBData data = (UXBData)obj;
-            // The lock is on this instance's path string, so it serializes appends made through
-            // the same instance.
-            lock (SaveDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. The Save method and init serialize on
+            // it, so the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // Each packet triggers a full read, modify and write of the workbook, so the
                 // per-packet time grows with the row count.
@@ -519,6 +539,14 @@ namespace ALMENEX.DataClass
                 // past the last used row.
                 int rowCount = tmpSheet.LastRowNum; //获取数据表最后一行的序号
                 rowCount++;     //将新的一行数据写入到下一行
+                if (rowCount > SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    tmpFileStream.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveTelemetryDateToFile(obj);
+                    return;
+                }
                 IRow tmpIRow = tmpSheet.CreateRow(rowCount); //创建新的一行
                 // The time is taken at write time in culture-dependent text form, not as a numeric
                 // Excel date.

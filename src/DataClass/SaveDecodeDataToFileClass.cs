@@ -18,6 +18,7 @@ namespace ALMENEX.DataClass
         /// false, every save method calls the init method first.
         /// </summary>
         public bool IsSaveFWDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         // 文件名
         private string SaveDecodeDataFileDirPathName;
@@ -65,7 +66,7 @@ namespace ALMENEX.DataClass
             if (!File.Exists(SaveFWDecodeDataFilePathName))    // 文件不存在
             {
                 // HSSF produces the legacy .xls format, which limits each sheet to 65536 rows,
-                // header included. A session can therefore log at most 65535 readings per sheet.
+                // header included. When a sheet is full, the save methods continue in a new file.
                 IWorkbook workbook = new HSSFWorkbook();
                 //// 创建表头信息
                 // 姿控计算机工作模式
@@ -148,18 +149,21 @@ namespace ALMENEX.DataClass
         public void SaveFWWorkmodeToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveFWDecodeDataFileInit)
+            lock (saveLock)
             {
-                // The workbook must exist on disk before the read below, because FileMode.Open
-                // throws if the file is missing.
-                this.SaveFWDecodeDataFileInit();
+                if (!IsSaveFWDecodeDataFileInit)
+                {
+                    // The workbook must exist on disk before the read below, because FileMode.Open
+                    // throws if the file is missing.
+                    this.SaveFWDecodeDataFileInit();
+                }
             }
             // The argument is typed object and is cast directly, so anything other than FWData
             // throws InvalidCastException here.
             FWData fw_data = (FWData)obj;
             // 写入Excle文件
 
-            lock (SaveFWDecodeDataFilePathName)
+            lock (saveLock)
             {
                 // Each save reloads the whole workbook from disk and writes the whole workbook
                 // back. The cost of one save grows with the number of rows already logged.
@@ -179,6 +183,15 @@ namespace ALMENEX.DataClass
                 // becomes 1.
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    SaveFWDecodeDataFilePathName = SaveFWDecodeDataFilePathName.Substring(0, SaveFWDecodeDataFilePathName.LastIndexOf('\\'));
+                    IsSaveFWDecodeDataFileInit = false;
+                    SaveFWWorkmodeToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 // The timestamp uses the current culture's default format, so the column text
                 // varies with machine locale.
@@ -199,14 +212,17 @@ namespace ALMENEX.DataClass
         public void SaveFWCurrentToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveFWDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveFWDecodeDataFileInit();
+                if (!IsSaveFWDecodeDataFileInit)
+                {
+                    this.SaveFWDecodeDataFileInit();
+                }
             }
             FWData fw_data = (FWData)obj;
             // 写入Excle文件
 
-            lock (SaveFWDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveFWDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -220,6 +236,15 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    SaveFWDecodeDataFilePathName = SaveFWDecodeDataFilePathName.Substring(0, SaveFWDecodeDataFilePathName.LastIndexOf('\\'));
+                    IsSaveFWDecodeDataFileInit = false;
+                    SaveFWCurrentToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
@@ -236,14 +261,17 @@ namespace ALMENEX.DataClass
         public void SaveFWMomentToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveFWDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveFWDecodeDataFileInit();
+                if (!IsSaveFWDecodeDataFileInit)
+                {
+                    this.SaveFWDecodeDataFileInit();
+                }
             }
             FWData fw_data = (FWData)obj;
             // 写入Excle文件
 
-            lock (SaveFWDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveFWDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -257,6 +285,15 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    SaveFWDecodeDataFilePathName = SaveFWDecodeDataFilePathName.Substring(0, SaveFWDecodeDataFilePathName.LastIndexOf('\\'));
+                    IsSaveFWDecodeDataFileInit = false;
+                    SaveFWMomentToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
@@ -273,14 +310,17 @@ namespace ALMENEX.DataClass
         public void SaveFWSpeedToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveFWDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveFWDecodeDataFileInit();
+                if (!IsSaveFWDecodeDataFileInit)
+                {
+                    this.SaveFWDecodeDataFileInit();
+                }
             }
             FWData fw_data = (FWData)obj;
             // 写入Excle文件
 
-            lock (SaveFWDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveFWDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -294,6 +334,15 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    SaveFWDecodeDataFilePathName = SaveFWDecodeDataFilePathName.Substring(0, SaveFWDecodeDataFilePathName.LastIndexOf('\\'));
+                    IsSaveFWDecodeDataFileInit = false;
+                    SaveFWSpeedToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
@@ -310,14 +359,17 @@ namespace ALMENEX.DataClass
         public void SaveFWTemperatureToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveFWDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveFWDecodeDataFileInit();
+                if (!IsSaveFWDecodeDataFileInit)
+                {
+                    this.SaveFWDecodeDataFileInit();
+                }
             }
             FWData fw_data = (FWData)obj;
             // 写入Excle文件
 
-            lock (SaveFWDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveFWDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -331,6 +383,15 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    SaveFWDecodeDataFilePathName = SaveFWDecodeDataFilePathName.Substring(0, SaveFWDecodeDataFilePathName.LastIndexOf('\\'));
+                    IsSaveFWDecodeDataFileInit = false;
+                    SaveFWTemperatureToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
@@ -347,14 +408,17 @@ namespace ALMENEX.DataClass
         public void SaveFWWorkStateToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveFWDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveFWDecodeDataFileInit();
+                if (!IsSaveFWDecodeDataFileInit)
+                {
+                    this.SaveFWDecodeDataFileInit();
+                }
             }
             FWData fw_data = (FWData)obj;
             // 写入Excle文件
 
-            lock (SaveFWDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveFWDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -368,6 +432,15 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    SaveFWDecodeDataFilePathName = SaveFWDecodeDataFilePathName.Substring(0, SaveFWDecodeDataFilePathName.LastIndexOf('\\'));
+                    IsSaveFWDecodeDataFileInit = false;
+                    SaveFWWorkStateToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
@@ -390,14 +463,17 @@ namespace ALMENEX.DataClass
         public void SaveFWSystemDataToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveFWDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveFWDecodeDataFileInit();
+                if (!IsSaveFWDecodeDataFileInit)
+                {
+                    this.SaveFWDecodeDataFileInit();
+                }
             }
             FWData fw_data = (FWData)obj;
             // 写入Excle文件
 
-            lock (SaveFWDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveFWDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -412,6 +488,15 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    SaveFWDecodeDataFilePathName = SaveFWDecodeDataFilePathName.Substring(0, SaveFWDecodeDataFilePathName.LastIndexOf('\\'));
+                    IsSaveFWDecodeDataFileInit = false;
+                    SaveFWSystemDataToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
@@ -439,12 +524,12 @@ namespace ALMENEX.DataClass
         /// workbook has been written.
         /// </summary>
         public bool IsSaveDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         // 文件名
         private string SaveDecodeDataFileDirPathName;
         /// <summary>
-        /// Null until SaveMTRDecodeDataFilesInit runs. The save methods lock on it only after
-        /// calling init.
+        /// Null until SaveMTRDecodeDataFilesInit runs.
         /// </summary>
         private string SaveDecodeDataFilePathName;
         #endregion
@@ -543,17 +628,20 @@ namespace ALMENEX.DataClass
         public void SaveCurrentTelemetryDateToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                // The workbook must exist on disk before the read below, because FileMode.Open
-                // throws if the file is missing.
-                this.SaveMTRDecodeDataFilesInit();
-            }     
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    // The workbook must exist on disk before the read below, because FileMode.Open
+                    // throws if the file is missing.
+                    this.SaveMTRDecodeDataFilesInit();
+                }     
+            }
             // The argument is typed object and is cast directly, so anything other than MTRData
             // throws InvalidCastException here.
             MTRData mtr_data = (MTRData)obj;
             // 写入Excle文件
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                  // Each save reloads the whole workbook and rewrites it in full. The cost of one
                  // save grows with the rows already stored.
@@ -571,6 +659,14 @@ namespace ALMENEX.DataClass
                 // With only the header row present, LastRowNum is 0 and the new row becomes 1.
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveCurrentTelemetryDateToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 // The timestamp uses the current culture's default format, so the text varies with
                 // machine locale.
@@ -593,13 +689,16 @@ namespace ALMENEX.DataClass
         public void SaveMagneticTelemetryDateToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveMTRDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveMTRDecodeDataFilesInit();
+                }
             }
             MTRData mtr_data = (MTRData)obj;
             // 写入Excle文件
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -614,6 +713,14 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveMagneticTelemetryDateToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
@@ -632,13 +739,16 @@ namespace ALMENEX.DataClass
         public void SaveAllParameterTelemetryDateToFile(object obj)
         {
             // 先初始化解码数据文件
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveMTRDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveMTRDecodeDataFilesInit();
+                }
             }
             MTRData mtr_data = (MTRData)obj;
             // 写入Excle文件
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream file = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, System.IO.FileAccess.Read, FileShare.ReadWrite);
                 POIFSFileSystem ps = new POIFSFileSystem(file);
@@ -653,6 +763,14 @@ namespace ALMENEX.DataClass
                 }
                 int rowNum = sheet.LastRowNum;
                 rowNum = rowNum + 1;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    file.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveAllParameterTelemetryDateToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowNum);
                 string nowTime = DateTime.Now.ToLocalTime().ToString();
                 dataRow.CreateCell(0).SetCellValue(nowTime);
