@@ -19,6 +19,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         private string SaveDecodeDataFilePathName;      // 用于存储数据解码文件路径和文件名（包含扩展名）
 
         public bool IsSaveDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         public SaveGPSDecodeDataToFile()
         {
@@ -98,14 +99,17 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         /// </summary>
         public void SaveTelemetryDataToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    SaveDecodeDataFilesInit();
+                }
             }
             GPSData gpsdata1 = (GPSData)obj;
-            // The lock is on the path string instance, which only serializes callers of this same
-            // object while the path is unchanged.
-            lock (SaveDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. The save and init serialize on it, so
+            // the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // The whole workbook is read back and rewritten for each frame, so the cost of one
                 // save grows with the number of rows already logged.
@@ -123,6 +127,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 // 1.
                 int rownum = sheetGPSData.LastRowNum;
                 rownum++;
+                if (rownum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveTelemetryDataToFile(obj);
+                    return;
+                }
                 IRow row0 = sheetGPSData.CreateRow(rownum);
 
                 // The receive time is stored as text in the current culture's format, not as a

@@ -19,6 +19,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         private string SaveDecodeDataFilePathName;      // 用于存储数据解码文件路径和文件名（包含扩展名）
 
         public bool IsSaveDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         public SaveGyroDecodeDataToFile()
         {
@@ -72,14 +73,17 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         /// </summary>
         public void SaveGyroTelemetryToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveGyroDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    SaveGyroDecodeDataFilesInit();
+                }
             }
             GyroscopeData gyroData1 = (GyroscopeData)obj;
-            // Locking on the path string only serializes calls on this instance while the path is
-            // unchanged.
-            lock (SaveDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. The save and init serialize on it, so
+            // the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // Each frame rereads and rewrites the whole file, so save time grows with the row
                 // count.
@@ -95,6 +99,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 // The header occupies row 0, so rows are appended from 1 upward after LastRowNum.
                 int rownum = sheetGyroData.LastRowNum;
                 rownum++;
+                if (rownum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveGyroTelemetryToFile(obj);
+                    return;
+                }
                 IRow row0 = sheetGyroData.CreateRow(rownum);
 
                 string time = DateTime.Now.ToLocalTime().ToString();

@@ -19,6 +19,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         private string SaveDecodeDataFilePathName;      // 用于存储数据解码文件路径和文件名（包含扩展名）
 
         public bool IsSaveDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
 
         public SaveMagnetometerDecodeDataToFile()
         {
@@ -72,13 +73,16 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         /// </summary>
         public void SaveMagnetometerTelemetryToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveMagnetometerDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    SaveMagnetometerDecodeDataFilesInit();
+                }
             }
             MagnetometerData magnetoData1 = (MagnetometerData)obj;
-            // The path string is the lock object, which serializes calls on this instance only.
-            lock (SaveDecodeDataFilePathName)
+            // A private object is the lock, which serializes the save and init on this instance.
+            lock (saveLock)
             {
                 // Each frame rereads and rewrites the whole file, so save time grows with the row
                 // count.
@@ -94,6 +98,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 // The header occupies row 0, so each new row goes one past LastRowNum.
                 int rownum = sheetMagnetometerData.LastRowNum;
                 rownum++;
+                if (rownum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveMagnetometerTelemetryToFile(obj);
+                    return;
+                }
                 IRow row0 = sheetMagnetometerData.CreateRow(rownum);
 
                 string time = DateTime.Now.ToLocalTime().ToString();

@@ -18,6 +18,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         private string SaveDecodeDataFilePathName;
 
         public bool IsSaveDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
         public SaveOccuRecDecodeDataToFile()
         {
             string ExePath = Directory.GetCurrentDirectory();
@@ -195,17 +196,19 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             // The first call creates the session file. After that, every call reuses the same path
             // until the flag is cleared.
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                SaveOccuRecDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    SaveOccuRecDecodeDataFilesInit();
+                }
             }
 
             OccuReceiverData data = (OccuReceiverData)obj;
 
-            // The lock is taken on the path string instance. It only serializes callers that share
-            // this object and this exact string reference, and the path field is reassigned
-            // whenever init runs.
-            lock (SaveDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. The save and init serialize on it, so
+            // the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // FileShare.ReadWrite lets the write stream opened below coexist with this read
                 // stream. This read stream is never closed here.

@@ -91,6 +91,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet1 = workbook.GetSheet("遥测数据") ?? workbook.GetSheetAt(0);
                 int rowNumber = sheet1.LastRowNum;
                 rowNumber++;
+                if (rowNumber > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    Readfs.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveSunsensorTelemetryToFile(obj);
+                    return;
+                }
                 IRow newRow = sheet1.CreateRow(rowNumber);
                 string time;
                 time = DateTime.Now.ToLocalTime().ToString();

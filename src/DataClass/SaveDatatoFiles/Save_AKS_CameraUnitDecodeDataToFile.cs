@@ -15,7 +15,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
     {
         private string SaveDecodeDataFileDirPathName = null;
         private string SaveDecodeDataFilePathName = null;
-        private readonly object SaveDecodeDataFileInitLock = new object();
+        private readonly object saveLock = new object();
 
         /// <summary>
         /// Becomes true only after the header workbook has been written to disk.
@@ -38,7 +38,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
 
         private void EnsureSaveDecodeDataFilesInit()
         {
-            lock (SaveDecodeDataFileInitLock)
+            lock (saveLock)
             {
                 if (IsSaveDecodeDataFileInit == false)
                 {
@@ -125,10 +125,10 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
             // Throws InvalidCastException if obj is not an AKS_CameraUnitData, before any file is
             // touched.
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            // All four save methods lock this same path string instance, so appends from different
-            // threads within this process run one at a time. Each append reads the whole workbook
-            // and writes it back, so an unserialized pair could drop a row.
-            lock (SaveDecodeDataFilePathName)
+            // All four save methods and init lock saveLock, so appends from
+            // different threads within this process run one at a time. Each append reads the
+            // whole workbook and writes it back, so an unserialized pair could drop a row.
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -144,6 +144,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     // 0, so the first report lands on row 1.
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveWorkStateToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     // The receipt time is stored as text in the current culture's format, not as
                     // an Excel date value.
@@ -175,7 +182,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -185,6 +192,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     sheet = sheet ?? workbook.GetSheetAt(1);
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveTemperatureDataToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     row.CreateCell(0).SetCellValue(DateTime.Now.ToLocalTime().ToString());
                     row.CreateCell(1).SetCellValue(decodeDataFromAKSCameraUnit.MeasurePoint3_GetTemperature);
@@ -209,7 +223,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -219,6 +233,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     sheet = sheet ?? workbook.GetSheetAt(2);
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveCurrentTimeToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     row.CreateCell(0).SetCellValue(DateTime.Now.ToLocalTime().ToString());
                     row.CreateCell(1).SetCellValue(decodeDataFromAKSCameraUnit.CurrentTime_GetCurrentTime);
@@ -242,7 +263,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -252,6 +273,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     sheet = sheet ?? workbook.GetSheetAt(3);
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveAuxiliaryDataToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     row.CreateCell(0).SetCellValue(DateTime.Now.ToLocalTime().ToString());
                     row.CreateCell(1).SetCellValue(decodeDataFromAKSCameraUnit.InjectAuxiliaryDataContent);

@@ -19,6 +19,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         private string SaveDecodeDataFileDirPathName;//创建存储解码数据文件存储目录的路径+名称
         private string SaveDecodeDataFilePathName;//最终的存储解码数据文件存储的路径+名称
         public bool IsSaveDecodeDataFileInit = false;//创建的解码数据文件保存文件是否创建初始化，false时是未初始化
+        private readonly object saveLock = new object();
                                                      /// <summary>
                                                      /// 构造函数，初始化存储位置
                                                      /// </summary>
@@ -140,16 +141,20 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             // The file is created lazily by the first save of any kind. Every save method shares
             // this check, so whichever report arrives first creates the workbook.
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             // A null obj passes the cast and fails later on the first member access. Any other
             // type throws InvalidCastException before the file is touched.
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            // Every save method locks this same path string instance. That serializes their read,
-            // modify and write of the workbook so two rows are not lost to interleaved rewrites.
-            lock (this.SaveDecodeDataFilePathName)
+            // Every save method and the init check lock this same private object. That serializes
+            // their read, modify and write of the workbook so two rows are not lost to interleaved
+            // rewrites.
+            lock (saveLock)
             {
                 // The complete workbook is loaded into memory here, and the whole file is
                 // rewritten below. The cost of each save grows with the total rows already logged.
@@ -164,6 +169,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 // so on a fresh sheet it is 0 and the first data row goes to index 1.
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveSystemRuntimeToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 // ToString() uses the current culture's date format, so this column is text whose
@@ -182,12 +195,15 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         }
         public void SaveReceivedCommandToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            lock (this.SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs1 = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);//打开文件
                 POIFSFileSystem ps1 = new POIFSFileSystem(fs1);
@@ -195,6 +211,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet = workbook.GetSheet("接收到的指令数") ?? workbook.GetSheetAt(1);
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveReceivedCommandToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 receivedTime = DateTime.Now.ToLocalTime().ToString();//接收到数据的当前本地时间
@@ -209,12 +233,15 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         }
         public void SaveSoftwareVersionToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            lock (this.SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs1 = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);//打开文件
                 POIFSFileSystem ps1 = new POIFSFileSystem(fs1);
@@ -222,6 +249,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet = workbook.GetSheet("固件版本") ?? workbook.GetSheetAt(2);
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveSoftwareVersionToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 receivedTime = DateTime.Now.ToLocalTime().ToString();//接收到数据的当前本地时间
@@ -238,12 +273,15 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         }
         public void SaveRemainSizeToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            lock (this.SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs1 = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);//打开文件
                 POIFSFileSystem ps1 = new POIFSFileSystem(fs1);
@@ -251,6 +289,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet = workbook.GetSheet("剩余空间") ?? workbook.GetSheetAt(3);
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveRemainSizeToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 receivedTime = DateTime.Now.ToLocalTime().ToString();//接收到数据的当前本地时间
@@ -265,12 +311,15 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         }
         public void SaveSystemRunStateToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            lock (this.SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs1 = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);//打开文件
                 POIFSFileSystem ps1 = new POIFSFileSystem(fs1);
@@ -278,6 +327,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet = workbook.GetSheet("系统状态参数") ?? workbook.GetSheetAt(4);
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveSystemRunStateToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 receivedTime = DateTime.Now.ToLocalTime().ToString();//接收到数据的当前本地时间
@@ -299,12 +356,15 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         }
         public void SaveCurrentFileSystemInfoToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            lock (this.SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs1 = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);//打开文件
                 POIFSFileSystem ps1 = new POIFSFileSystem(fs1);
@@ -312,6 +372,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet = workbook.GetSheet("当前文件系统信息") ?? workbook.GetSheetAt(5);
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveCurrentFileSystemInfoToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 receivedTime = DateTime.Now.ToLocalTime().ToString();//接收到数据的当前本地时间
@@ -372,12 +440,15 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         }
         public void SaveFilePropertyToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            lock (this.SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs1 = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);//打开文件
                 POIFSFileSystem ps1 = new POIFSFileSystem(fs1);
@@ -385,6 +456,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet = workbook.GetSheet("文件属性信息") ?? workbook.GetSheetAt(6);
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveFilePropertyToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 receivedTime = DateTime.Now.ToLocalTime().ToString();//接收到数据的当前本地时间
@@ -404,12 +483,15 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         }
         public void SaveCurrentEnviromentParamToFile(object obj)
         {
-            if (!IsSaveDecodeDataFileInit)
+            lock (saveLock)
             {
-                this.SaveDecodeDataFilesInit();
+                if (!IsSaveDecodeDataFileInit)
+                {
+                    this.SaveDecodeDataFilesInit();
+                }
             }
             AKS_MemUnitData decodedata = (AKS_MemUnitData)obj;
-            lock (this.SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs1 = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);//打开文件
                 POIFSFileSystem ps1 = new POIFSFileSystem(fs1);
@@ -417,6 +499,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 ISheet sheet = workbook.GetSheet("当前环境参数") ?? workbook.GetSheetAt(7);
                 int rowCount = sheet.LastRowNum;//获得最后一行的行号
                 rowCount++;
+                if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                {
+                    // 工作表行数已满，另建新文件继续记录
+                    fs1.Close();
+                    IsSaveDecodeDataFileInit = false;
+                    SaveCurrentEnviromentParamToFile(obj);
+                    return;
+                }
                 IRow dataRow = sheet.CreateRow(rowCount); //创建一个行 
                 string receivedTime;
                 receivedTime = DateTime.Now.ToLocalTime().ToString();//接收到数据的当前本地时间

@@ -17,6 +17,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         private string SaveDecodeDataFileDirPathName;
         private string SaveDecodeDataFilePathName;
         public bool IsSaveDecodeDataFileInit = false;
+        private readonly object saveLock = new object();
         /// <summary>
         /// Creates SaveData\DecodeData under the current working directory, not the executable's
         /// directory, so where files land depends on how the program was started.
@@ -160,16 +161,19 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         /// </summary>
         public void Save_D_StarTrackerTelemetryToFile(object obj)
         {
-            if (IsSaveDecodeDataFileInit == false)
+            lock (saveLock)
             {
-                Save_D_StarTrackerDecodeDataFilesInit();
+                if (IsSaveDecodeDataFileInit == false)
+                {
+                    Save_D_StarTrackerDecodeDataFilesInit();
+                }
             }
 
             D_StarTrackerData _D_StarTrackerDecodeDataTelemetry = (D_StarTrackerData)obj;
 
-            // The lock is on the path string instance. It serialises writers only while the same
-            // string object is held, and a re-init assigns a new string and so a new lock.
-            lock (SaveDecodeDataFilePathName)
+            // The lock uses a private object as its monitor. All three save methods and init
+            // serialise on it, so the load-modify-save cycles do not interleave.
+            lock (saveLock)
             {
                 // This read stream is never closed. The FileShare.ReadWrite on both streams is
                 // what lets the second stream below open the same file for writing while this one
@@ -190,6 +194,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     // (row 0) gets its first data row at 1.
                     int rowNum = sheet.LastRowNum;
                     rowNum = rowNum + 1;
+                    if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        fs.Close();
+                        IsSaveDecodeDataFileInit = false;
+                        Save_D_StarTrackerTelemetryToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowNum);
                     // Records the local receive time, not the time in the telemetry itself. The
                     // format follows the current culture.
@@ -236,14 +248,17 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         /// </summary>
         public void Save_D_StarTrackerSelftestDataToFile(object obj)
         {
-            if (IsSaveDecodeDataFileInit == false)
+            lock (saveLock)
             {
-                Save_D_StarTrackerDecodeDataFilesInit();
+                if (IsSaveDecodeDataFileInit == false)
+                {
+                    Save_D_StarTrackerDecodeDataFilesInit();
+                }
             }
 
             D_StarTrackerData _D_StarTrackerDecodeDataTelemetry = (D_StarTrackerData)obj;
 
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 {
@@ -257,6 +272,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     }
                     int rowNum = sheet.LastRowNum;
                     rowNum = rowNum + 1;
+                    if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        fs.Close();
+                        IsSaveDecodeDataFileInit = false;
+                        Save_D_StarTrackerSelftestDataToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowNum);
                     string ArrivalTimeString = DateTime.Now.ToLocalTime().ToString();
                     
@@ -292,14 +315,17 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         /// </summary>
         public void Save_D_StarTrackerControlParamDataToFile(object obj)
         {
-            if (IsSaveDecodeDataFileInit == false)
+            lock (saveLock)
             {
-                Save_D_StarTrackerDecodeDataFilesInit();
+                if (IsSaveDecodeDataFileInit == false)
+                {
+                    Save_D_StarTrackerDecodeDataFilesInit();
+                }
             }
 
             D_StarTrackerData_Control_Param CPObj = (D_StarTrackerData_Control_Param)obj;
 
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 FileStream fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 {
@@ -313,6 +339,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     }
                     int rowNum = sheet.LastRowNum;
                     rowNum = rowNum + 1;
+                    if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        fs.Close();
+                        IsSaveDecodeDataFileInit = false;
+                        Save_D_StarTrackerControlParamDataToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowNum);
                     string ArrivalTimeString = DateTime.Now.ToLocalTime().ToString();
 
