@@ -136,13 +136,14 @@ namespace ALMENEX.TestWindows
                             continue;
                         }
 
-                        // When the first byte is 0xEB but the second is not 0x90, both bytes are
-                        // dropped and the scan resumes at the byte after them.
+                        // When the first byte is 0xEB but the second is not 0x90, the first byte is
+                        // dropped, and the second too unless it can start a header.
                         if (receive_Queue_SerialPort_Data_Temp[1] != 0x90)
                         {
                             mutex_SerialPort_Data_Receive.WaitOne();
                             receive_Queue_SerialPort_Data.Dequeue();
-                            receive_Queue_SerialPort_Data.Dequeue();
+                            if (receive_Queue_SerialPort_Data_Temp[1] != 0xEB)
+                                receive_Queue_SerialPort_Data.Dequeue();
                             receive_Queue_SerialPort_Data_Count = (uint)receive_Queue_SerialPort_Data.Count;
                             mutex_SerialPort_Data_Receive.ReleaseMutex();
                             continue;

@@ -285,7 +285,8 @@ namespace ALMENEX.ViewWindows
                     {
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (_receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         remainLength = (UInt32)(receive_Queue_CAN_Data.Count);
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }

@@ -410,11 +410,12 @@ namespace ALMENEX.ViewWindows
                     }
                     else if (queue_to_array[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        // First byte matched but the second did not, so both are dropped. A second
-                        // head byte that happens to equal the first head byte is lost this way.
+                        // First byte matched but the second did not, so the first is dropped, and
+                        // the second too unless it can start a head.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data_EPS.Dequeue();
-                        receive_Queue_CAN_Data_EPS.Dequeue();
+                        if (queue_to_array[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data_EPS.Dequeue();
 
                         queue_EPS_Length = (uint)receive_Queue_CAN_Data_EPS.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();

@@ -328,8 +328,9 @@ namespace ALMENEX.ViewWindows
 
 		/// <summary>
 		/// Scans the queue for frames. A leading byte that is not the first head byte is dropped
-		/// alone. If the second head byte fails, both bytes are dropped. A length field below 2
-		/// drops one byte, and a partial frame stops the scan until more data arrives.
+		/// alone. If the second head byte fails, the first byte is dropped, and the second too
+		/// unless it can start a head. A length field below 2 drops one byte, and a partial
+		/// frame stops the scan until more data arrives.
 		/// </summary>
 		public void CAN_Data_Process_FW()
 		{
@@ -365,7 +366,8 @@ namespace ALMENEX.ViewWindows
 					{
 						mutex_CAN_Data_Receive.WaitOne();
 						receive_Queue_CAN_Data.Dequeue();
-						receive_Queue_CAN_Data.Dequeue();
+						if (receiveBuffer[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+							receive_Queue_CAN_Data.Dequeue();
 						receiveBufferLength = (uint)receive_Queue_CAN_Data.Count;
 						mutex_CAN_Data_Receive.ReleaseMutex();
 						continue;

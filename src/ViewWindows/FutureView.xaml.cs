@@ -369,10 +369,11 @@ namespace ALMENEX.ViewWindows
                     }
                     else if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        //剔除第一个和第二个字节
+                        //剔除第一个字节，第二个字节不能作帧头开头时一并剔除
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         receive_Queue_Length = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                         continue;

@@ -251,13 +251,14 @@ namespace ALMENEX.ViewWindows
                         continue;
                     }
 
-                    // Both the first and second byte are dropped here, since the first head byte
-                    // is known not to start a frame at this position.
+                    // The first byte is dropped here, since the first head byte is known not to
+                    // start a frame at this position; the second too unless it can start a head.
                     if (receiveData[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue(); // 第一位包头帧完整，第二位非包头帧，出列两个，重新比较
+                        if (receiveData[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue(); // 第一位包头帧完整，第二位非包头帧且非包头帧首字节，再出列一个，重新比较
                         queueCount = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                         continue;

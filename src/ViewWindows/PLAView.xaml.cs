@@ -280,13 +280,14 @@ namespace ALMENEX.ViewWindows
                     receive_Queue_CAN_Data_PLA.Dequeue();
                     receiveCANLength = (UInt32)receive_Queue_CAN_Data_PLA.Count;
                     mutex_CAN_Data_Receive.ReleaseMutex();
-                }//如果当前帧头第二个字节不是帧头，取走2个
+                }//如果当前帧头第二个字节不是帧头，取走1个，第二个字节不能作帧头开头时取走2个
                 else if (tempReceiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                 {
                     //为了确保存储数据的连续性，使用互斥量
                     mutex_CAN_Data_Receive.WaitOne();
                     receive_Queue_CAN_Data_PLA.Dequeue();
-                    receive_Queue_CAN_Data_PLA.Dequeue();
+                    if (tempReceiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                        receive_Queue_CAN_Data_PLA.Dequeue();
                     receiveCANLength = (UInt32)receive_Queue_CAN_Data_PLA.Count;
                     mutex_CAN_Data_Receive.ReleaseMutex();
                 }//如果帧头合格

@@ -245,10 +245,11 @@ namespace ALMENEX.ViewWindows
                     }
                     else if (sourceArray[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        // 第二个字节不是帧头，则舍去这两个字节
+                        // 第二个字节不是帧头，则舍去第一个字节，第二个字节不能作帧头开头时一并舍去
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (sourceArray[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         sourceDataLength = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }

@@ -272,11 +272,12 @@ namespace ALMENEX.ViewWindows
                     }
                     else if (dataReceived[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        // Here the first head byte matched but the second did not, so both bytes
-                        // are discarded together.
+                        // Here the first head byte matched but the second did not, so the first
+                        // byte is discarded, and the second too unless it can start a head.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (dataReceived[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         receiveQueueCANDataLength = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                         continue;

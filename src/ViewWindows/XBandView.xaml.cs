@@ -233,11 +233,12 @@ namespace ALMENEX.ViewWindows
                     }
                     else if (receiveCommandBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])   //帧头不全
                     {
-                        // The first header byte matched but the second did not, so both bytes are
-                        // discarded before searching again.
+                        // The first header byte matched but the second did not, so the first byte
+                        // is discarded, and the second too unless it can start a header.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data_XBAND_T.Dequeue();                            //去除队头字节判断，接着判断
-                        receive_Queue_CAN_Data_XBAND_T.Dequeue();                            //去除第二个字节判断，接着判断
+                        if (receiveCommandBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data_XBAND_T.Dequeue();                            //去除第二个字节判断，接着判断
                         receive_Queue_Length = (uint)receive_Queue_CAN_Data_XBAND_T.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }
@@ -325,7 +326,8 @@ namespace ALMENEX.ViewWindows
                     {
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data_XBAND_R.Dequeue();                            //去除队头字节判断，接着判断
-                        receive_Queue_CAN_Data_XBAND_R.Dequeue();                            //去除第二个字节判断，接着判断
+                        if (receiveCommandBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data_XBAND_R.Dequeue();                            //去除第二个字节判断，接着判断
                         receive_Queue_Length = (uint)receive_Queue_CAN_Data_XBAND_R.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }

@@ -250,10 +250,11 @@ namespace ALMENEX.ViewWindows.ADCS
                     }
                     else if (receive_CAN_Data_Bytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        // 前两个字节数据出队
+                        // 第一个字节数据出队，第二个字节不能作帧头开头时也出队
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (receive_CAN_Data_Bytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         queue_Count = (UInt32)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                         continue;

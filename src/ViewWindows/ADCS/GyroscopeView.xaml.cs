@@ -192,10 +192,12 @@ namespace ALMENEX.ViewWindows.ADCS {
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }
                     else if (receive_Queue_CAN_Data_Array[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1]) {
-                        // When the second head byte does not match, both head bytes are dropped.
+                        // When the second head byte does not match, the first byte is dropped, and
+                        // the second too unless it can start a head.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (receive_Queue_CAN_Data_Array[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         receive_Queue_Count = (UInt32)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }

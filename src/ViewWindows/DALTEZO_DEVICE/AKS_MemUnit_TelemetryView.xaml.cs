@@ -490,11 +490,12 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                     }
                     else if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])//帧头FIELD1
                     {
-                        // When the first head byte matches but the second does not, both bytes are
-                        // dropped together.
+                        // When the first head byte matches but the second does not, the first
+                        // byte is dropped, and the second too unless it can start a header.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         tempQueueCount = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }
