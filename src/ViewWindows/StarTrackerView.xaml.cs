@@ -416,15 +416,15 @@ namespace ALMENEX.ViewWindows
                             starData.FourStarThreshold = fourStarThreshold;
                             starData.TrackThreshold = trackThreshold;
                             starData.CheckSum = checkSum;
-                        }));
 
-                        // The save thread receives the shared starData object, which the
-                        // dispatcher above may not have updated yet when the thread reads it.
-                        Thread SaveSTARTelemetryDataThread = new Thread(new ParameterizedThreadStart(MainWindow.thisMainWindow.SaveSTARDecodeData.SaveSTARTelemetryToFile))
-                        {
-                            IsBackground = true
-                        };
-                        SaveSTARTelemetryDataThread.Start(starData);
+                            // The save thread receives the shared starData object once the values
+                            // above have been applied.
+                            Thread SaveSTARTelemetryDataThread = new Thread(new ParameterizedThreadStart(MainWindow.thisMainWindow.SaveSTARDecodeData.SaveSTARTelemetryToFile))
+                            {
+                                IsBackground = true
+                            };
+                            SaveSTARTelemetryDataThread.Start(starData);
+                        }));
 
                         break;
                     }

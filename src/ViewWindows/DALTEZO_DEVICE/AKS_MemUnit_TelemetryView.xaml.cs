@@ -650,7 +650,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                         {
                             IsBackground = true
                         };
-                        saveSingal3.Start(memUnitData);
+                        // Started through the dispatcher, so it runs after the list updates queued
+                        // above.
+                        Dispatcher.BeginInvoke(new Action(() => saveSingal3.Start(memUnitData)));
                     }
                     break;
                 case GET_FILE_PROPERTY_INFO:
