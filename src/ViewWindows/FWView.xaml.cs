@@ -236,8 +236,8 @@ namespace ALMENEX.ViewWindows
 		private void Button_Set_Moment_FW_Click(object sender, RoutedEventArgs e)
 		{
 			byte[] dataBytes = new byte[2];
-			// 1.5 becomes 1500 counts. Fractions below one count are truncated.
-			UInt16 udouMoment = (UInt16)(fwData.SetMoment / 0.001);
+			// 1.5 becomes 1500 counts. Fractions of a count are rounded to the nearest count.
+			UInt16 udouMoment = (UInt16)Math.Round(fwData.SetMoment / 0.001);
 
 			dataBytes[0] = (byte)(udouMoment >> 8);
 			dataBytes[1] = (byte)udouMoment;
