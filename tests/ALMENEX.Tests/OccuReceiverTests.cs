@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
+using System.Threading;
 using ALMENEX.DataClass;
 using ALMENEX.DataClass.SaveDatatoFiles;
+using NPOI.SS;
 using NPOI.SS.UserModel;
 using Xunit;
 
@@ -41,6 +43,34 @@ namespace ALMENEX.Tests
                 Assert.Equal(new[] { "BD,定位", "0x0C", "2D", "0xDEADBEEF" },
                     new[] { 1, 2, 8, 31 }.Select(c => row.GetCell(c).StringCellValue));
                 Assert.Equal(new double[] { -32768, -100, 256, 3, 5 }, new[] { 7, 10, 19, 20, 30 }.Select(c => row.GetCell(c).NumericCellValue));
+            }
+        }
+
+        [Fact]
+        public void FullSheetContinuesInANewFile()
+        {
+            using (var dir = new TempWorkingDirectory())
+            {
+                var save = new SaveOccuRecDecodeDataToFile();
+                var data = new OccuReceiverData();
+                data.Calculate_Occu_Rec_Telemetry(new byte[230]);
+                save.SaveTelemetryToFile(data);
+                string pattern = Path.GetFileName(dir.Path) + @"\SaveData\DecodeData\OccuRec\*.xls";
+                string first = Directory.GetFiles(Path.GetDirectoryName(dir.Path), pattern).Single();
+                // 把第一个工作表填到 .xls 的最后一行
+                IWorkbook book = TempWorkingDirectory.ReadWorkbook(first);
+                book.GetSheetAt(0).CreateRow(SpreadsheetVersion.EXCEL97.LastRowIndex);
+                using (FileStream stream = File.Create(first))
+                {
+                    book.Write(stream);
+                }
+                // 文件名精确到秒，新文件须晚一秒才不同名
+                Thread.Sleep(1000);
+                save.SaveTelemetryToFile(data);
+
+                string[] files = Directory.GetFiles(Path.GetDirectoryName(dir.Path), pattern).OrderBy(f => f).ToArray();
+                Assert.Equal(first, files[0]);
+                Assert.Equal(1, TempWorkingDirectory.ReadWorkbook(files[1]).GetSheetAt(0).LastRowNum);
             }
         }
 
