@@ -236,8 +236,8 @@ namespace ALMENEX.ViewWindows
 		private void Button_Set_Moment_FW_Click(object sender, RoutedEventArgs e)
 		{
 			byte[] dataBytes = new byte[2];
-			// 1.5 becomes 1500 counts. Fractions below one count are truncated.
-			UInt16 udouMoment = (UInt16)(fwData.SetMoment / 0.001);
+			// 1.5 becomes 1500 counts. Fractions of a count are rounded to the nearest count.
+			UInt16 udouMoment = (UInt16)Math.Round(fwData.SetMoment / 0.001);
 
 			dataBytes[0] = (byte)(udouMoment >> 8);
 			dataBytes[1] = (byte)udouMoment;
@@ -328,8 +328,9 @@ namespace ALMENEX.ViewWindows
 
 		/// <summary>
 		/// Scans the queue for frames. A leading byte that is not the first head byte is dropped
-		/// alone. If the second head byte fails, both bytes are dropped. A length field below 2
-		/// drops one byte, and a partial frame stops the scan until more data arrives.
+		/// alone. If the second head byte fails, the first byte is dropped, and the second too
+		/// unless it can start a head. A length field below 2 drops one byte, and a partial
+		/// frame stops the scan until more data arrives.
 		/// </summary>
 		public void CAN_Data_Process_FW()
 		{
@@ -365,7 +366,8 @@ namespace ALMENEX.ViewWindows
 					{
 						mutex_CAN_Data_Receive.WaitOne();
 						receive_Queue_CAN_Data.Dequeue();
-						receive_Queue_CAN_Data.Dequeue();
+						if (receiveBuffer[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+							receive_Queue_CAN_Data.Dequeue();
 						receiveBufferLength = (uint)receive_Queue_CAN_Data.Count;
 						mutex_CAN_Data_Receive.ReleaseMutex();
 						continue;
@@ -470,7 +472,7 @@ namespace ALMENEX.ViewWindows
 						// unknown code 7 shows as "其他7".
 						strWorkmode += temp;
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Workmode = strWorkmode;
 						}));
@@ -511,7 +513,7 @@ namespace ALMENEX.ViewWindows
 						// One count is 0.25 current units, so a raw value of 40 shows as 10.
 						double douCurrent = temp * 0.25;
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Current = douCurrent;
 						}));
@@ -550,7 +552,7 @@ namespace ALMENEX.ViewWindows
 						// One count is 0.001 torque units, so a raw value of 1500 shows as 1.5.
 						double douMomnet = temp * 0.001;
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Momnent = douMomnet;
 						}));
@@ -586,7 +588,7 @@ namespace ALMENEX.ViewWindows
 
 						UInt16 uSpeed = (UInt16)(((UInt16)(commandValidData[0] << 8)) | ((UInt16)commandValidData[1]));
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Speed = uSpeed;
 						}));
@@ -627,7 +629,7 @@ namespace ALMENEX.ViewWindows
 						// -0.1827, and dividing by 0.00286 gives about -63.9.
 						double temperature1 = ((sValueOfADC * 2.43 / 4096 - 0.776) / 0.00286); // 温度值
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Temperature = temperature1;
 						}));
@@ -710,7 +712,7 @@ namespace ALMENEX.ViewWindows
 
 						double temperature1 = ((sValueOfADC * 2.43 / 4096 - 0.776) / 0.00286); // 温度值
 						
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.Workmode = strWorkmode;
 							fwData.Current = douCurrent;
@@ -768,7 +770,7 @@ namespace ALMENEX.ViewWindows
 													   ((UInt16)(commandValidData[8] << 8)) |
 													   commandValidData[9]);
 
-						Dispatcher.BeginInvoke((Action)(() =>
+						Dispatcher.Invoke((Action)(() =>
 						{
 							fwData.SerialNum = udouSerialNum;
 							fwData.ProductTime = strProductTime;

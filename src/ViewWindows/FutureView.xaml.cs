@@ -369,10 +369,11 @@ namespace ALMENEX.ViewWindows
                     }
                     else if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        //剔除第一个和第二个字节
+                        //剔除第一个字节，第二个字节不能作帧头开头时一并剔除
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         receive_Queue_Length = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                         continue;
@@ -388,9 +389,9 @@ namespace ALMENEX.ViewWindows
 
                         byte commandCodeByte = receiveBytes[4];
                         byte sumCheck = commandCodeByte;
-                        for (int j = 0; j < (dataFieldLength - 2); j++)
+                        for (int j = 0; dataFieldLength >= 2 && j < (dataFieldLength - 2); j++)
                             sumCheck += (receiveBytes[5 + j]);
-                        if (sumCheck == receiveBytes[dataFieldLength + 3])
+                        if (dataFieldLength >= 2 && sumCheck == receiveBytes[dataFieldLength + 3])
                         {
                             byte[] commandValidData = new byte[dataFieldLength - 2];
                             Array.Copy(receiveBytes, 5, commandValidData, 0, (dataFieldLength - 2));

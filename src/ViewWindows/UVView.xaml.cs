@@ -245,10 +245,11 @@ namespace ALMENEX.ViewWindows
                     }
                     else if (sourceArray[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])
                     {
-                        // 第二个字节不是帧头，则舍去这两个字节
+                        // 第二个字节不是帧头，则舍去第一个字节，第二个字节不能作帧头开头时一并舍去
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (sourceArray[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         sourceDataLength = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }
@@ -272,12 +273,12 @@ namespace ALMENEX.ViewWindows
                         // The sum runs over the command byte and the fieldLength - 2 data bytes
                         // and wraps modulo 256, matching how the sender builds it, so the checksum
                         // byte itself is excluded.
-                        for (int i = 0; i < fieldLength - 2; i++)
+                        for (int i = 0; i + 2 < fieldLength; i++)
                             checkSumByte += sourceArray[5 + i];
                         // The checksum sits in the frame's last byte, at index fieldLength + 3. A
                         // mismatch skips processing, but the frame is still removed below so
                         // parsing can move past it.
-                        if (checkSumByte == sourceArray[fieldLength + 3])
+                        if (fieldLength >= 2 && checkSumByte == sourceArray[fieldLength + 3])
                         {
                             // 数据检验正确，进入数据处理程序
                             byte[] commandValidDataArray = new byte[fieldLength - 2];
@@ -358,7 +359,7 @@ namespace ALMENEX.ViewWindows
             {
                 tempType = CommandType.TelemetryCommand;        // 遥测命令
             }
-            else if ((commandCode >= SEND_OPEN) && (commandCode <= SET_BEACON_TIMESPAN))    // 遥控命令
+            else if ((commandCode >= SEND_OPEN) && (commandCode <= FPGA_SELF_RESET_DISABLE))    // 遥控命令
             {
                 tempType = CommandType.TelecontrolCommand;
             }

@@ -15,6 +15,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
     {
         private string SaveDecodeDataFileDirPathName = null;
         private string SaveDecodeDataFilePathName = null;
+        private readonly object saveLock = new object();
 
         /// <summary>
         /// Becomes true only after the header workbook has been written to disk.
@@ -31,6 +32,18 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
             if (Directory.Exists(SaveDecodeDataFileDirPathName) == false)
             {
                 Directory.CreateDirectory(SaveDecodeDataFileDirPathName);
+            }
+        }
+
+
+        private void EnsureSaveDecodeDataFilesInit()
+        {
+            lock (saveLock)
+            {
+                if (IsSaveDecodeDataFileInit == false)
+                {
+                    SaveDecodeDataFilesInit();
+                }
             }
         }
 
@@ -106,16 +119,16 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             // Throws InvalidCastException if obj is not an AKS_CameraUnitData, before any file is
             // touched.
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            // All four save methods lock this same path string instance, so appends from different
-            // threads within this process run one at a time. Each append reads the whole workbook
-            // and writes it back, so an unserialized pair could drop a row.
-            lock (SaveDecodeDataFilePathName)
+            // All four save methods and init lock saveLock, so appends from
+            // different threads within this process run one at a time. Each append reads the
+            // whole workbook and writes it back, so an unserialized pair could drop a row.
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -131,6 +144,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     // 0, so the first report lands on row 1.
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveWorkStateToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     // The receipt time is stored as text in the current culture's format, not as
                     // an Excel date value.
@@ -158,11 +178,11 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -172,6 +192,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     sheet = sheet ?? workbook.GetSheetAt(1);
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveTemperatureDataToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     row.CreateCell(0).SetCellValue(DateTime.Now.ToLocalTime().ToString());
                     row.CreateCell(1).SetCellValue(decodeDataFromAKSCameraUnit.MeasurePoint3_GetTemperature);
@@ -192,11 +219,11 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -206,6 +233,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     sheet = sheet ?? workbook.GetSheetAt(2);
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveCurrentTimeToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     row.CreateCell(0).SetCellValue(DateTime.Now.ToLocalTime().ToString());
                     row.CreateCell(1).SetCellValue(decodeDataFromAKSCameraUnit.CurrentTime_GetCurrentTime);
@@ -225,11 +259,11 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
         {
             if (IsSaveDecodeDataFileInit == false)
             {
-                SaveDecodeDataFilesInit();
+                EnsureSaveDecodeDataFilesInit();
             }
 
             AKS_CameraUnitData decodeDataFromAKSCameraUnit = (AKS_CameraUnitData)obj;
-            lock (SaveDecodeDataFilePathName)
+            lock (saveLock)
             {
                 using (var fs = new FileStream(SaveDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
@@ -239,6 +273,13 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                     sheet = sheet ?? workbook.GetSheetAt(3);
                     int rowCount = sheet.LastRowNum;
                     rowCount++;
+                    if (rowCount > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                    {
+                        // 工作表行数已满，另建新文件继续记录
+                        IsSaveDecodeDataFileInit = false;
+                        SaveAuxiliaryDataToFile(obj);
+                        return;
+                    }
                     IRow row = sheet.CreateRow(rowCount);
                     row.CreateCell(0).SetCellValue(DateTime.Now.ToLocalTime().ToString());
                     row.CreateCell(1).SetCellValue(decodeDataFromAKSCameraUnit.InjectAuxiliaryDataContent);

@@ -192,10 +192,12 @@ namespace ALMENEX.ViewWindows.ADCS {
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }
                     else if (receive_Queue_CAN_Data_Array[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1]) {
-                        // When the second head byte does not match, both head bytes are dropped.
+                        // When the second head byte does not match, the first byte is dropped, and
+                        // the second too unless it can start a head.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (receive_Queue_CAN_Data_Array[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         receive_Queue_Count = (UInt32)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }
@@ -214,9 +216,9 @@ namespace ALMENEX.ViewWindows.ADCS {
                         byte packCheckCode = commandCodeByte;
                         // The checksum covers the code plus dataLength - 2 payload bytes. The
                         // stored checksum is the last frame byte, at index dataLength + 3.
-                        for (int i = 0; i < dataLength - 2; ++i)
+                        for (int i = 0; i + 2 < dataLength; ++i)
                             packCheckCode += receive_Queue_CAN_Data_Array[5 + i];
-                        if (packCheckCode == receive_Queue_CAN_Data_Array[dataLength + 3]) {
+                        if (dataLength >= 2 && packCheckCode == receive_Queue_CAN_Data_Array[dataLength + 3]) {
                             //依据commd_type获取指令种类
                             byte[] commandValidData = new byte[dataLength - 2];
                             Array.Copy(receive_Queue_CAN_Data_Array, 5, commandValidData, 0, dataLength - 2);

@@ -490,11 +490,12 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                     }
                     else if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[1])//帧头FIELD1
                     {
-                        // When the first head byte matches but the second does not, both bytes are
-                        // dropped together.
+                        // When the first head byte matches but the second does not, the first
+                        // byte is dropped, and the second too unless it can start a header.
                         mutex_CAN_Data_Receive.WaitOne();
                         receive_Queue_CAN_Data.Dequeue();
-                        receive_Queue_CAN_Data.Dequeue();
+                        if (receiveBytes[1] != CANProcess.FRAME_HEAD_DATA_FIELD[0])
+                            receive_Queue_CAN_Data.Dequeue();
                         tempQueueCount = (uint)receive_Queue_CAN_Data.Count;
                         mutex_CAN_Data_Receive.ReleaseMutex();
                     }
@@ -649,7 +650,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                         {
                             IsBackground = true
                         };
-                        saveSingal3.Start(memUnitData);
+                        // Started through the dispatcher, so it runs after the list updates queued
+                        // above.
+                        Dispatcher.BeginInvoke(new Action(() => saveSingal3.Start(memUnitData)));
                     }
                     break;
                 case GET_FILE_PROPERTY_INFO:
@@ -681,7 +684,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                 #endregion
 
                 #region //遥控数据解析
-                // Codes 0x11 to 0x20 belong to the telecontrol panel. The payload is handed over
+                // Codes 0x11 to 0x20 and 0x31 belong to the telecontrol panel. The payload is handed over
                 // unchanged.
                 case 0x11:
                 case 0x12:
@@ -699,6 +702,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                 case 0x1E:
                 case 0x1F:
                 case 0x20:
+                case 0x31:
                     {
                         MainWindow.thisMainWindow.AKS_MemUnit_TelecontrolControl.DataDisplayAndSave(commandCodeByte, commandValidData, dataLength);
                     }
