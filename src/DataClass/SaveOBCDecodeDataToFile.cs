@@ -145,9 +145,9 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("运行时间") ?? wk.GetSheetAt(0);
                 // LastRowNum is zero-based. If the last filled row is 5, the new reading goes into
                 // row 6.
-                int NumRstic = sheet0.LastRowNum;
-                NumRstic++;
-                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                int rowNum = sheet0.LastRowNum;
+                rowNum++;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
                     FileStreamIN.Close();
@@ -155,7 +155,7 @@ namespace ALMENEX.DataClass
                     SaveRunTimeToFile(obj);
                     return;
                 }
-                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
+                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(rowNum);
                 string DateTime;
                 // The receive time is stored as text in the current culture's format, not as a
                 // spreadsheet date.
@@ -195,9 +195,9 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.IWorkbook wk = new NPOI.HSSF.UserModel.HSSFWorkbook(pFileIN);
                 // Index 1 matches the creation order in the init method.
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("RTC时间") ?? wk.GetSheetAt(1);
-                int NumRstic = sheet0.LastRowNum;
-                NumRstic++;
-                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                int rowNum = sheet0.LastRowNum;
+                rowNum++;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
                     FileStreamIN.Close();
@@ -205,7 +205,7 @@ namespace ALMENEX.DataClass
                     SaveRTCTTimeFile(obj);
                     return;
                 }
-                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
+                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(rowNum);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(DateTime);
@@ -240,9 +240,9 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.IWorkbook wk = new NPOI.HSSF.UserModel.HSSFWorkbook(pFileIN);
                 // Index 2 matches the creation order in the init method.
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("功耗") ?? wk.GetSheetAt(2);
-                int NumRstic = sheet0.LastRowNum;
-                NumRstic++;
-                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                int rowNum = sheet0.LastRowNum;
+                rowNum++;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
                     FileStreamIN.Close();
@@ -250,7 +250,7 @@ namespace ALMENEX.DataClass
                     SavePowerInfoToFile(obj);
                     return;
                 }
-                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
+                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(rowNum);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(DateTime);
@@ -285,9 +285,9 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.IWorkbook wk = new NPOI.HSSF.UserModel.HSSFWorkbook(pFileIN);
                 // Index 3 matches the creation order in the init method.
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("温度") ?? wk.GetSheetAt(3);
-                int NumRstic = sheet0.LastRowNum;
-                NumRstic++;
-                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                int rowNum = sheet0.LastRowNum;
+                rowNum++;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
                     FileStreamIN.Close();
@@ -295,7 +295,7 @@ namespace ALMENEX.DataClass
                     SaveTemperatureToFile(obj);
                     return;
                 }
-                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
+                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(rowNum);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(DateTime);
@@ -330,9 +330,9 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.IWorkbook wk = new NPOI.HSSF.UserModel.HSSFWorkbook(pFileIN);
                 // Index 4 matches the creation order in the init method.
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("软件版本") ?? wk.GetSheetAt(4);
-                int NumRstic = sheet0.LastRowNum;
-                NumRstic++;
-                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                int rowNum = sheet0.LastRowNum;
+                rowNum++;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
                     FileStreamIN.Close();
@@ -340,7 +340,7 @@ namespace ALMENEX.DataClass
                     SaveSoftwareVersionToFile(obj);
                     return;
                 }
-                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
+                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(rowNum);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(DateTime);
@@ -375,9 +375,9 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.IWorkbook wk = new NPOI.HSSF.UserModel.HSSFWorkbook(pFileIN);
                 // Index 5 matches the creation order in the init method.
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("重启次数") ?? wk.GetSheetAt(5);
-                int NumRstic = sheet0.LastRowNum;
-                NumRstic++;
-                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                int rowNum = sheet0.LastRowNum;
+                rowNum++;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
                     FileStreamIN.Close();
@@ -385,7 +385,7 @@ namespace ALMENEX.DataClass
                     SaveRstartNumberToFile(obj);
                     return;
                 }
-                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
+                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(rowNum);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(DateTime);
@@ -420,9 +420,9 @@ namespace ALMENEX.DataClass
                 NPOI.SS.UserModel.IWorkbook wk = new NPOI.HSSF.UserModel.HSSFWorkbook(pFileIN);
                 // Index 6 is the last sheet created in the init method.
                 NPOI.SS.UserModel.ISheet sheet0 = wk.GetSheet("帆板展开状态") ?? wk.GetSheetAt(6);
-                int NumRstic = sheet0.LastRowNum;
-                NumRstic++;
-                if (NumRstic > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
+                int rowNum = sheet0.LastRowNum;
+                rowNum++;
+                if (rowNum > NPOI.SS.SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
                     FileStreamIN.Close();
@@ -430,7 +430,7 @@ namespace ALMENEX.DataClass
                     SaveSolarDeployStateToFile(obj);
                     return;
                 }
-                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(NumRstic);
+                NPOI.SS.UserModel.IRow row = sheet0.CreateRow(rowNum);
                 string DateTime;
                 DateTime = System.DateTime.Now.ToLocalTime().ToString();
                 row.CreateCell(0).SetCellValue(DateTime);

@@ -85,8 +85,8 @@ namespace ALMENEX.FlyoutWindows
             // Reset carries no payload, so null and a length of 0 are passed; UploadData is
             // replaced through ref with the built frame data, and the returned count tells the
             // send call how many packets to transmit.
-            uint uploadPacketCount = EPSView.Construct_EPS_Send_Command_CAN_Channel(0x81, null, 0, ref UploadData);
-            CANProcess.Send_CAN_Data(0, 0x60, UploadData, uploadPacketCount, "复位EPS");
+            uint sendLength = EPSView.Construct_EPS_Send_Command_CAN_Channel(0x81, null, 0, ref UploadData);
+            CANProcess.Send_CAN_Data(0, 0x60, UploadData, sendLength, "复位EPS");
         }
 
 
@@ -161,10 +161,10 @@ namespace ALMENEX.FlyoutWindows
             CommandData[1] |= (byte)((powerState & 0x3) << 0);
 
             // 参数82用来指示设置5V通道开关状态。
-            uint uploadPacketCount = EPSView.Construct_EPS_Send_Command_CAN_Channel( 0x82, CommandData,  2, ref UploadData);
+            uint sendLength = EPSView.Construct_EPS_Send_Command_CAN_Channel( 0x82, CommandData,  2, ref UploadData);
             // All three commands and the reset go out the same way, with arguments 0 and 0x60; the
             // text argument names the command.
-            CANProcess.Send_CAN_Data(0, 0x60, UploadData, uploadPacketCount, "设置5V通道开关状态");
+            CANProcess.Send_CAN_Data(0, 0x60, UploadData, sendLength, "设置5V通道开关状态");
         }
 
         // "设置12V及加热通道开关状态"按钮按下
@@ -202,8 +202,8 @@ namespace ALMENEX.FlyoutWindows
             CommandData[1] |= (byte)((powerState & 0x3) << 4);
 
             // 参数83用于指示设置12V、HEAT通道开关状态
-            uint uploadPacketCount = EPSView.Construct_EPS_Send_Command_CAN_Channel(0x83, CommandData, 2, ref UploadData);
-            CANProcess.Send_CAN_Data(0, 0x60, UploadData, uploadPacketCount, "设置12V及加热通道开关状态");
+            uint sendLength = EPSView.Construct_EPS_Send_Command_CAN_Channel(0x83, CommandData, 2, ref UploadData);
+            CANProcess.Send_CAN_Data(0, 0x60, UploadData, sendLength, "设置12V及加热通道开关状态");
         }
 
         // "设置当前的控制主机"按钮单击
@@ -233,8 +233,8 @@ namespace ALMENEX.FlyoutWindows
             CommandData[0] = CommandData[1] = curState;
 
             // 参数84用于设置当前的控制主机
-            uint uploadPacketCount = EPSView.Construct_EPS_Send_Command_CAN_Channel(0x84, CommandData, 2, ref UploadData);
-            CANProcess.Send_CAN_Data(0, 0x60, UploadData, uploadPacketCount, "设置当前的控制主机");
+            uint sendLength = EPSView.Construct_EPS_Send_Command_CAN_Channel(0x84, CommandData, 2, ref UploadData);
+            CANProcess.Send_CAN_Data(0, 0x60, UploadData, sendLength, "设置当前的控制主机");
         }
     }
 }

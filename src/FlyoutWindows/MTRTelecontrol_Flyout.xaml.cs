@@ -72,9 +72,9 @@ namespace ALMENEX.FlyoutWindows
                     Temp_CAN_DataSegment[7] = (byte)(temp_WorkTime & 0xFF);
                     // Channel 5 selects current mode here. The magnetic and PWM handlers use 6 and
                     // 7 with the same payload layout.
-                    uint Temp_FunctionCode = MTRView.Construct_MTR_Send_Command_CAN_Channel(5, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+                    uint sendLength = MTRView.Construct_MTR_Send_Command_CAN_Channel(5, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
                     // The label is the text passed with the command to Send_CAN_Data.
-                    CANProcess.Send_CAN_Data(0, MsgIDType.MTR, Temp_SendOut_Data, Temp_FunctionCode, "MTR-磁矩控制(电流型)");
+                    CANProcess.Send_CAN_Data(0, MsgIDType.MTR, Temp_SendOut_Data, sendLength, "MTR-磁矩控制(电流型)");
                 }
             }
             catch (Exception ex)
@@ -135,8 +135,8 @@ namespace ALMENEX.FlyoutWindows
                     temp_WorkTime = (ushort)temp_WorkTime_Temp;
                     Temp_CAN_DataSegment[6] = (byte)(temp_WorkTime >> 8);
                     Temp_CAN_DataSegment[7] = (byte)(temp_WorkTime & 0xFF);
-                    uint Temp_FunctionCode = MTRView.Construct_MTR_Send_Command_CAN_Channel(6, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-                    CANProcess.Send_CAN_Data(0, MsgIDType.MTR, Temp_SendOut_Data, Temp_FunctionCode, "MTR-磁矩控制(磁矩型)");
+                    uint sendLength = MTRView.Construct_MTR_Send_Command_CAN_Channel(6, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+                    CANProcess.Send_CAN_Data(0, MsgIDType.MTR, Temp_SendOut_Data, sendLength, "MTR-磁矩控制(磁矩型)");
                 }
             }
             catch (Exception ex)
@@ -194,8 +194,8 @@ namespace ALMENEX.FlyoutWindows
                     temp_WorkTime = (ushort)temp_WorkTime_Temp;
                     Temp_CAN_DataSegment[6] = (byte)(temp_WorkTime >> 8);
                     Temp_CAN_DataSegment[7] = (byte)(temp_WorkTime & 0xFF);
-                    uint Temp_FunctionCode = MTRView.Construct_MTR_Send_Command_CAN_Channel(7, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-                    CANProcess.Send_CAN_Data(0, MsgIDType.MTR, Temp_SendOut_Data, Temp_FunctionCode, "MTR-磁矩控制(PWM型)");
+                    uint sendLength = MTRView.Construct_MTR_Send_Command_CAN_Channel(7, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+                    CANProcess.Send_CAN_Data(0, MsgIDType.MTR, Temp_SendOut_Data, sendLength, "MTR-磁矩控制(PWM型)");
                 }
             }
             catch (Exception ex)

@@ -34,10 +34,10 @@ namespace ALMENEX.FlyoutWindows
 
             // Command number 3 is reset. Unlike the magnetorquer panel there is no try/catch here,
             // so an exception from building or sending is not turned into a dialog.
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(3, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(3, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
             // Routed with MsgIDType.OCCU_REC. The label is only the text passed along with the
             // command.
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-复位");
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-复位");
         }
 
         /// <summary>
@@ -49,8 +49,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(4, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-定轨开启");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(4, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-定轨开启");
         }
 
         private void Button_Orbit_Determin_Close_Click(object sender, RoutedEventArgs e)
@@ -58,8 +58,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(5, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-定轨关闭");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(5, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-定轨关闭");
         }
 
         /// <summary>
@@ -70,8 +70,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(6, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-原始观测量存储开始");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(6, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-原始观测量存储开始");
         }
 
         private void Button_Orginal_Telemetry_Mem_Close_Click(object sender, RoutedEventArgs e)
@@ -79,8 +79,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(7, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-原始观测量存储关闭");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(7, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-原始观测量存储关闭");
         }
 
         /// <summary>
@@ -92,8 +92,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(8, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-GPS大气开环通道开启");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(8, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-GPS大气开环通道开启");
         }
 
         private void Button_GPS_Atmo_Open_Loop_Channel_Close_Click(object sender, RoutedEventArgs e)
@@ -101,8 +101,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(9, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-GPS大气开环通道关闭");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(9, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-GPS大气开环通道关闭");
         }
 
         private void Button_BDS_Atmo_Open_Loop_Channel_Open_Click(object sender, RoutedEventArgs e)
@@ -110,8 +110,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(10, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-BDS大气开环通道开启");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(10, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-BDS大气开环通道开启");
         }
 
         private void Button_BDS_Atmo_Open_Loop_Channel_Close_Click(object sender, RoutedEventArgs e)
@@ -119,8 +119,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(11, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-BDS大气开环通道关闭");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(11, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-BDS大气开环通道关闭");
         }
 
         /// <summary>
@@ -132,8 +132,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(12, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-切换正常工作模式");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(12, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-切换正常工作模式");
         }
 
         private void Button_Switch_Data_Transfer_Workmode_Click(object sender, RoutedEventArgs e)
@@ -141,8 +141,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(13, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-切换数据传输模式");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(13, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-切换数据传输模式");
         }
 
         /// <summary>
@@ -153,8 +153,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(14, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-FLASH数据擦除");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(14, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-FLASH数据擦除");
         }
 
         /// <summary>
@@ -165,8 +165,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(15, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-FLASH坏块更新");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(15, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-FLASH坏块更新");
         }
 
         /// <summary>
@@ -177,8 +177,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(16, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-切换正常工作模式");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(16, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-切换正常工作模式");
         }
 
         private void Button_Force_Switch_Data_Transfer_Workmode_Click(object sender, RoutedEventArgs e)
@@ -186,8 +186,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(17, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-切换数据传输工作模式");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(17, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-切换数据传输工作模式");
         }
 
         /// <summary>
@@ -198,8 +198,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(18, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-数据传输终止");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(18, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-数据传输终止");
         }
 
         /// <summary>
@@ -210,8 +210,8 @@ namespace ALMENEX.FlyoutWindows
             byte[] Temp_CAN_DataSegment = new byte[2];
             byte[] Temp_SendOut_Data = new byte[0];
 
-            uint Temp_FunctionCode = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(19, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
-            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, Temp_FunctionCode, "掩星-保留");
+            uint sendLength = OccuReceiverView.Construct_Occu_Rec_Send_Command_CAN_Channel(19, Temp_CAN_DataSegment, (uint)Temp_CAN_DataSegment.Length, ref Temp_SendOut_Data);
+            CANProcess.Send_CAN_Data(0, MsgIDType.OCCU_REC, Temp_SendOut_Data, sendLength, "掩星-保留");
         }
         #endregion
 }

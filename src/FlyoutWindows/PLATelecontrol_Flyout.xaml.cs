@@ -39,8 +39,8 @@ namespace ALMENEX.FlyoutWindows
             // Payload restart, PLA command 0x80 with no parameter bytes; the helper fills
             // tx_Bytedata through ref, so the empty array only seeds the reference.
             byte[] tx_Bytedata = new byte[0]; ;
-            uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x80, null, 0, ref tx_Bytedata);
-            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-重启PLA");	// 发送数据
+            uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x80, null, 0, ref tx_Bytedata);
+            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-重启PLA");	// 发送数据
         }
         #endregion
 
@@ -122,8 +122,8 @@ namespace ALMENEX.FlyoutWindows
                 sendbuf[6] = (byte)(curStoreDataAddrHigh);
                 sendbuf[7] = (byte)(curStoreDataAddrLow);
 
-                uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x81, sendbuf, 8, ref tx_Bytedata);
-                CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-发送文件数据内容");	// 发送数据
+                uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x81, sendbuf, 8, ref tx_Bytedata);
+                CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-发送文件数据内容");	// 发送数据
             }
             catch(Exception ex)
             {
@@ -145,8 +145,8 @@ namespace ALMENEX.FlyoutWindows
         private void Button_Stop_Send_File_Click(object sender, RoutedEventArgs e)
         {
             byte[] tx_Bytedata = new byte[0]; ;
-            uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x82, null, 0, ref tx_Bytedata);
-            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-停止发送文件的数据");	// 发送数据
+            uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x82, null, 0, ref tx_Bytedata);
+            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-停止发送文件的数据");	// 发送数据
         }
 
         private void Button_Delete_File_Click(object sender, RoutedEventArgs e)
@@ -172,8 +172,8 @@ namespace ALMENEX.FlyoutWindows
                 else
                     return;
 
-                uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x83, sendbuf, 2, ref tx_Bytedata);
-                CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-删除数据文件");	// 发送数据
+                uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x83, sendbuf, 2, ref tx_Bytedata);
+                CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-删除数据文件");	// 发送数据
             }
             catch (Exception ex)
             {
@@ -193,8 +193,8 @@ namespace ALMENEX.FlyoutWindows
         private void Button_Start_Rec_OBC_Log_File_Click(object sender, RoutedEventArgs e)
         {
             byte[] tx_Bytedata = new byte[0]; ;
-            uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x84, null, 0, ref tx_Bytedata);
-            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-开始接收OBC日志数据");	// 发送数据
+            uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x84, null, 0, ref tx_Bytedata);
+            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-开始接收OBC日志数据");	// 发送数据
         }
 
         /// <summary>
@@ -285,8 +285,8 @@ namespace ALMENEX.FlyoutWindows
                         }
 
                     byte[] tx_Bytedata = new byte[0];
-                    uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x85, readbuf, (uint)readbuf.Length, ref tx_Bytedata);
-                    CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-接收OBC日志文件");	// 发送数据
+                    uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x85, readbuf, (uint)readbuf.Length, ref tx_Bytedata);
+                    CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-接收OBC日志文件");	// 发送数据
                 }
             }
             catch (Exception ex)
@@ -309,15 +309,15 @@ namespace ALMENEX.FlyoutWindows
         private void Button_End_Rec_OBC_Log_File_Click(object sender, RoutedEventArgs e)
         {
             byte[] tx_Bytedata = new byte[0]; ;
-            uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x86, null, 0, ref tx_Bytedata);
-            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-结束接收OBC日志数据");	// 发送数据
+            uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x86, null, 0, ref tx_Bytedata);
+            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-结束接收OBC日志数据");	// 发送数据
         }
 
         private void Button_Backup_Files_Click(object sender, RoutedEventArgs e)
         {
             byte[] tx_Bytedata = new byte[0]; ;
-            uint canid = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x87, null, 0, ref tx_Bytedata);
-            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, canid, "PLA-备份数据文件");	// 发送数据
+            uint sendLength = PLAView.Construct_PLA_Send_Command_CAN_Channel(0x87, null, 0, ref tx_Bytedata);
+            CANProcess.Send_CAN_Data(0, 0x68, tx_Bytedata, sendLength, "PLA-备份数据文件");	// 发送数据
         }
         #endregion
 

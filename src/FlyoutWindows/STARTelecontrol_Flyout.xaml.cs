@@ -42,8 +42,8 @@ namespace ALMENEX.FlyoutWindows
             tx_Bytedata[0] = 0x00;
             tx_Bytedata[1] = (byte)starData.WorkMode;
 
-            uint canid = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
-            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, canid, "设置工作模式");	// 发送数据
+            uint sendLength = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
+            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, sendLength, "设置工作模式");	// 发送数据
         }
 
         private void Button_SetQuatFilterSwitchSTAR_Click(object sender, RoutedEventArgs e)
@@ -54,8 +54,8 @@ namespace ALMENEX.FlyoutWindows
             tx_Bytedata[0] = 0x0C;
             tx_Bytedata[1] = (byte)starData.SetQuatFileterSwitch;
 
-            uint canid = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
-            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, canid, "设置四元素滤波开关");	// 发送数据
+            uint sendLength = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
+            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, sendLength, "设置四元素滤波开关");	// 发送数据
         }
 
         private void Button_SetValidNegitiveSTAR_Click(object sender, RoutedEventArgs e)
@@ -66,8 +66,8 @@ namespace ALMENEX.FlyoutWindows
             tx_Bytedata[0] = 0x01;
             tx_Bytedata[1] = (byte)starData.SetValidNegiStarNum;
 
-            uint canid = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
-            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, canid, "设置有效导航星数");	// 发送数据
+            uint sendLength = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
+            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, sendLength, "设置有效导航星数");	// 发送数据
         }
 
         private void Button_SetExposureTime_Click(object sender, RoutedEventArgs e)
@@ -80,8 +80,8 @@ namespace ALMENEX.FlyoutWindows
             // the star count and the threshold.
             tx_Bytedata[1] = (byte)starData.SetExposureTime;
 
-            uint canid = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
-            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, canid, "指定曝光时间");	// 发送数据
+            uint sendLength = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
+            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, sendLength, "指定曝光时间");	// 发送数据
         }
 
         private void Button_SetImageFixedThreshold_Click(object sender, RoutedEventArgs e)
@@ -92,8 +92,8 @@ namespace ALMENEX.FlyoutWindows
             tx_Bytedata[0] = 0x03;
             tx_Bytedata[1] = (byte)starData.SetImageFixedThreshold;
 
-            uint canid = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
-            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, canid, "指定图像固定阈值");	// 发送数据
+            uint sendLength = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
+            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, sendLength, "指定图像固定阈值");	// 发送数据
         }
 
         private void Button_SetSecondIntegerCali_Click(object sender, RoutedEventArgs e)
@@ -109,8 +109,8 @@ namespace ALMENEX.FlyoutWindows
             tx_Bytedata[3] = (byte)(starData.SetSecondIntegerCali >> 8);
             tx_Bytedata[4] = (byte)(starData.SetSecondIntegerCali);
 
-            uint canid = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
-            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, canid, "秒整数校准");	// 发送数据
+            uint sendLength = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
+            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, sendLength, "秒整数校准");	// 发送数据
         }
 
         private void Button_Reset_STAR_Click(object sender, RoutedEventArgs e)
@@ -120,8 +120,8 @@ namespace ALMENEX.FlyoutWindows
 
             tx_Bytedata[0] = 0x10;
 
-            uint canid = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
-            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, canid, "系统复位");	// 发送数据
+            uint sendLength = StarTrackerView.Construct_STAR_Send_Command_CAN_Channel(0x05, tx_Bytedata, (uint)tx_Bytedata.Length, ref sendbuf);
+            CANProcess.Send_CAN_Data(0, 0x18, sendbuf, sendLength, "系统复位");	// 发送数据
         }
         #endregion
     }

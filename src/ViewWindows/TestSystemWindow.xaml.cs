@@ -239,7 +239,7 @@ namespace ALMENEX.ViewWindows
             Queue<CommandSendTimeSequence> PLA4S = new Queue<CommandSendTimeSequence>();
             Queue<CommandSendTimeSequence> PLA8S = new Queue<CommandSendTimeSequence>();
             Queue<CommandSendTimeSequence> PLA16S = new Queue<CommandSendTimeSequence>();
-            Queue<CommandSendTimeSequence> PLq32S = new Queue<CommandSendTimeSequence>();
+            Queue<CommandSendTimeSequence> PLA32S = new Queue<CommandSendTimeSequence>();
 
             foreach (var command in CommandQueueObsCol)
             {
@@ -260,20 +260,20 @@ namespace ALMENEX.ViewWindows
                         PLA4S.Enqueue(temp1_q);
                         PLA8S.Enqueue(temp1_q);
                         PLA16S.Enqueue(temp1_q);
-                        PLq32S.Enqueue(temp1_q);
+                        PLA32S.Enqueue(temp1_q);
                         break;
                     case 1:
                         EPP8S.Enqueue(temp1_q);
                         EPP32S.Enqueue(temp1_q);
                         PLA8S.Enqueue(temp1_q);
-                        PLq32S.Enqueue(temp1_q);
+                        PLA32S.Enqueue(temp1_q);
                         break;
                     case 2:
                         EPP32S.Enqueue(temp1_q);
-                        PLq32S.Enqueue(temp1_q);
+                        PLA32S.Enqueue(temp1_q);
                         break;
                     case 3:
-                        PLq32S.Enqueue(temp1_q);
+                        PLA32S.Enqueue(temp1_q);
                         break;
                     default:
                         break;
@@ -338,10 +338,10 @@ namespace ALMENEX.ViewWindows
                 tempCST.sendTime = (uint)(ActualValue4S * 7 + TimeSpanBetweenCommand * i);
                 CommandSendSequenceList.Add(tempCST);
             }
-            tempCount = PLq32S.Count;
+            tempCount = PLA32S.Count;
             for (int i = 0; i < tempCount; i++)
             {
-                CommandSendTimeSequence tempCST = PLq32S.Dequeue();
+                CommandSendTimeSequence tempCST = PLA32S.Dequeue();
                 tempCST.sendTime = (uint)(ActualValue4S * 8 + TimeSpanBetweenCommand * i);
                 CommandSendSequenceList.Add(tempCST);
             }          

@@ -18,7 +18,7 @@ namespace ALMENEX.ViewWindows
     {
         /// <summary>
         /// These values are the command codes placed at byte 4 of each frame; GetCommandType and
-        /// GetUVCommandNameString repeat the same 0x00 and 0x02 to 0x12 ranges, so new codes must
+        /// GetUXBCommandNameString repeat the same 0x00 and 0x02 to 0x12 ranges, so new codes must
         /// be added in all three places.
         /// </summary>
         public const byte GET_TELEMETRY_DATA = 0x00;
@@ -397,7 +397,7 @@ namespace ALMENEX.ViewWindows
         /// </summary>
         /// <param name="commandCodeID"></param>
         /// <returns></returns>
-        public static string GetUVCommandNameString(byte commandCodeID)
+        public static string GetUXBCommandNameString(byte commandCodeID)
         {
             // Unknown codes return an empty string, not null.
             string strCommandName = "";

@@ -209,14 +209,14 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command=1;
-                byte[] sendCommandData = new byte[should_send_command];
+                uint commandDataLength=1;
+                byte[] sendCommandData = new byte[commandDataLength];
                 // The single data byte is the serial record value bound to
                 // SerialRecordCommandTextBox.
                 sendCommandData[0] = aks_MemUnitData_Telecontrol.SerialRecordCommand;
 
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_RECORD, sendCommandData, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_RECORD, sendCommandData, commandDataLength, ref sendCommandBytes);
                 // Every command in this view is sent with the same first argument 0 and second
                 // argument 0x6F, except system time, which uses 6. The string names the command
                 // for CANProcess.
@@ -244,13 +244,13 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 1;
-                byte[] sendCommandData = new byte[should_send_command];
+                uint commandDataLength = 1;
+                byte[] sendCommandData = new byte[commandDataLength];
                 // The single data byte comes from the enable-breakpoint serial replay text box.
                 sendCommandData[0] = aks_MemUnitData_Telecontrol.ReplaySerialNumber_EnableBreakPointCommand;
 
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_REPLAY_ENABLE_BREAK_POINT, sendCommandData, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_REPLAY_ENABLE_BREAK_POINT, sendCommandData, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-序号回放启用断点");
 
             }
@@ -271,11 +271,11 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
                 // RESET_SYSTEM carries no data, so null and length 0 produce a 6-byte frame whose
                 // checksum equals 0x11.
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(RESET_SYSTEM, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(RESET_SYSTEM, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-重启指令");
 
             }
@@ -296,13 +296,13 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 1;
-                byte[] sendCommandData = new byte[should_send_command];
+                uint commandDataLength = 1;
+                byte[] sendCommandData = new byte[commandDataLength];
                 // The single data byte comes from the disable-breakpoint serial replay text box.
                 sendCommandData[0] = aks_MemUnitData_Telecontrol.ReplaySerialNumber_DisableBreakPointCommand;
 
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_REPLAY_DISABLE_BREAK_POINT, sendCommandData, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_REPLAY_DISABLE_BREAK_POINT, sendCommandData, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-序号回放不启用断点");
             }
             catch (Exception exception)    /// 窗体提示框
@@ -323,11 +323,11 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; 
                 // This command carries no data bytes; only the command code and checksum follow
                 // the length field.
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SEQUENCE_REPLAY_ENABLE_BREAK_POINT, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SEQUENCE_REPLAY_ENABLE_BREAK_POINT, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-顺序回放启用断点");
 
             }
@@ -349,9 +349,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; 
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SEQUENCE_REPLAY_DISABLE_BREAK_POINT, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SEQUENCE_REPLAY_DISABLE_BREAK_POINT, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-顺序回放不启用断点");
 
             }
@@ -372,10 +372,10 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 12;
+                uint commandDataLength = 12;
                 // The 12 data bytes are start time then end time, each ordered year, month, day,
                 // hour, minute, second, one byte per field.
-                byte[] sendCommandData = new byte[should_send_command];
+                byte[] sendCommandData = new byte[commandDataLength];
                 sendCommandData[0] = aks_MemUnitData_Telecontrol.TimeReplay_StartTime_Year; //起始时间
                 sendCommandData[1] = aks_MemUnitData_Telecontrol.TimeReplay_StartTime_Month;
                 sendCommandData[2] = aks_MemUnitData_Telecontrol.TimeReplay_StartTime_Day;
@@ -390,7 +390,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                 sendCommandData[11] = aks_MemUnitData_Telecontrol.TimeReplay_EndTime_Second;
 
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(TIME_REPLAY, sendCommandData, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(TIME_REPLAY, sendCommandData, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-按时间回放");
             }
             catch (Exception exception)    /// 窗体提示框
@@ -410,14 +410,14 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 1;
-                byte[] sendCommandData = new byte[should_send_command];
+                uint commandDataLength = 1;
+                byte[] sendCommandData = new byte[commandDataLength];
                 // The single data byte is the file serial number bound to
                 // SrialNumberDeletFileCommandTextBox.
                 sendCommandData[0] = aks_MemUnitData_Telecontrol.FileSrialNumber_DeletFileCommand;
 
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_NUMBER_DELETE_FILE, sendCommandData, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(SERIAL_NUMBER_DELETE_FILE, sendCommandData, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-序号擦除文件");
 
             }
@@ -438,10 +438,10 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         {
             try
             {
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
                 // This command has no data bytes and no confirmation step; one click sends it.
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(ALL_DELETE_FILES, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(ALL_DELETE_FILES, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-全部删除");
 
             }
@@ -461,9 +461,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         {
             try
             {
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(STOP_RECORDING, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(STOP_RECORDING, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-停止记录");
 
             }
@@ -483,9 +483,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         {
             try
             {
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(STOP_REPLAYING, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(STOP_REPLAYING, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-停止回放");
             }
             catch (Exception exception)    /// 窗体提示框
@@ -504,9 +504,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         {
             try
             {
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(STOP_ALL_WORK, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(STOP_ALL_WORK, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-全部停止");
 
             }
@@ -526,10 +526,10 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         {
             try
             {
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1];
                 // This command has no data bytes and no confirmation step; one click sends it.
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(LOW_LEVEL_FORMAT, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(LOW_LEVEL_FORMAT, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-低级格式化");
             }
             catch (Exception exception)    /// 窗体提示框
@@ -549,9 +549,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         {
             try
             {
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(PRE_SHUTDOWN, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(PRE_SHUTDOWN, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-预关机");
 
             }
@@ -571,9 +571,9 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
         {
             try
             {
-                uint should_send_command = 0;
+                uint commandDataLength = 0;
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(FUNCTION_SELFTEST, null, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(FUNCTION_SELFTEST, null, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-功能自检");
 
             }
@@ -596,8 +596,8 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 1;
-                byte[] sendCommandData = new byte[should_send_command];
+                uint commandDataLength = 1;
+                byte[] sendCommandData = new byte[commandDataLength];
                 switch (ImageDataChannelSelectComboBox.SelectedIndex)
                 {
                     // The list item order in the XAML decides the byte sent: index 0 (FE_8866)
@@ -613,7 +613,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
                         return;
                 }
                 byte[] sendCommandBytes = new byte[1]; // 构建CAN指令
-                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(IMAGE_DATA_CHANNEL_SELECT, sendCommandData, should_send_command, ref sendCommandBytes);
+                uint valid_len = AKS_MemUnit_TelecontrolView.Construct_Send_Command_CAN_Channel(IMAGE_DATA_CHANNEL_SELECT, sendCommandData, commandDataLength, ref sendCommandBytes);
                 CANProcess.Send_CAN_Data(0, 0x6F, sendCommandBytes, valid_len, "艾可萨-图像通道选择");
 
             }
@@ -635,8 +635,8 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             try
             {
                 ///构建并发送指令
-                uint should_send_command = 12;
-                byte[] sendCommandData = new byte[should_send_command];
+                uint commandDataLength = 12;
+                byte[] sendCommandData = new byte[commandDataLength];
                 sendCommandData[0] = aks_MemUnitData_Telecontrol.TimeService_Year; //时间
                 sendCommandData[1] = aks_MemUnitData_Telecontrol.TimeService_Month;
                 sendCommandData[2] = aks_MemUnitData_Telecontrol.TimeService_Day;
