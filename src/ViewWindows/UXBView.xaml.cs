@@ -380,11 +380,11 @@ namespace ALMENEX.ViewWindows
             // Code 0x01 and anything above 0x12 are reported as invalid.
             CommandType commandType = CommandType.UnvalidCommand;
 
-            if (commandCode == 0x00)
+            if (commandCode == GET_TELEMETRY_DATA)
             {
                 commandType = CommandType.TelemetryCommand;
             }
-            else if (commandCode >= 0x02 && commandCode <= 0x12)
+            else if (commandCode >= SEND_OPEN && commandCode <= MEM_DELETE)
             {
                 commandType = CommandType.TelecontrolCommand;
             }
@@ -404,58 +404,58 @@ namespace ALMENEX.ViewWindows
 
             switch (commandCodeID)
             {
-                case 0x00:
+                case GET_TELEMETRY_DATA:
                     strCommandName = "获取UXB本地遥测数据";
                     break;
-                case 0x02:
+                case SEND_OPEN:
                     strCommandName = "发射机开";
                     break;
-                case 0x03:
+                case SEND_CLOSE:
                     strCommandName = "发射机关";
                     break;
-                case 0x04:
+                case MODULATION_OPEN:
                     strCommandName = "调制开";
                     break;
-                case 0x05:
+                case MODULATION_CLOSE:
                     strCommandName = "调制关";
                     break;
-                case 0x06:
+                case TIME_RESET_OPEN:
                     strCommandName = "定时复位开";
                     break;
-                case 0x07:
+                case TIME_RESET_CLOSE:
                     strCommandName = "定时复位关";
                     break;
-                case 0x08:
+                case FPGA_RESET:
                     strCommandName = "FPGA复位";
                     break;
-                case 0x09:
+                case SWITCH_TELECONTROL_MODE:
                     strCommandName = "切换到测控模式";
                     break;
-                case 0x0a:
+                case SWITCH_DATA_TRANSMIT_MODE:
                     strCommandName = "切换到数传模式";
                     break;
-                case 0x0b:
+                case SET_SPEED:
                     strCommandName = "设置数传速率";
                     break;
-                case 0x0c:
+                case SPECIFY_ADDR_STORAGE_MEM_START:
                     strCommandName = "指定地址存储开始";
                     break;
-                case 0x0d:
+                case BREAK_POINT_STORAGE_MEM_START:
                     strCommandName = "断点续存开始";
                     break;
-                case 0x0e:
+                case STORAGE_MEM_CLOSE:
                     strCommandName = "固存存储停止";
                     break;
-                case 0x0f:
+                case SET_REPLAY_ADDR:
                     strCommandName = "控制回放地址";
                     break;
-                case 0x10:
+                case REPLAY_SEQUENTIAL_START:
                     strCommandName = "顺序回放开始";
                     break;
-                case 0x11:
+                case REPLAY_STOP:
                     strCommandName = "固存回放停止";
                     break;
-                case 0x12:
+                case MEM_DELETE:
                     strCommandName = "固存擦除";
                     break;
                 default:

@@ -755,7 +755,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             CommandType comType = CommandType.UnvalidCommand;
             // Only codes 0x01 to 0x08 count as telemetry; every other code, including those
             // forwarded by DataDisplayAndSave, is reported as UnvalidCommand.
-            if ((commandCode >= 0x01 && commandCode <= 0x08))          //遥测信号的指令码
+            if ((commandCode >= GET_SYSTEM_RUNTIME && commandCode <= GET_CURRENT_ENVI_PARAM))          //遥测信号的指令码
             {
                 comType = CommandType.TelemetryCommand;
             }
@@ -775,28 +775,28 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             {
                 //--记忆合金存储单元
                 //查询命令
-                case 0x01: //获取系统运行时间
+                case GET_SYSTEM_RUNTIME: //获取系统运行时间
                     str = "获取系统运行时间";
                     break;
-                case 0x02: //获取指令集
+                case GET_REC_COMMAND: //获取指令集
                     str = "获取接收到的指令数";
                     break;
-                case 0x03: //固件版本信息
+                case GET_SOFTWARE_VERSION: //固件版本信息
                     str = "获取固件版本";
                     break;
-                case 0x04: //获取存储空间剩余量
+                case GET_REMAIN_SIZE: //获取存储空间剩余量
                     str = "获取存储空间剩余大小";
                     break;
-                case 0x05: //获取系统状态参数
+                case GET_SYSTEM_STATE_PARAM: //获取系统状态参数
                     str = "获取系统状态参数";//获取系统存储空间大小和可用空间大小，以及系统的工作状态
                     break;
-                case 0x06: //获取当前文件系统信息
+                case GET_CURRENT_FILE_SYSTEM_INFO: //获取当前文件系统信息
                     str = "获取当前文件系统信息";//正在保存和重播的文件信息以及文件数量
                     break;
-                case 0x07: //获取文件属性
+                case GET_FILE_PROPERTY_INFO: //获取文件属性
                     str = "获取文件属性信息";//根据文件序号获取对应文件的属性信息
                     break;
-                case 0x08: //获取当前环境参数
+                case GET_CURRENT_ENVI_PARAM: //获取当前环境参数
                     str = "获取当前环境参数";//获取当前记忆合金设备的平台供电电流和温度
                     break;
                 //--记忆合金存储单元
