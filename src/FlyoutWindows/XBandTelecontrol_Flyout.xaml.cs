@@ -336,11 +336,6 @@ namespace ALMENEX.FlyoutWindows
         }
 
         /// <summary>
-        /// Counter bumped once per frame. As a byte it wraps from 255 back to 0 under default
-        /// unchecked arithmetic.
-        /// </summary>
-        byte temp = 0x00;
-        /// <summary>
         /// Reads the next 64 bytes of the file on each tick and sends them as one telemetry frame
         /// with code 24.
         /// </summary>
@@ -370,7 +365,6 @@ namespace ALMENEX.FlyoutWindows
                     sendMsg[0] = 0xd8;
                     sendMsg[1] = 0xd8;
                     Array.Copy(sendtrueMsg, 0, sendMsg, 2, 64);
-                    temp++;
                     byte[] sendData = new byte[0];
                     // 24 matches 0xd8 minus 0xc0, the same pairing the button commands use.
                     uint sendLen = XBandView.Construct_XBand_Send_Command_CAN_Channel(24, sendMsg, (uint)sendMsg.Length, ref sendData);

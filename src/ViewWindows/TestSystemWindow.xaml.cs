@@ -509,7 +509,7 @@ namespace ALMENEX.ViewWindows
                 return false;
             TimerTest1.Stop();
             TimerTest1.Dispose();
-            IsTestStarted = !true;
+            IsTestStarted = false;
             TestStateDisplay.TestStateString += "*结束测试！" + Environment.NewLine;
             return true;
         }
@@ -741,7 +741,6 @@ namespace ALMENEX.ViewWindows
         /// </summary>
         private bool SetTestBeginAndEndTime()
         {
-            bool bb = true;
             try
             {
                 if (BeginTestDataTimerPick.SelectedDate != null ||
@@ -778,7 +777,7 @@ namespace ALMENEX.ViewWindows
                         EndTestDateTime = dt;
                     }
                 }
-                return bb;
+                return true;
             }
             catch (Exception ee)
             {

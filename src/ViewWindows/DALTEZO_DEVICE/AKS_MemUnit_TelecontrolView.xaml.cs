@@ -157,7 +157,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             // Total frame size is the data bytes plus a 2-byte header, a 2-byte length field, 1
             // command code byte and 1 checksum byte. For example, 1 data byte gives a 7-byte
             // frame, and no data gives 6 bytes.
-            uint sendCommandTotalLength = (uint)(commandDataLength + 2 + 2 + 1 + 1);   
+            uint sendCommandTotalLength = commandDataLength + 2 + 2 + 1 + 1;   
             // The caller's array is always replaced here, so the one-byte arrays that callers pass
             // in only exist to satisfy the ref parameter.
             sendCommandBytes = new byte[sendCommandTotalLength];    // 动态生成指令字节数组
@@ -172,7 +172,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             // The checksum starts from the command code and adds each data byte, wrapping modulo
             // 256. The header and length bytes are not included. With no data, the checksum equals
             // the command code.
-            byte sumCheckByte = (byte)commandCode;
+            byte sumCheckByte = commandCode;
 
             #region //指令数据域
             // A null array with a nonzero length skips this loop, so the data slots stay zero
@@ -182,7 +182,7 @@ namespace ALMENEX.ViewWindows.DALTEZO_DEVICE
             {
                 for (int i = 0; i < commandDataLength; ++i)
                 {
-                    sumCheckByte += (byte)commandDataBytes[i];
+                    sumCheckByte += commandDataBytes[i];
                     sendCommandBytes[5 + i] = commandDataBytes[i];
                 }
             }
