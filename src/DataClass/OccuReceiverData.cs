@@ -802,7 +802,7 @@ namespace ALMENEX.DataClass
                 MonitoringState14 = ((uint)dataBytes[46] << 24) | ((uint)dataBytes[47] << 16) | ((uint)dataBytes[48] << 8) | dataBytes[49];
                 MonitoringState15 = (ushort)((dataBytes[50] << 8) | dataBytes[51]);
                 NonlocalizedTimeoutCounter = (ushort)(dataBytes[52]);
-                NonLocationReasons = (byte)(dataBytes[53]);
+                NonLocationReasons = dataBytes[53];
                 GPSTimeOverrunCounter = (ushort)(dataBytes[54]);
                 LeastSquareAnomalyReturnCounter1 = (ushort)(dataBytes[55]);
                 // The "0x" prefix is set first so that each parse starts over instead of appending
@@ -872,7 +872,7 @@ namespace ALMENEX.DataClass
                 // Bytes 159 and 160 are shown as hex text rather than as counts.
                 CapturedSatelliteNumber = "0x" + dataBytes[159].ToString("X2");
                 AvailableSatelliteNumber = "0x" + dataBytes[160].ToString("X2");
-                Rerserved4 = (byte)(dataBytes[161]);
+                Rerserved4 = dataBytes[161];
                 GPSWeek = (ushort)((dataBytes[162] << 8) | dataBytes[163]);
                 GPSWeekSeconds = ((uint)dataBytes[164] << 24) | ((uint)dataBytes[165] << 16) | ((uint)dataBytes[166] << 8) | dataBytes[167];
                 // Signed 16-bit value, so 0x80 0x00 gives -32768.
@@ -882,24 +882,24 @@ namespace ALMENEX.DataClass
                 BDSMaxSNR = dataBytes[171].ToString("X2");
                 // The shifts are done in int without a uint cast. A top byte of 0x80 or above
                 // therefore sets the sign bit, giving a negative coordinate. For example, FF FF FF
-                // 9C gives -100. The (int) cast leaves the value unchanged.
-                PositionX = (int)((dataBytes[172] << 24) | (dataBytes[173] << 16) | (dataBytes[174] << 8) | dataBytes[175]);
-                PositionY = (int)((dataBytes[176] << 24) | (dataBytes[177] << 16) | (dataBytes[178] << 8) | dataBytes[179]);
-                PositionZ = (int)((dataBytes[180] << 24) | (dataBytes[181] << 16) | (dataBytes[182] << 8) | dataBytes[183]);
+                // 9C gives -100.
+                PositionX = (dataBytes[172] << 24) | (dataBytes[173] << 16) | (dataBytes[174] << 8) | dataBytes[175];
+                PositionY = (dataBytes[176] << 24) | (dataBytes[177] << 16) | (dataBytes[178] << 8) | dataBytes[179];
+                PositionZ = (dataBytes[180] << 24) | (dataBytes[181] << 16) | (dataBytes[182] << 8) | dataBytes[183];
                 // Signed velocity components in the same layout as the positions: 4 bytes each,
                 // big-endian, at offsets 184, 188 and 192.
-                SpeedX = (int)((dataBytes[184] << 24) | (dataBytes[185] << 16) | (dataBytes[186] << 8) | dataBytes[187]);
-                SpeedY = (int)((dataBytes[188] << 24) | (dataBytes[189] << 16) | (dataBytes[190] << 8) | dataBytes[191]);
-                SpeedZ = (int)((dataBytes[192] << 24) | (dataBytes[193] << 16) | (dataBytes[194] << 8) | dataBytes[195]);
-                MonitoringState25 = (byte)(dataBytes[196]);
-                MonitoringState26 = (byte)(dataBytes[197]);
-                MonitoringState27 = (byte)(dataBytes[198]);
+                SpeedX = (dataBytes[184] << 24) | (dataBytes[185] << 16) | (dataBytes[186] << 8) | dataBytes[187];
+                SpeedY = (dataBytes[188] << 24) | (dataBytes[189] << 16) | (dataBytes[190] << 8) | dataBytes[191];
+                SpeedZ = (dataBytes[192] << 24) | (dataBytes[193] << 16) | (dataBytes[194] << 8) | dataBytes[195];
+                MonitoringState25 = dataBytes[196];
+                MonitoringState26 = dataBytes[197];
+                MonitoringState27 = dataBytes[198];
                 // Bytes 199 to 202 form an unsigned 32-bit value. The field starts at an odd
                 // offset, so it does not line up with the 4-byte boundaries used by earlier
                 // fields.
                 MonitoringState28 = ((uint)dataBytes[199] << 24) | ((uint)dataBytes[200] << 16) | ((uint)dataBytes[201] << 8) | dataBytes[202];
-                MonitoringState29 = (byte)(dataBytes[203]);
-                MonitoringState30 = (byte)(dataBytes[204]);
+                MonitoringState29 = dataBytes[203];
+                MonitoringState30 = dataBytes[204];
                 // Bytes 205 to 206 form a big-endian 16-bit value.
                 MonitoringState31 = (ushort)((dataBytes[205] << 8) | dataBytes[206]);
                 FlashReadDataAddr = ((uint)dataBytes[207] << 24) | ((uint)dataBytes[208] << 16) | ((uint)dataBytes[209] << 8) | dataBytes[210];
@@ -911,7 +911,7 @@ namespace ALMENEX.DataClass
                 VoltageMonitoringStatus = (ushort)((dataBytes[222] << 8) | dataBytes[223]);
                 // Byte 224 is shown as hex text.
                 TemperatureMonitoringStatus = "0x" + dataBytes[224].ToString("X2");
-                MonitoringState29_1 = (byte)(dataBytes[225]);
+                MonitoringState29_1 = dataBytes[225];
                 // Bytes 226 to 229 become "0x" plus 8 hex digits. Byte 229 is the highest index
                 // read, which sets the 230-byte minimum for the frame.
                 BDSDirectStarTrackingBitmap = "0x";

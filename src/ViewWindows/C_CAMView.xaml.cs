@@ -478,7 +478,7 @@ namespace ALMENEX.ViewWindows
                         Array.Copy(receiveBytes, 5, receiveCommandValidBytes, 0, receiveCommandLengthByte - 2);
                         // The payload excludes the command code and checksum, so its length is the
                         // length field minus 2.
-                        DataDisplayAndSave_CAM((byte)commandCodeByte, receiveCommandValidBytes, receiveCommandLengthByte - 2);
+                        DataDisplayAndSave_CAM(commandCodeByte, receiveCommandValidBytes, receiveCommandLengthByte - 2);
                     }
 
                     // 释放空间

@@ -86,7 +86,7 @@ namespace ALMENEX.ViewWindows
 			}));
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.GET_WORK_MODE, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.GET_WORK_MODE, null, 0, ref sendCommandBytes);
 
 			// Telemetry requests are sent with first argument 3, while the set commands below use
 			// 0. Keep each handler with its own group.
@@ -102,7 +102,7 @@ namespace ALMENEX.ViewWindows
 			}));
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.GET_CURRENT, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.GET_CURRENT, null, 0, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(3, selectFWIDNum, sendCommandBytes,
 				sendCommandLength, "FW-获取电流大小");
@@ -116,7 +116,7 @@ namespace ALMENEX.ViewWindows
 			}));
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.GET_MOMENT, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.GET_MOMENT, null, 0, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(3, selectFWIDNum, sendCommandBytes,
 				sendCommandLength, "FW-获取输出力矩");
@@ -130,7 +130,7 @@ namespace ALMENEX.ViewWindows
 			}));
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.GET_SPEED, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.GET_SPEED, null, 0, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(3, selectFWIDNum, sendCommandBytes,
 				sendCommandLength, "FW-获取转速");
@@ -144,7 +144,7 @@ namespace ALMENEX.ViewWindows
 			}));
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.GET_TEMPERATURE, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.GET_TEMPERATURE, null, 0, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(3, selectFWIDNum, sendCommandBytes,
 				sendCommandLength, "FW-获取温度");
@@ -158,7 +158,7 @@ namespace ALMENEX.ViewWindows
 			}));
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.GET_WORK_STATE, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.GET_WORK_STATE, null, 0, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(3, selectFWIDNum, sendCommandBytes,
 				sendCommandLength, "FW-获取工作状态");
@@ -172,7 +172,7 @@ namespace ALMENEX.ViewWindows
 			}));
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.GET_SYSTEM_DATA, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.GET_SYSTEM_DATA, null, 0, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(3, selectFWIDNum, sendCommandBytes,
 				sendCommandLength, "FW-获取系统遥测");
@@ -191,7 +191,7 @@ namespace ALMENEX.ViewWindows
 			dataBytes[1] = (byte)workmode;
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.SET_WORK_MODE, dataBytes,
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.SET_WORK_MODE, dataBytes,
 				(uint)dataBytes.Length, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(0, selectFWIDNum, sendCommandBytes,
@@ -208,7 +208,7 @@ namespace ALMENEX.ViewWindows
 			dataBytes[1] = (byte)udouSpeed;
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.SET_SPEED, dataBytes,
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.SET_SPEED, dataBytes,
 				(uint)dataBytes.Length, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(0, selectFWIDNum, sendCommandBytes,
@@ -226,7 +226,7 @@ namespace ALMENEX.ViewWindows
 			dataBytes[1] = (byte)udouCurrent;
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.SET_CURRENT, dataBytes,
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.SET_CURRENT, dataBytes,
 				(uint)dataBytes.Length, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(0, selectFWIDNum, sendCommandBytes,
@@ -243,7 +243,7 @@ namespace ALMENEX.ViewWindows
 			dataBytes[1] = (byte)udouMoment;
 
 			byte[] sendCommandBytes = new byte[] { };
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.SET_MOMENT, dataBytes,
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.SET_MOMENT, dataBytes,
 				(uint)dataBytes.Length, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(0, selectFWIDNum, sendCommandBytes,
@@ -255,7 +255,7 @@ namespace ALMENEX.ViewWindows
 			byte[] sendCommandBytes = new byte[] { };
 			// This command carries no data, so its frame is 6 bytes with the checksum equal to the
 			// command code.
-			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel((byte)FWView.CLEAR_START_NUM, null, 0, ref sendCommandBytes);
+			uint sendCommandLength = Construct_FW_Send_Command_CAN_Channel(FWView.CLEAR_START_NUM, null, 0, ref sendCommandBytes);
 
 			CANProcess.Send_CAN_Data(0, selectFWIDNum, sendCommandBytes,
 				sendCommandLength, "清零启动次数");

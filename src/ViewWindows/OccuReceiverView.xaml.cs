@@ -395,7 +395,7 @@ namespace ALMENEX.ViewWindows
                     }
                     byte commandCode = queue_to_Byte_Temp[4];
 
-                    byte validVerify = (byte)(commandCode);
+                    byte validVerify = commandCode;
                     // The same sum as in Construct_Occu_Rec_Send_Command_CAN_Channel: the command
                     // code plus the contentLength - 2 payload bytes, modulo 256.
                     for (int i = 0; i < contentLength - 2; i++)//解析和校验码应该由第二个字节开始 
@@ -410,7 +410,7 @@ namespace ALMENEX.ViewWindows
                         Array.Copy(queue_to_Byte_Temp, 5, commandValidData, 0, contentLength - 2);
                         // Display, decode and save thread start all run on the receiving thread
                         // before the frame is removed from the queue.
-                        DataDisplayAndSave_Occu_Rec(commandCode, commandValidData, (UInt32)contentLength - 2);
+                        DataDisplayAndSave_Occu_Rec(commandCode, commandValidData, contentLength - 2);
 
                     }
 

@@ -658,7 +658,7 @@ namespace ALMENEX.ViewWindows
             // The transmitter telemetry request carries no data field, so the frame is the minimum
             // 6 bytes.
             byte[] commandBytes = new byte[0];                                                         //发射机回读遥测指令无指令参数
-            uint totalLength = Construct_XBand_Send_Command_CAN_Channel((byte)GET_TELEMETRY_DATA_XBAND_T, null, 0, ref commandBytes);
+            uint totalLength = Construct_XBand_Send_Command_CAN_Channel(GET_TELEMETRY_DATA_XBAND_T, null, 0, ref commandBytes);
             // Address 92 matches the address that Receive_CAN_Data_XBAND routes to the transmitter
             // parser.
             CANProcess.Send_CAN_Data(3, 92, commandBytes, totalLength, "XBAND-获取X数传发射机遥测数据");
@@ -681,7 +681,7 @@ namespace ALMENEX.ViewWindows
             // with a length field of 4.
             byte[] commandDataBytes = new byte[2];
             byte[] commandBytes = new byte[0];
-            uint totalLength = Construct_XBand_Send_Command_CAN_Channel((byte)GET_TELEMETRY_DATA_XBAND_R, commandDataBytes, (uint)commandDataBytes.Length, ref commandBytes);
+            uint totalLength = Construct_XBand_Send_Command_CAN_Channel(GET_TELEMETRY_DATA_XBAND_R, commandDataBytes, (uint)commandDataBytes.Length, ref commandBytes);
             // The request goes to address 93, which is where the receiver parser picks up the
             // reply.
             CANProcess.Send_CAN_Data(3, 93, commandBytes, totalLength, "XBAND-获取X数传接收机遥测数据");
@@ -704,7 +704,7 @@ namespace ALMENEX.ViewWindows
             // wraps: 0x24 + 0xE4 + 0xE4 = 0x1EC, stored as 0xEC.
             byte[] commandDataBytes = new byte[2] { 0xE4, 0xE4 };
             byte[] commandBytes = new byte[0];                                                         
-            uint totalLength = Construct_XBand_Send_Command_CAN_Channel((byte)GET_INJECT_DATA_XBAND_R, commandDataBytes, (uint)commandDataBytes.Length, ref commandBytes);
+            uint totalLength = Construct_XBand_Send_Command_CAN_Channel(GET_INJECT_DATA_XBAND_R, commandDataBytes, (uint)commandDataBytes.Length, ref commandBytes);
             CANProcess.Send_CAN_Data(3, 93, commandBytes, totalLength, "XBAND-X数传接收机数据注入指令输出");
         }
 
@@ -725,7 +725,7 @@ namespace ALMENEX.ViewWindows
             // is 0x25 + 0xE5 + 0xE5 = 0x1EF, stored as 0xEF.
             byte[] commandDataBytes = new byte[2] { 0xE5, 0xE5 };
             byte[] commandBytes = new byte[0];
-            uint totalLength = Construct_XBand_Send_Command_CAN_Channel((byte)GET_INJECT_PROGRAM_DATA_XBAND_R, commandDataBytes, (uint)commandDataBytes.Length, ref commandBytes);
+            uint totalLength = Construct_XBand_Send_Command_CAN_Channel(GET_INJECT_PROGRAM_DATA_XBAND_R, commandDataBytes, (uint)commandDataBytes.Length, ref commandBytes);
             CANProcess.Send_CAN_Data(3, 93, commandBytes, totalLength, "XBAND-X数传接收机程序注入指令输出");
         }
         #endregion

@@ -405,8 +405,8 @@ namespace ALMENEX.DataClass.ADCS
                 TS0TelemetryCMDCount = (UInt16)(dataBytes[0]);
                 TS1CorrectCMDCount = (UInt16)(dataBytes[1]);
                 TS2WrongCMDCount = (UInt16)(dataBytes[2]);
-                RecentExeCMD = (Byte)(dataBytes[3]);
-                IDCodeNumber = (Byte)(dataBytes[4]);
+                RecentExeCMD = dataBytes[3];
+                IDCodeNumber = dataBytes[4];
                 // Only this field is kept as text: one byte shown as two upper-case hex digits,
                 // for example 5 gives "0x05".
                 Star_Success = "0x" + dataBytes[5].ToString("X2");
@@ -418,8 +418,8 @@ namespace ALMENEX.DataClass.ADCS
                 QuatQ3 = BitConverter.ToSingle(dataBytes, 14);
                 QuatQ4 = BitConverter.ToSingle(dataBytes, 18);
                 // Offsets 6..21 are the four 4-byte floats, so the single bytes start at 22.
-                Internal_1 = (Byte)(dataBytes[22]);
-                Internal_2 = (Byte)(dataBytes[23]);
+                Internal_1 = dataBytes[22];
+                Internal_2 = dataBytes[23];
                 Star_Number = (UInt16)(dataBytes[24]);
                 Mat_Number = (UInt16)(dataBytes[25]);
                 // Two bytes combined high byte first, for example 0x01,0x02 gives 0x0102 = 258.
@@ -464,8 +464,8 @@ namespace ALMENEX.DataClass.ADCS
                 QuatQ2 = BitConverter.ToSingle(dataBytes, 5);
                 QuatQ3 = BitConverter.ToSingle(dataBytes, 9);
                 QuatQ4 = BitConverter.ToSingle(dataBytes, 13);
-                Internal_1 = (Byte)(dataBytes[17]);
-                Internal_2 = (Byte)(dataBytes[18]);
+                Internal_1 = dataBytes[17];
+                Internal_2 = dataBytes[18];
                 Star_Number = (UInt16)(dataBytes[19]);
                 Mat_Number = (UInt16)(dataBytes[20]);
                 Time_tran = (UInt32)((dataBytes[21] << 24) | (dataBytes[22] << 16) | (dataBytes[23] << 8) | dataBytes[24]);

@@ -65,7 +65,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
             {
                 IWorkbook workbook = new HSSFWorkbook();
                 ISheet sheet = workbook.CreateSheet("相机工作状态");
-                IRow row = sheet.CreateRow((int)0);
+                IRow row = sheet.CreateRow(0);
                 row.CreateCell(0).SetCellValue("接收时间");
                 row.CreateCell(1).SetCellValue("曝光时间");
                 row.CreateCell(2).SetCellValue("增益");
@@ -77,7 +77,7 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 sheet.SetColumnWidth(1, 20 * 256);
 
                 sheet = workbook.CreateSheet("相机温度数据");
-                row = sheet.CreateRow((int)0);
+                row = sheet.CreateRow(0);
                 row.CreateCell(0).SetCellValue("接收时间");
                 row.CreateCell(1).SetCellValue("测温点3温度");
                 row.CreateCell(2).SetCellValue("测温点4温度");
@@ -85,14 +85,14 @@ namespace ALMENEX.DataClass.SaveDatatoFiles
                 sheet.SetColumnWidth(1, 20 * 256);
 
                 sheet = workbook.CreateSheet("相机当前时间");
-                row = sheet.CreateRow((int)0);
+                row = sheet.CreateRow(0);
                 row.CreateCell(0).SetCellValue("接收时间");
                 row.CreateCell(1).SetCellValue("当前时间");
                 sheet.SetColumnWidth(0, 18 * 256);
                 sheet.SetColumnWidth(1, 20 * 256);
 
                 sheet = workbook.CreateSheet("相机辅助数据");
-                row = sheet.CreateRow((int)0);
+                row = sheet.CreateRow(0);
                 row.CreateCell(0).SetCellValue("接收时间");
                 row.CreateCell(1).SetCellValue("辅助数据");
                 sheet.SetColumnWidth(0, 18 * 256);

@@ -91,7 +91,7 @@ namespace ALMENEX.ViewWindows.ADCS
             // field itself, which is the frame length minus 4.
             sendCommandBytes[2] = (byte)((commandFrameLength - 4) >> 8);
             sendCommandBytes[3] = (byte)((commandFrameLength - 4) & 0x00FF);
-            sendCommandBytes[4] = (byte)(commandCode);
+            sendCommandBytes[4] = commandCode;
 
             // The checksum is a byte sum of the code and the data only, wrapping modulo 256, so
             // 0xF0 + 0x20 gives 0x10. Head and length bytes are not included.
@@ -316,7 +316,7 @@ namespace ALMENEX.ViewWindows.ADCS
             sendCommandBytes[1] = CANProcess.FRAME_HEAD_DATA_FIELD[1];
             sendCommandBytes[2] = (byte)((commandFrameLength - 4) >> 8);
             sendCommandBytes[3] = (byte)((commandFrameLength - 4) & 0x00FF);
-            sendCommandBytes[4] = (byte)(commandCode);
+            sendCommandBytes[4] = commandCode;
 
             // The checksum wraps modulo 256 and covers only the code and the data bytes.
             Byte checkSum = commandCode;
