@@ -49,21 +49,19 @@ namespace ALMENEX.DataClass
             EPSCommandRootNode.SubSystemID = SubSystemCodeEPS;
             EPSCommandRootNode.CommandCode_SubSystem = 0x00;
             EPSCommandRootNode.Name = "EPS分系统";
-            // The children use the literal 0x04 rather than SubSystemCodeEPS. The values are equal
-            // today, but changing the constant would not change them.
             EPSCommandRootNode.Childern_Node = new List<CommandList>()
                 {
                     //增加指令时，需修改初始化指令Treeview的函数
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x01, Name = "获取EPS运行时间"},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x02, Name = "获取电源通道信息"},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x03, Name = "获取电池组信息"},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x04, Name = "获取片内信息"},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x05, Name = "获取电源开关信息"},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x06, Name = "获取帆板组信息"},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x07, Name = EPSView.GetEPSCommandNameString(0x07)},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x08, Name = EPSView.GetEPSCommandNameString(0x08)},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x09, Name = EPSView.GetEPSCommandNameString(0x09)},
-                    new CommandList() {SubSystemID = 0x04, CommandCode_SubSystem = 0x0A, Name = EPSView.GetEPSCommandNameString(0x0A)},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x01, Name = "获取EPS运行时间"},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x02, Name = "获取电源通道信息"},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x03, Name = "获取电池组信息"},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x04, Name = "获取片内信息"},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x05, Name = "获取电源开关信息"},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x06, Name = "获取帆板组信息"},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x07, Name = EPSView.GetEPSCommandNameString(0x07)},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x08, Name = EPSView.GetEPSCommandNameString(0x08)},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x09, Name = EPSView.GetEPSCommandNameString(0x09)},
+                    new CommandList() {SubSystemID = SubSystemCodeEPS, CommandCode_SubSystem = 0x0A, Name = EPSView.GetEPSCommandNameString(0x0A)},
                 };
 
             return EPSCommandRootNode;
@@ -83,33 +81,31 @@ namespace ALMENEX.DataClass
                 {
                     new CommandList()
                         {
-                            // Literal 0x05, equal to SubSystemCodePLA. Changing the constant would
-                            // not change it.
-                            SubSystemID = 0x05,
+                            SubSystemID = SubSystemCodePLA,
                             CommandCode_SubSystem = 0x01,
                             Name = PLAView.GetPLACommandNameString(0x01)
                         },
                     new CommandList()
                         {
-                            SubSystemID = 0x05,
+                            SubSystemID = SubSystemCodePLA,
                             CommandCode_SubSystem = 0x02,
                             Name = PLAView.GetPLACommandNameString(0x02)
                         },
                     new CommandList()
                         {
-                            SubSystemID = 0x05,
+                            SubSystemID = SubSystemCodePLA,
                             CommandCode_SubSystem = 0x03,
                             Name = PLAView.GetPLACommandNameString(0x03)
                         },
                     new CommandList()
                         {
-                            SubSystemID = 0x05,
+                            SubSystemID = SubSystemCodePLA,
                             CommandCode_SubSystem = 0x04,
                             Name = PLAView.GetPLACommandNameString(0x04)
                         },
                     new CommandList()
                         {
-                            SubSystemID = 0x05,
+                            SubSystemID = SubSystemCodePLA,
                             CommandCode_SubSystem = 0x05,
                             Name = PLAView.GetPLACommandNameString(0x05)
                         },

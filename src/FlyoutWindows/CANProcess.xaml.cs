@@ -108,10 +108,10 @@ namespace ALMENEX.FlyoutWindows
         private const int DEV_USBCAN2 = 4;
 
         /// <summary>
-        /// Always the USBCAN2 type (4), whatever adapter model is attached; DEV_USBCAN and
-        /// DEV_USBCAN2 are not read in this file.
+        /// Always the USBCAN2 type (4), whatever adapter model is attached; DEV_USBCAN is not
+        /// read in this file.
         /// </summary>
-        private static uint m_devtype = 4;// USBCAN2
+        private static uint m_devtype = DEV_USBCAN2;// USBCAN2
         /// <summary>
         /// 1 while the device is open, else 0. It is static, so IsCANDeviceOpen reports the same
         /// state to every caller.
@@ -461,50 +461,50 @@ namespace ALMENEX.FlyoutWindows
             string targetSubSys_CAN_ID = "0x" + subSystem_CAN_ID.ToString("x2");
             switch (subSystem_CAN_ID)
             {
-                case 0x60:
+                case EPS_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-EPS";
                     break;
-                case 0x01:
+                case OBC_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-OBC";
                     break;
-                case 0x68:
+                case PLA_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-PLA";
                     break;
-                case 0x50:
+                case UV_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-UV";
                     break;
-                case 0x6B:
+                case CAM_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-CAM";
                     break;
-                case 0x18:
-                case 0x19:
+                case STAR_CAN_Address:
+                case D_STAR_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-STAR";
                     break;
-                case 0x3D:
+                case FW_X_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-FW_X";
                     break;
-                case 0x3E:
+                case FW_Y_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-FW_Y";
                     break;
-                case 0x3F:
+                case FW_Z_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-FW_Z";
                     break;
-                case 0x40:
+                case FW_SKEW_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-FW_SKEW";
                     break;
-                case 0x5C:
+                case XBAND_T_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-XBAND_T";
                     break;
-                case 0x5D:
+                case XBAND_R_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-XBAND_R";
                     break;
-                case 0x07:
+                case GS_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-GS";
                     break;
-                case 0x75:
+                case OCCU_REC_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-掩星";
                     break;
-                case 0x6F:
+                case AKS_DEVICE_CAN_Address:
                     targetSubSys_CAN_ID = targetSubSys_CAN_ID + "-艾可萨";
                     break;
             }

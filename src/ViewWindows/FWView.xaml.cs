@@ -442,7 +442,7 @@ namespace ALMENEX.ViewWindows
 			{
 				case GET_WORK_MODE:
 					{
-						if (dataLength != 2)
+						if (dataLength != WORK_MODE_RESPONSE_LENGTH)
 							break;
 
 						UInt16 temp = (UInt16)(((UInt16)(commandValidData[0] << 8)) | ((UInt16)commandValidData[1]));
@@ -505,7 +505,7 @@ namespace ALMENEX.ViewWindows
 					break;
 				case GET_CURRENT:
 					{
-						if (dataLength != 2)
+						if (dataLength != CURRENT_RESPONSE_LENGTH)
 							break;
 
 						UInt16 temp = (UInt16)(((UInt16)(commandValidData[0] << 8)) | ((UInt16)commandValidData[1]));
@@ -544,7 +544,7 @@ namespace ALMENEX.ViewWindows
 					break;
 				case GET_MOMENT:
 					{
-						if (dataLength != 2)
+						if (dataLength != MOMENT_RESPONSE_LENGTH)
 							break;
 
 						UInt16 temp = (UInt16)(((UInt16)(commandValidData[0] << 8)) | ((UInt16)commandValidData[1]));
@@ -583,7 +583,7 @@ namespace ALMENEX.ViewWindows
 					break;
 				case GET_SPEED:
 					{
-						if (dataLength != 2)
+						if (dataLength != SPEED_RESPONSE_LENGTH)
 							break;
 
 						UInt16 uSpeed = (UInt16)(((UInt16)(commandValidData[0] << 8)) | ((UInt16)commandValidData[1]));
@@ -619,7 +619,7 @@ namespace ALMENEX.ViewWindows
 					break;
 				case GET_TEMPERATURE:
 					{
-						if (dataLength != 2)
+						if (dataLength != TEMPERATURE_RESPONSE_LENGTH)
 							break;
 
 						// The ADC value is read as a signed 16-bit number, high byte first.
@@ -663,7 +663,7 @@ namespace ALMENEX.ViewWindows
 						// The 10 bytes hold, in order and each 2 bytes big-endian: mode, current,
 						// torque, speed and signed temperature ADC. They are scaled the same way
 						// as the single replies.
-						if (dataLength != 10)
+						if (dataLength != WORK_STATE_RESPONSE_LENGTH)
 							break;
 
 						UInt16 udoutemp1 = (UInt16)(((UInt16)(commandValidData[0] << 8)) |
@@ -747,7 +747,7 @@ namespace ALMENEX.ViewWindows
 					break;
 				case GET_SYSTEM_DATA:
 					{
-						if (dataLength != 10)
+						if (dataLength != SYSTEM_DATA_RESPONSE_LENGTH)
 							break;
 
 						// The serial number is 24 bits over bytes 0 to 2, high byte first.

@@ -437,9 +437,8 @@ namespace ALMENEX.ViewWindows
                 {
                     case GET_SYSTEM_BASIC_INFO:
                         {
-                            // 0x40 = 64 bytes, the same as LENGTH_RESPONSE_GET_SYSTEM_BASIC_INFO;
-                            // every index read below is at most 63.
-                            if (dataLength != 0x40) return;
+                            // 64 bytes; every index read below is at most 63.
+                            if (dataLength != LENGTH_RESPONSE_GET_SYSTEM_BASIC_INFO) return;
 
                             futureData.RunTime = (uint)commandValidData[0] + "天" +
                                                  (uint)commandValidData[1] + "时" +
@@ -620,9 +619,9 @@ namespace ALMENEX.ViewWindows
                         }
                     case GET_MEM_FILE_NUMBER_AND_PROPERITY:
                         {
-                            // 0xF0 = 240 bytes. The file table uses bytes 6 to 239: three blocks
+                            // 240 bytes. The file table uses bytes 6 to 239: three blocks
                             // of 78 bytes, one per experiment, starting at 6, 84 and 162.
-                            if (dataLength != 0xF0) return;
+                            if (dataLength != LENGTH_RESPONSE_GET_MEM_FILE_NUMBER_AND_PROPERITY) return;
                             //拍摄文件总数
                             futureData.Experiment1PicFileNumber = ((UInt32)commandValidData[0] << 8) | commandValidData[1];
                             futureData.Experiment2PicFileNumber = ((UInt32)commandValidData[2] << 8) | commandValidData[3];
@@ -691,9 +690,9 @@ namespace ALMENEX.ViewWindows
                         }
                     case GET_MEM_SPECIFY_FILE_PROPERITY:
                         {
-                            // 0xEE = 238 bytes: 4 header bytes, then 18 records of 13 bytes,
+                            // 238 bytes: 4 header bytes, then 18 records of 13 bytes,
                             // ending at byte 237.
-                            if (dataLength != 0xEE) return;
+                            if (dataLength != LENGTH_RESPONSE_GET_MEM_SPECIFY_FILE_PROPERITY) return;
                             if (commandValidData[0] == 0xAA) futureData.FileTypeResponse = "实验1图像";
                             else if (commandValidData[0] == 0x55) futureData.FileTypeResponse = "实验2图像";
                             else if (commandValidData[0] == 0xCC) futureData.FileTypeResponse = "实验3图像";

@@ -237,7 +237,7 @@ namespace ALMENEX.ViewWindows
             }
             else
             {
-                commandCode = 0x01;
+                commandCode = GET_OCCU_RECEIVER_TELEMETRY_DATA;
                 messageID = (byte)'u';
             }
 
@@ -444,7 +444,7 @@ namespace ALMENEX.ViewWindows
         {
             switch (commandCodeByte)
             {
-                case 0x01:
+                case GET_OCCU_RECEIVER_TELEMETRY_DATA:
                     // Replies of any other length are ignored, so occuRecData keeps its previous
                     // values.
                     if (dataLength == TELEMETRY_DATA_RESPONSE_LENGTH)
