@@ -20,7 +20,6 @@ namespace ALMENEX.DataClass
         /// </summary>
         public static bool SendCommandSingalChannel(Channel selectChannel,byte subSystemID, byte commandCodeID, byte[] commandDataBytes, uint commandDataLength)
         {
-            bool SendResult = false;
             // ReleaseMutex is not in a finally block. If anything between here and the release
             // throws, the mutex stays owned by this thread. Other threads then block on it until
             // this thread exits, which abandons the mutex.
@@ -51,7 +50,7 @@ namespace ALMENEX.DataClass
                     break;
             }
             mutex_CAN_Channel.ReleaseMutex();
-            return SendResult;
+            return false;
         }
 
         /// <summary>

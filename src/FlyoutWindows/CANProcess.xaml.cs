@@ -314,7 +314,7 @@ namespace ALMENEX.FlyoutWindows
                 }
             }
             CANSet.Content = (m_bOpen == 1 ? "Close" : "Open");
-            timer_Receive_CAN_Data.Enabled = (m_bOpen == 1 ? true : false);
+            timer_Receive_CAN_Data.Enabled = (m_bOpen == 1);
 
             // Runs after every successful open or close, including a close.
             MainWindow.thisMainWindow.SaveCANChannelDataToFiles.SaveCANChannelDataFilesInit();
@@ -330,7 +330,7 @@ namespace ALMENEX.FlyoutWindows
         {
             // Success is judged by comparing against STATUS.ERR_SUCCESS. Any other return value
             // counts as failure.
-            return (VCI_OpenDevice(deviceType, deviceIndex, 0) == (uint)STATUS.ERR_SUCCESS ? true : false);
+            return (VCI_OpenDevice(deviceType, deviceIndex, 0) == (uint)STATUS.ERR_SUCCESS);
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace ALMENEX.FlyoutWindows
                     CANConfig_Combox_Default();
                 }
                 CANSet.Content = (m_bOpen == 1 ? "Close" : "Open");
-                timer_Receive_CAN_Data.Enabled = (m_bOpen == 1 ? true : false);
+                timer_Receive_CAN_Data.Enabled = (m_bOpen == 1);
             }
             catch(Exception ex)
             {
@@ -627,7 +627,7 @@ namespace ALMENEX.FlyoutWindows
         /// <returns></returns>
         public static bool IsCANDeviceOpen()
         {
-            return (m_bOpen == 1 ? true : false);
+            return (m_bOpen == 1);
         }
     }
 }
