@@ -16,7 +16,6 @@ namespace ALMENEX.ViewWindows
     {
        
         private static Mutex mutex_CAN_Data_Receive = new Mutex();
-        private static readonly object process_Lock_EPS = new object();
         public SaveEPSDecodeDataToFile SaveEpsDecodeData;
         public EPSData epsData = new EPSData();
 
@@ -370,8 +369,8 @@ namespace ALMENEX.ViewWindows
             }
             mutex_CAN_Data_Receive.ReleaseMutex();
 
-            // Parsing runs on the caller's thread after the lock is released. Concurrent receivers
-            // take turns inside the parse loop.
+            // Parsing runs on the caller's thread after the lock is released. CANProcess skips a
+            // receive tick while the previous one runs, so one parse runs at a time.
             CAN_Data_Process_EPS();
         }
 
@@ -380,7 +379,6 @@ namespace ALMENEX.ViewWindows
         /// </summary>
         public void CAN_Data_Process_EPS()
         {
-            lock (process_Lock_EPS)
             try
             {
                 uint queue_EPS_Length = 0;
@@ -461,16 +459,10 @@ namespace ALMENEX.ViewWindows
                         }
 
                         mutex_CAN_Data_Receive.WaitOne();
-                        try
-                        {
-                            // Removes exactly one frame, whether or not its checksum matched.
-                            for (int i = 0; i < validLength + 4; i++) receive_Queue_CAN_Data_EPS.Dequeue();
-                            queue_EPS_Length = (uint)receive_Queue_CAN_Data_EPS.Count;
-                        }
-                        finally
-                        {
-                            mutex_CAN_Data_Receive.ReleaseMutex();
-                        }
+                        // Removes exactly one frame, whether or not its checksum matched.
+                        for (int i = 0; i < validLength + 4; i++) receive_Queue_CAN_Data_EPS.Dequeue();
+                        queue_EPS_Length = (uint)receive_Queue_CAN_Data_EPS.Count;
+                        mutex_CAN_Data_Receive.ReleaseMutex();
                     }
 
                 }

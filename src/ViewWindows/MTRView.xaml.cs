@@ -200,7 +200,6 @@ namespace ALMENEX.ViewWindows
         /// own queue.
         /// </summary>
         private static Mutex mutex_CAN_Data_Receive = new Mutex(); // 数据互斥访问
-        private readonly object parseLock_CAN_Data = new object(); // 解析过程互斥
         private Queue<byte> receive_Queue_CAN_Data = new Queue<byte>(); // 队列-暂存接收到的数据
 
         // 公开的CAN接收数据解析与处理函数 -　磁力矩器模块(MTR)
@@ -224,8 +223,6 @@ namespace ALMENEX.ViewWindows
         {
             try
             {
-                lock (parseLock_CAN_Data)
-                {
                 uint queueCount = 0;
                 mutex_CAN_Data_Receive.WaitOne();
                 queueCount = (uint)receive_Queue_CAN_Data.Count;
@@ -306,7 +303,6 @@ namespace ALMENEX.ViewWindows
                         receive_Queue_CAN_Data.Dequeue();
                     queueCount = (uint)receive_Queue_CAN_Data.Count;
                     mutex_CAN_Data_Receive.ReleaseMutex();
-                }
                 }
             }
             catch (Exception ex)
