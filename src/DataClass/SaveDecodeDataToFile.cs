@@ -153,11 +153,10 @@ namespace ALMENEX.DataClass
                 if (rowCount > SpreadsheetVersion.EXCEL97.LastRowIndex)
                 {
                     // 工作表行数已满，另建新文件继续记录
-                    tmpWorkBook.Close();
-                    SaveSTARDecodeDataFilesInit();
-                    tmpWorkBook = new HSSFWorkbook(new POIFSFileSystem(new FileStream(SaveSTARDecodeDataFilePathName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)));
-                    tmpSheet = tmpWorkBook.GetSheet("星敏遥测数据") ?? tmpWorkBook.GetSheetAt(0);
-                    rowCount = tmpSheet.LastRowNum + 1;
+                    tmpFileStream.Close();
+                    IsSaveSTARDecodeDataFileInit = false;
+                    SaveSTARTelemetryToFile(obj);
+                    return;
                 }
                 IRow tmpIRow = tmpSheet.CreateRow(rowCount); //创建新的一行
                 // DateTime.Now is already local time, so ToLocalTime leaves the value unchanged.
