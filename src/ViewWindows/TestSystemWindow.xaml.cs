@@ -228,8 +228,8 @@ namespace ALMENEX.ViewWindows
         /// </summary>
         private bool ConstructCommandSendSequenceQueue()
         {
-            // An empty queue returns false, and the start handlers turn that into the "queue is
-            // empty" warning.
+            // An empty queue, or one whose periods are all off, returns false, and the start
+            // handlers turn that into the "queue is empty" warning.
             if (CommandQueueObsCol.Count == 0)
                 return false;
             Queue<CommandSendTimeSequence> EPP4S = new Queue<CommandSendTimeSequence>();
@@ -345,7 +345,7 @@ namespace ALMENEX.ViewWindows
                 tempCST.sendTime = (uint)(ActualValue4S * 8 + TimeSpanBetweenCommand * i);
                 CommandSendSequenceList.Add(tempCST);
             }          
-            return true;
+            return CommandSendSequenceList.Count > 0;
         }
 
         /// <summary>
@@ -405,15 +405,14 @@ namespace ALMENEX.ViewWindows
                         CurrentCommandPositionAtList = 0;
                     }
                 }
-                // 2580 * 8 + 2580 / 4 = 20640 + 645 = 21285 ms, which is a quarter slot after slot
-                // 8 starts. The first tick at or past it is counter 1065 (21300 ms).
-                const double testTime_4_5s = (ActualValue4S * 8.0) + (ActualValue4S / 4);
+                // 2580 * 9 - 20 = 23200 ms, the last tick before a ninth slot would start, so all
+                // 80 entries that slot 8 can hold (20640 to 22220) are reached.
+                const double testTime_4_5s = (ActualValue4S * 9.0) - TimeSpanBetweenCommand;
                 if (currentValue >= testTime_4_5s)
                 {
-                    // Setting the counter to 32 and then incrementing gives 33, so the next tick
-                    // compares 660 ms and the cycle restarts before slot 1 at 2580. Only entries
-                    // with sendTime below 21300 can match within one cycle.
-                    CounterTestingTimer = 32;
+                    // Going back one cycle (8 slots, 1032 ticks) and then incrementing makes the
+                    // next tick compare 2580 ms, the start of slot 1.
+                    CounterTestingTimer -= ActualValue4S * 8 / TimeSpanBetweenCommand;
                 }
                 CounterTestingTimer++;
 
@@ -423,7 +422,7 @@ namespace ALMENEX.ViewWindows
                 {
                     if (!StopTesting())
                     {
-                        ShowMessageDialog("错误", "停止测试失败！");
+                        base.Dispatcher.Invoke(() => ShowMessageDialog("错误", "停止测试失败！"));
                     }
                     base.Dispatcher.Invoke(() =>
                     {
@@ -435,7 +434,7 @@ namespace ALMENEX.ViewWindows
             }
             catch (Exception ee)
             {
-                ShowMessageDialog("错误", ee.Message);
+                base.Dispatcher.Invoke(() => ShowMessageDialog("错误", ee.Message));
             }
         }
         #region 废弃
@@ -736,13 +735,15 @@ namespace ALMENEX.ViewWindows
 
         /// <summary>
         /// A begin time in the past is moved up to now, while an end time in the past is rejected.
-        /// Setting only a begin time is refused until an end time is chosen. If either picker is
-        /// only half set, its stored value from an earlier run is left as it was.
+        /// Setting only a begin time is refused until an end time is chosen. A cleared or half-set
+        /// picker leaves no time, so nothing stored from an earlier run carries over.
         /// </summary>
         private bool SetTestBeginAndEndTime()
         {
             try
             {
+                BeginTestDateTime = null;
+                EndTestDateTime = null;
                 if (BeginTestDataTimerPick.SelectedDate != null ||
                     BeginTestDataTimerPick.SelectedTime != null)
                 {
